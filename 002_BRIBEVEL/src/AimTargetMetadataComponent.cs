@@ -1,0 +1,8 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+/// <summary>
+/// Flag with no fields on Game entities.
+/// </summary>
+[Game]
+public class AimTargetMetadataComponent : IComponent { }

@@ -1,0 +1,8 @@
+using Entitas;
+
+
+public class BallAdjustedScoreComponent : IComponent
+{
+    public float BallAngleScore;
+    public float InputPositionScore;
+}

@@ -1,0 +1,7 @@
+using Entitas;
+
+[Timeout]
+public class BallMachineRequestComponent : IComponent
+{
+    public int BallId;
+}

@@ -1,0 +1,10 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+[Game]
+public class BallShadeComponent : IComponent {
+    /// <summary>
+    /// Holds the ball shade value.
+    /// </summary>
+    public BallShade shade;
+}

@@ -1,0 +1,18 @@
+using Entitas;
+
+/// <summary>
+/// Registers the history writers. The receive-ball writer is not among them, so receive-ball inputs
+/// are not recorded by this feature.
+/// </summary>
+public class ClientInputHistoryWriterSystems : Feature
+{
+	public ClientInputHistoryWriterSystems(Contexts contexts) : 
+		base("Client Input History Writer Systems")
+	{
+		Add(new ClientMoveInputHistoryWriterSystem(contexts.history, contexts.input));
+		Add(new ClientStrokeInputHistoryWriterSystem(contexts.history, contexts.input));
+		Add(new ClientThrowInputHistoryWriterSystem(contexts.history, contexts.input));
+		Add(new ClientEmojiInputHistoryWriterSystem(contexts.history, contexts.input));
+		Add(new ClientForfeitInputHistoryWriterSystem(contexts.history, contexts.input));
+	}
+}

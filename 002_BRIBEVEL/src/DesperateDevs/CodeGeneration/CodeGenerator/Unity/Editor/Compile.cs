@@ -1,0 +1,9 @@
+namespace DesperateDevs.CodeGeneration.CodeGenerator.Unity.Editor
+{
+    /// <summary>
+    /// Empty internal class.
+    /// </summary>
+    internal class Compile
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using Entitas;
+
+[Input]
+public class FakeMoveInputComponent : IComponent
+{
+    public int OwnerId;
+}

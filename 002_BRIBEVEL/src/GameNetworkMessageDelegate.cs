@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback type used for handling received network messages.
+/// </summary>
+public delegate void GameNetworkMessageDelegate(INetworkMessage netMsg);

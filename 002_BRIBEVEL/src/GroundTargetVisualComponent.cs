@@ -1,0 +1,7 @@
+using Entitas;
+
+[Game]
+public class GroundTargetVisualComponent : IComponent
+{
+    public IGroundTarget Visual;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Entitas component that holds a ball's flight state.
+/// </summary>
+public interface IFlightStateEntity {
+	FlightStateComponent flightState { get; }
+	bool hasFlightState { get; }
+
+	void RemoveFlightState();
+}

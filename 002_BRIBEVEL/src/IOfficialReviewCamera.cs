@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Camera used while a call is reviewed.
+/// </summary>
+public interface IOfficialReviewCamera
+{
+    GameObject gameObject { get; }
+    void Hide();
+}

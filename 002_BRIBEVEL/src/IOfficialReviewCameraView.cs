@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The view holds its review camera and can hide it.
+/// </summary>
+public interface IOfficialReviewCameraView
+{
+    Transform transform { get; }
+    IOfficialReviewCamera ReviewCamera { get; set; }
+    void Hide();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Flag for the player receiving the serve.
+/// </summary>
+public interface IReceiverEntity {
+
+    bool isReceiver { get; set; }
+}

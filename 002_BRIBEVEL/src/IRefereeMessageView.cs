@@ -1,0 +1,9 @@
+/// <summary>
+/// Referee call animations: in, out and miss.
+/// </summary>
+public interface IRefereeMessageView
+{
+    void PlayInAnimation();
+    void PlayOutAnimation();
+    void PlayMissAnimation();
+}

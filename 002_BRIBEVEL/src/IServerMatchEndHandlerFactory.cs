@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the end match handler for an online match.
+/// </summary>
+public interface IServerMatchEndHandlerFactory
+{
+    IMatchServerEndMatchHandler CreateOnlineEndMatchHandler(MatchData matchData);
+}

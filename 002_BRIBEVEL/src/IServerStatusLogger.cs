@@ -1,0 +1,7 @@
+/// <summary>
+/// Starts logging server status.
+/// </summary>
+public interface IServerStatusLogger
+{
+    void Start();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives store purchase transactions.
+/// </summary>
+public interface IStoreKitObserver
+{
+    void PurchaseEventHappened(BRIBEVEL.Modules.Iap.Transaction transaction);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Name shown on a tab.
+/// </summary>
+public interface ITabBarItem
+{
+    string GetName();
+}

@@ -1,0 +1,7 @@
+using Entitas;
+
+[Input]
+public class LateStrokeInputComponent : IComponent
+{
+    public int OwnerId;
+}

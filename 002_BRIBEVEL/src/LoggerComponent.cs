@@ -1,0 +1,8 @@
+using Entitas;
+
+
+[Game]
+public class LoggerComponent : IComponent
+{
+    public string Prefix;
+}

@@ -1,0 +1,5 @@
+[Game]
+public class OfficialReviewVisualComponent : Entitas.IComponent
+{
+    public IOfficialReviewCameraView View;
+}

@@ -1,0 +1,46 @@
+using System.IO;
+
+namespace Org.BouncyCastle.Asn1
+{
+    public interface Asn1OctetStringParser : IAsn1Convertible
+    {
+        Stream GetOctetStream();
+    }
+
+    /// <summary>
+    /// ReadObject returns null once the sequence has no more elements, so loop until null.
+    /// </summary>
+    public interface Asn1SequenceParser : IAsn1Convertible
+    {
+        IAsn1Convertible ReadObject();
+    }
+
+    public interface Asn1SetParser : IAsn1Convertible
+    {
+        IAsn1Convertible ReadObject();
+    }
+
+    /// <summary>
+    /// isExplicit selects explicit or implicit tagging when reading the tagged content.
+    /// </summary>
+    public interface Asn1TaggedObjectParser : IAsn1Convertible
+    {
+        int TagNo { get; }
+        IAsn1Convertible GetObjectParser(int tag, bool isExplicit);
+    }
+
+    public interface IAsn1ApplicationSpecificParser : IAsn1Convertible
+    {
+        IAsn1Convertible ReadObject();
+    }
+
+    public interface IAsn1Convertible
+    {
+        Asn1Object ToAsn1Object();
+    }
+
+    public interface IAsn1String
+    {
+        string GetString();
+    }
+}

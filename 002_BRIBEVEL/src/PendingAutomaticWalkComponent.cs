@@ -1,0 +1,9 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+/// <summary>
+/// Marker component with no data.
+/// </summary>
+[Game]
+public class PendingAutomaticWalkComponent : IComponent {
+}

@@ -1,0 +1,7 @@
+namespace PlatformSupport.Collections.Specialized
+{
+    /// <summary>
+    /// Handler type for CollectionChanged; e carries the change details.
+    /// </summary>
+    public delegate void NotifyCollectionChangedEventHandler(object sender, NotifyCollectionChangedEventArgs e);
+}

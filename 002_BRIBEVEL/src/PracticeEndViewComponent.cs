@@ -1,0 +1,7 @@
+using Entitas;
+
+[Game]
+public class PracticeEndViewComponent : IComponent
+{
+    public PracticeEndView View;
+}

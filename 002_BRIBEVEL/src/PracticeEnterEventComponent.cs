@@ -1,0 +1,10 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+    /// <summary>
+    /// Event flag with no payload.
+    /// </summary>
+    [Game]
+    public class PracticeEnterEventComponent : IComponent
+    {
+    }

@@ -1,0 +1,8 @@
+using Entitas;
+
+
+[Game]
+public class PracticeNoStrokeStreakComponent : IComponent
+{
+    public int Streak;
+}

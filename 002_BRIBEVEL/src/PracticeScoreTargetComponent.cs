@@ -1,0 +1,7 @@
+using Entitas;
+
+[Game]
+public class PracticeScoreTargetComponent : IComponent
+{
+    public int Target;
+}

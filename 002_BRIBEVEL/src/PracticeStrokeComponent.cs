@@ -1,0 +1,7 @@
+using Entitas;
+
+[Game]
+public class PracticeStrokeComponent : IComponent
+{
+    public float NormalizedSpeed;
+}

@@ -1,0 +1,11 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+[Input]
+public class PreMoveInputComponent : IComponent
+{
+    public int SimulationTick;
+    [EntityIndex]
+    public int OwnerId;
+    public int Rally;
+}

@@ -1,0 +1,9 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+[Input]
+public class PreResyncInputComponent : IComponent
+{
+    [EntityIndex]
+    public int OwnerId;
+}

@@ -1,0 +1,8 @@
+using Entitas;
+
+/// <summary>
+/// Marker flag component with no data.
+/// </summary>
+[RemoteState]
+public class ProcessedComponent : IComponent {
+}

@@ -1,0 +1,4 @@
+[Game][History]
+public class ReceiverComponent : Entitas.IComponent
+{
+}

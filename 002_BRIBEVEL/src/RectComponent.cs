@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[GameState]
+public class RectComponent : Entitas.IComponent
+{
+    public Rect Value;
+}

@@ -1,0 +1,9 @@
+using Entitas;
+
+public class RefereeMessageViewVisualComponent : IComponent
+{
+	/// <summary>
+	/// Referee message view; the field name starts lowercase, unlike the others.
+	/// </summary>
+	public IRefereeMessageView refereeMessageView;
+}

@@ -1,0 +1,8 @@
+using Entitas;
+
+/// <summary>
+/// Flag component requesting a game-state resync. It carries no data.
+/// </summary>
+[RemoteState]
+public class ResyncGameStateComponent : IComponent {
+}

@@ -1,0 +1,11 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+[Game]
+public class SavedMoveInputComponent : IComponent
+{
+    public int SimulationTick;
+    [EntityIndex]
+    public int OwnerId;
+    public int Rally;
+}

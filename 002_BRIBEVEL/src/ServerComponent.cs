@@ -1,0 +1,7 @@
+using Entitas;
+
+[History][Game]
+public class ServerComponent : Entitas.IComponent
+{
+    public int TimesTried;
+}

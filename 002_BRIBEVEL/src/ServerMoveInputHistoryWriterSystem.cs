@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using Entitas;
+
+/// <summary>
+/// Register the given history for this input.
+/// </summary>
+public class ServerMoveInputHistoryWriterSystem : ReactiveSystem<InputEntity>
+{
+    private readonly HistoryContext _historyContext;
+    private readonly IGroup<GameEntity> _globalClockGroup;
+
+    #region Lifecycle
+
+    public ServerMoveInputHistoryWriterSystem(
+        HistoryContext historyContext, InputContext inputContext,
+        GameContext gameContext) : base(inputContext)
+    {
+        _historyContext = historyContext;
+        _globalClockGroup = gameContext.GetGroup(GameMatcher.AllOf(
+            GameMatcher.Clock, GameMatcher.GlobalClock));
+    }
+
+    #endregion
+    #region ReactiveSystem
+
+    protected override ICollector<InputEntity> GetTrigger(IContext<InputEntity> context)
+    {
+        return context.CreateCollector(InputMatcher.MoveInput.Added());
+    }
+
+    protected override bool Filter(InputEntity entity)
+    {
+        return entity.hasMoveInput;
+    }
+
+    protected override void Execute(List<InputEntity> entities)
+    {
+        foreach (var globalClockEntity in _globalClockGroup)
+        {
+            foreach (var inputEntity in entities)
+            {
+                var moveInput = inputEntity.moveInput;
+
+                var historyEntity = _historyContext.CreateEntity();
+                historyEntity.AddMoveInput(moveInput.SimulationTick, moveInput.OwnerId,
+                    moveInput.Position, moveInput.Rally);
+                historyEntity.AddClock(globalClockEntity.clock.Tick);
+            }
+        }
+    }
+
+    #endregion
+}

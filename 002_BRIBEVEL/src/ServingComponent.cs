@@ -1,0 +1,6 @@
+using Entitas;
+
+[History][Game]
+public class ServingComponent : Entitas.IComponent
+{
+}

@@ -1,0 +1,6 @@
+using Entitas;
+
+[GameState]
+public class StartGameComponent : IComponent
+{
+}

@@ -1,0 +1,6 @@
+using Entitas;
+
+[Timeout]
+public class StrokableComponent : IComponent
+{
+}

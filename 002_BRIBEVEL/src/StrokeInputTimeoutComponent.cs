@@ -1,0 +1,6 @@
+using Entitas;
+
+[Game]
+public class StrokeInputTimeoutComponent : IComponent
+{
+}

@@ -1,0 +1,7 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+[Game][History]
+public class StrokerComponent : Entitas.IComponent
+{
+}

@@ -1,0 +1,11 @@
+using Entitas;
+using Entitas.CodeGeneration.Attributes;
+
+[Game, History]
+public class StrokingComponent : IComponent {
+    /// <summary>
+    /// Tick at which the stroke began, used with the stroke type.
+    /// </summary>
+    public int StartTick;
+    public StrokeType StrokeType;
+}

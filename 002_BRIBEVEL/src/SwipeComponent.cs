@@ -1,0 +1,7 @@
+using Entitas;
+
+[Game]
+public class SwipeComponent : IComponent
+{
+    public SwipeBuffer Buffer;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Input view for swipe input.
+/// </summary>
+public class SwipeInputView : InputBasicView
+{
+	
+}

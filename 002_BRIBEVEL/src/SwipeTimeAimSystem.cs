@@ -1,0 +1,134 @@
+using Entitas;
+using UnityEngine;
+
+/// <summary>
+/// This is the swipe-time variant. Speed comes from swipe speed rather than screen position. The
+/// rest is shared, except the time-to-land limits.
+/// </summary>
+public class SwipeTimeAimSystem : IExecuteSystem
+{
+    readonly GameplayConfig _gameplayConfig;
+    readonly IGroup<GameEntity> _ballGroup;
+    readonly IGroup<GameEntity> _cameraGroup;
+    readonly IGroup<GameEntity> _swipeGroup;
+    readonly IGroup<GameEntity> _playerGroup;
+    readonly IGroup<GameStateEntity> _rulesGroup;
+
+    public SwipeTimeAimSystem(GameplayConfig gameplayConfig, GameContext gameContext, GameStateContext gameStateContext)
+    {
+        _gameplayConfig = gameplayConfig;
+        _ballGroup = gameContext.GetGroup(GameMatcher.AllOf(GameMatcher.Ball, GameMatcher.StrokeContact));
+        _cameraGroup = gameContext.GetGroup(GameMatcher.AllOf(GameMatcher.GameplayCamera));
+        _swipeGroup = gameContext.GetGroup(GameMatcher.Swipe);
+        _playerGroup = gameContext.GetGroup(GameMatcher.AllOf(GameMatcher.Team, GameMatcher.Aim, GameMatcher.SwipeTime, GameMatcher.GameplayAttributes));
+        _rulesGroup = gameStateContext.GetGroup(GameStateMatcher.AllOf(GameStateMatcher.Rules));
+    }
+
+    public void Execute()
+    {
+        foreach (GameStateEntity gameStateEntity in _rulesGroup)
+        {
+            foreach (var ball in _ballGroup)
+            {
+                foreach (var swipeEntity in _swipeGroup)
+                {
+                    foreach (var cameraEntity in _cameraGroup)
+                    {
+                        foreach (var team in _playerGroup)
+                        {
+                            Update(team, ball, cameraEntity.gameplayCamera.Camera, swipeEntity.swipe, gameStateEntity);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    void Update(GameEntity playerEntity, GameEntity ballEntity, Camera camera, SwipeComponent swipe, GameStateEntity gameStateEntity)
+    {
+        RulesComponent rulesComponent = gameStateEntity.rules;
+        BallComponent ball = ballEntity.ball;
+        Vector3 strokePoint = ballEntity.strokeContact.StrokePoint;
+        float maxShotSpeed = playerEntity.gameplayAttributes.MaxShotSpeed;
+
+        // nomalize speed
+        float normalizedSpeed = _gameplayConfig.SwipeTimeParameters.GetSpeedNormalizedWithTimeSwiping(swipe.Buffer.GetSpeed());
+        float ballNetHeightRatio = GetBallNetHeight();
+
+        // Gravity is fixed at -9.8, and terminal velocity comes from the court terrain.
+        TrajectoryMath.WorldConstants constants = new TrajectoryMath.WorldConstants(1, -9.8f, gameStateEntity.courtTerrain.TerminalVelocity);
+        TrajectoryPlanner planner = new TrajectoryPlanner(constants);
+
+        // The aim direction is the vector between the swipe end points projected onto the ground.
+        Vector3 aimDirection = ConvertToWorldPosition(camera, swipe.Buffer.GetLastPoint()) - ConvertToWorldPosition(camera, swipe.Buffer.GetFirstPoint());
+        float scale = 1.2f;
+        // A serve uses a 0.66 scale, which spans a shorter target range than the 1.2 used
+        // otherwise.
+        if (playerEntity.isServing)
+        {
+            scale = 0.66f;
+        }
+
+        float swipeLength = _gameplayConfig.SwipeDirectHelpingParameters.LengthNormalizationWithSwipeLength(swipe.Buffer.GetSwipeVector().magnitude);
+        Vector3 targetPosition = GetTargetPosition(aimDirection, swipeLength, scale, ball.RadiusInFlight, strokePoint, rulesComponent);
+        float initialTimeToLand = GetInitialTimeToLand(planner, aimDirection, targetPosition, constants, normalizedSpeed, maxShotSpeed, ball.RadiusInFlight, strokePoint, rulesComponent, ballNetHeightRatio);
+
+        AimComponent aim = playerEntity.aim;
+        aim.AimDirection = aimDirection;
+        aim.SwipeLength = swipeLength;
+        aim.NormalizedSpeed = normalizedSpeed;
+        aim.TimeToLand = initialTimeToLand;
+        aim.TargetPosition = targetPosition;
+        aim.OriginalTargetPosition = targetPosition;
+    }
+
+    float GetBallNetHeight()
+    {
+        return 1f;
+    }
+
+    /// <summary>
+    /// With swipeLength 0, the target is 100/54 ≈ 1.85 behind the net test point along the aim.
+    /// Each unit of swipeLength moves it scale/54 further.
+    /// </summary>
+    Vector3 GetTargetPosition(Vector3 aimDirection, float swipeLength, float adjustedDirection, float ballFlightRadius, Vector3 strokePoint, RulesComponent rules)
+    {
+        float normalLaunchAngle = 54f;
+        Vector3 targetTestPosition = StrokeUtil.NetTestPosition((strokePoint + aimDirection).To2d(), strokePoint.To2d(), rules.Rules.GetNetHeight(aimDirection, strokePoint), ballFlightRadius);
+
+        Vector3 netTestPosition = new Vector3(targetTestPosition.x, 0, targetTestPosition.z);
+
+        float distance = 100f;
+        Vector3 minPoint = netTestPosition-(aimDirection.normalized * distance / normalLaunchAngle);
+        Vector3 direction = (adjustedDirection * aimDirection.normalized) / normalLaunchAngle;
+        Vector3 targetPosition = minPoint + (direction * swipeLength);
+
+        Logger.Log("Target position: " + targetPosition.ToString("F2") + ", min: " + minPoint + ", max: "+ (minPoint + direction) + ", normalized: " + swipeLength);
+        return targetPosition;
+    }
+
+    /// <summary>
+    /// Unlike the regions variant, the fast end is capped at 1 s and the slow end is 2 s. For
+    /// example, a fast time of 1.4 with normalizedSpeed 0.5 gives lerp(1, 2, 0.5) = 1.5.
+    /// </summary>
+    float GetInitialTimeToLand(TrajectoryPlanner planner, Vector3 aimDirection, Vector3 targetPosition, TrajectoryMath.WorldConstants constants, float normalizedSpeed, float maxShotSpeed, float ballFlightRadius, Vector3 strokePoint, RulesComponent rules, float ballNetHeightRatio)
+    {
+        float netHeight = rules.Rules.GetNetHeight(aimDirection, strokePoint) + (ballNetHeightRatio * ballFlightRadius);
+
+        float maxTime = 2f;
+        float minTime = planner.CalculateMinTimeToLandToReachTarget(constants, new TrajectoryPlanner.InitialStateWithTarget(strokePoint, targetPosition, maxShotSpeed), netHeight);
+        return Mathf.Lerp(Mathf.Min(Mathf.Max((targetPosition - strokePoint).magnitude / maxShotSpeed, minTime), 1), maxTime, 1 - normalizedSpeed);
+    }
+
+    /// <summary>
+    /// If the ray never hits the ground plane, enter is 0 and the result is the camera position.
+    /// </summary>
+    Vector3 ConvertToWorldPosition(Camera camera, Vector2 position)
+    {
+        Plane plane = new Plane(Vector3.up, Vector3.zero);
+        float enter;
+        Ray ray = camera.ScreenPointToRay(position);
+        plane.Raycast(ray, out enter);
+        return ray.GetPoint(enter);
+    }
+}

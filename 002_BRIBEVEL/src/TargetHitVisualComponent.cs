@@ -1,0 +1,7 @@
+using Entitas;
+
+[Game]
+public class TargetHitVisualComponent : IComponent
+{
+    public TargetHitVisual Visual;
+}

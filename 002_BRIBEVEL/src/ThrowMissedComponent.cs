@@ -1,0 +1,4 @@
+[GameState]
+public class ThrowMissedComponent : Entitas.IComponent
+{
+}

@@ -1,0 +1,11 @@
+using Entitas;
+using UnityEngine;
+
+
+[Input]
+public class TouchMovedComponent : IComponent
+{
+    public Vector2 Position;
+    public Vector2 StartPosition;
+    public float DeltaTime;
+}

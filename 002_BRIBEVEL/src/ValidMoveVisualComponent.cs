@@ -1,0 +1,9 @@
+using Entitas;
+using UnityEngine;
+
+/// <summary>
+/// Flag component with no data.
+/// </summary>
+public class ValidMoveVisualComponent : IComponent
+{
+}

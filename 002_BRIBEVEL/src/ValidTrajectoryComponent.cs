@@ -1,0 +1,6 @@
+using Entitas;
+
+[Game][Timeout][History]
+public class ValidTrajectoryComponent : IComponent
+{
+}
