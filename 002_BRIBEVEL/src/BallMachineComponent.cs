@@ -2,8 +2,9 @@ using Entitas;
 using Entitas.CodeGeneration.Attributes;
 
 /// <summary>
-/// Marker for ball machine entities; it carries no data.
+/// Ball machine entities; holds the spawn point of launched balls.
 /// </summary>
 [Game]
 public class BallMachineComponent : IComponent {
+    public UnityEngine.Vector3 SpawnPoint;
 }

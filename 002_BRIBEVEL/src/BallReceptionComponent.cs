@@ -2,8 +2,9 @@ using Entitas;
 using Entitas.CodeGeneration.Attributes;
 
 /// <summary>
-/// Flag component tracked in history; it carries no data.
+/// Reception position of the ball, tracked in history.
 /// </summary>
 [Game, History]
 public class BallReceptionComponent : IComponent {
+    public UnityEngine.Vector3 Position;
 }

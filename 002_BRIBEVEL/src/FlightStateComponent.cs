@@ -5,6 +5,10 @@ using UnityEngine;
 [Game, Timeout, History]
 public partial class FlightStateComponent : IComponent
 {
+    public Vector3 InitialPosition;
+    public Vector3 InitialVelocity;
+    public Vector3 Restitution;
+    public TrajectoryMath.WorldConstants Constants;
     public float RadiusInFlight;
     public float NetHeight;
     public NewTennisBallTrajectory Trajectory1;

@@ -7,4 +7,5 @@ public class LetReceptionComponent : IComponent {
     /// Remaining let-reception time, tracked in history.
     /// </summary>
     public float TimeLeft;
+    public UnityEngine.Vector3 Position;
 }

@@ -4,7 +4,9 @@ using UnityEngine;
 
 [Game, History]
 public partial class MovementComponent : IComponent {
+    public Vector3 ParametricInitialPosition;
     public float ParametricTime;
+    public Vector3 TargetPosition;
     public float Speed;
 
     /// <summary>

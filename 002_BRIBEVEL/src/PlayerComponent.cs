@@ -7,6 +7,7 @@ public partial class PlayerComponent : IComponent {
     /// Indexed so player entities can be looked up by id.
     /// </summary>
     [EntityIndex] public int Id;
+    public UnityEngine.Vector3 LastInputPosition;
 
     public PlayerComponent() { }
 

@@ -2,8 +2,9 @@ using Entitas;
 using Entitas.CodeGeneration.Attributes;
 
 /// <summary>
-/// Marker with no fields.
+/// World position of the entity.
 /// </summary>
 [Game]
 public class PositionComponent : IComponent {
+    public UnityEngine.Vector3 Position;
 }

@@ -5,12 +5,14 @@ using Entitas.CodeGeneration.Attributes;
     public class PracticeHitBallEventComponent : IComponent
     {
         /// <summary>
-        /// Per-hit record: speeds, distance, height, inbounds result and points awarded.
+        /// Per-hit record: speeds, distance, height, player and landing positions, inbounds result and points awarded.
         /// </summary>
         public float BallSpeed;
         public float BallSpeedOut;
         public float Distance;
         public float BallHeight;
+        public UnityEngine.Vector3 PlayerPosition;
+        public UnityEngine.Vector3 BallLandingPosition;
         public bool BallLandedInbounds;
         public int BallPoints;
     }

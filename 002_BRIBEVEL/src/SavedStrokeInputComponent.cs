@@ -7,6 +7,9 @@ public class SavedStrokeInputComponent : IComponent
     [EntityIndex]
     public int PlayerId;
 
+    public UnityEngine.Vector3 InitialVelocity;
+    public UnityEngine.Vector3 TargetPosition;
     public float SwipeNormalizedSpeed;
+    public UnityEngine.Vector3 SwipeDirection;
     public float SwipeLength;
 }

@@ -5,5 +5,6 @@ public class StrokeContactComponent : IComponent
 {
     public int TicksFromInitialPosition;
     public int StrokeTick;
+    public UnityEngine.Vector3 StrokePoint;
     public BallScoreCalculator.ScoreVariables ScoreVariables;
 }

@@ -8,4 +8,5 @@ public class StrokingComponent : IComponent {
     /// </summary>
     public int StartTick;
     public StrokeType StrokeType;
+    public UnityEngine.Vector3 InitialVelocity;
 }

@@ -3,6 +3,7 @@ using Entitas;
 [Game]
 public class TargetHitEventComponent : IComponent
 {
+    public UnityEngine.Vector3 Position;
     public int BasePoints;
     public int Multiplier;
 

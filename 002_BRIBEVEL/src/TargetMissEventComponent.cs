@@ -3,4 +3,5 @@ using Entitas;
 [Game]
 public class TargetMissEventComponent : IComponent
 {
+    public UnityEngine.Vector3 Position;
 }

@@ -2,8 +2,9 @@ using Entitas;
 using Entitas.CodeGeneration.Attributes;
 
 /// <summary>
-/// Flag with no fields on Game entities.
+/// Position the entity's visual is teleported to.
 /// </summary>
 [Game]
 public class TeleportVisualComponent : IComponent {
+    public UnityEngine.Vector3 Position;
 }
