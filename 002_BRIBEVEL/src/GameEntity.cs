@@ -112,6 +112,19 @@ public sealed partial class GameEntity
         component.RadiusInFlight = newRadiusInFlight;
         AddComponent(index, component);
     }
+
+    public void ReplaceBall(int newId, float newParametricTime, float newRadiusInFlight) {
+        var index = GameComponentsLookup.Ball;
+        var component = CreateComponent<BallComponent>(index);
+        component.Id = newId;
+        component.ParametricTime = newParametricTime;
+        component.RadiusInFlight = newRadiusInFlight;
+        ReplaceComponent(index, component);
+    }
+
+    public void RemoveBall() {
+        RemoveComponent(GameComponentsLookup.Ball);
+    }
 }
 
 public sealed partial class GameEntity
@@ -596,6 +609,10 @@ public sealed partial class GameEntity
         var component = CreateComponent<ClockComponent>(index);
         component.Tick = newTick;
         ReplaceComponent(index, component);
+    }
+
+    public void RemoveClock() {
+        RemoveComponent(GameComponentsLookup.Clock);
     }
 }
 
@@ -1485,6 +1502,10 @@ public sealed partial class GameEntity
         component.Id = newId;
         component.LastInputPosition = newLastInputPosition;
         AddComponent(index, component);
+    }
+
+    public void RemovePlayer() {
+        RemoveComponent(GameComponentsLookup.Player);
     }
 }
 
@@ -2400,6 +2421,17 @@ public sealed partial class GameEntity
         var component = CreateComponent<SpeedComponent>(index);
         component.Value = newValue;
         AddComponent(index, component);
+    }
+
+    public void ReplaceSpeed(float newValue) {
+        var index = GameComponentsLookup.Speed;
+        var component = CreateComponent<SpeedComponent>(index);
+        component.Value = newValue;
+        ReplaceComponent(index, component);
+    }
+
+    public void RemoveSpeed() {
+        RemoveComponent(GameComponentsLookup.Speed);
     }
 }
 

@@ -76,6 +76,10 @@ public sealed partial class GameStateEntity
         component.Tick = newTick;
         ReplaceComponent(index, component);
     }
+
+    public void RemoveClock() {
+        RemoveComponent(GameStateComponentsLookup.Clock);
+    }
 }
 
 public sealed partial class GameStateEntity
