@@ -288,6 +288,9 @@ public sealed partial class GameEntity
 
 public sealed partial class GameEntity
 {
+    public BallSpeedVisualComponent ballSpeedVisual { get { return (BallSpeedVisualComponent)GetComponent(GameComponentsLookup.BallSpeedVisual); } }
+    public bool hasBallSpeedVisual { get { return HasComponent(GameComponentsLookup.BallSpeedVisual); } }
+
     public void AddBallSpeedVisual(BallSpeedVisual newBallSpeedVisual) {
         var index = GameComponentsLookup.BallSpeedVisual;
         var component = CreateComponent<BallSpeedVisualComponent>(index);
@@ -2284,6 +2287,13 @@ public sealed partial class GameEntity
     public ServeIdleComponent serveIdle { get { return (ServeIdleComponent)GetComponent(GameComponentsLookup.ServeIdle); } }
     public bool hasServeIdle { get { return HasComponent(GameComponentsLookup.ServeIdle); } }
 
+    public void AddServeIdle(float newInitialTick) {
+        var index = GameComponentsLookup.ServeIdle;
+        var component = CreateComponent<ServeIdleComponent>(index);
+        component.InitialTick = newInitialTick;
+        AddComponent(index, component);
+    }
+
     public void RemoveServeIdle() {
         RemoveComponent(GameComponentsLookup.ServeIdle);
     }
@@ -2869,6 +2879,10 @@ public sealed partial class GameEntity
 {
     public TeleportVisualComponent teleportVisual { get { return (TeleportVisualComponent)GetComponent(GameComponentsLookup.TeleportVisual); } }
     public bool hasTeleportVisual { get { return HasComponent(GameComponentsLookup.TeleportVisual); } }
+
+    public void RemoveTeleportVisual() {
+        RemoveComponent(GameComponentsLookup.TeleportVisual);
+    }
 }
 
 public sealed partial class GameEntity
