@@ -1,6 +1,5 @@
 using System;
 using Code.UI;
-using Entitas.Unity;
 using Maestro;
 using SimpleMVC;
 using BRIBEVEL.Modules;
