@@ -15,6 +15,12 @@ namespace Entitas.CodeGeneration.Attributes
         }
     }
 
+    /// <summary>Marks a component that at most one entity of its context holds.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Struct)]
+    public class UniqueAttribute : Attribute
+    {
+    }
+
     /// <summary>Marks the component field that an entity index is keyed by.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class EntityIndexAttribute : Attribute
