@@ -34,7 +34,7 @@ public class AimCleanupSystem : IExecuteSystem
         {
             entity.RemoveAim();
             // Target metadata is optional, so it is checked before it is removed.
-            if (entity.hasAimTargetMetadata) entity.RemoveAimTargetMetadata();
+            if (entity.isAimTargetMetadata) entity.isAimTargetMetadata = false;
         }
     }
 }

@@ -63,6 +63,30 @@ public sealed partial class GameEntity :
 
 public sealed partial class GameEntity
 {
+    static readonly AimTargetMetadataComponent aimTargetMetadataComponent = new AimTargetMetadataComponent();
+
+    public bool isAimTargetMetadata {
+        get { return HasComponent(GameComponentsLookup.AimTargetMetadata); }
+        set {
+            if (value != isAimTargetMetadata) {
+                var index = GameComponentsLookup.AimTargetMetadata;
+                if (value) {
+                    var componentPool = GetComponentPool(index);
+                    var component = (componentPool.Count > 0)
+                            ? componentPool.Pop()
+                            : aimTargetMetadataComponent;
+
+                    AddComponent(index, component);
+                } else {
+                    RemoveComponent(index);
+                }
+            }
+        }
+    }
+}
+
+public sealed partial class GameEntity
+{
     static readonly AutomaticWalkerComponent automaticWalkerComponent = new AutomaticWalkerComponent();
 
     public bool isAutomaticWalker {
