@@ -2834,10 +2834,10 @@ public sealed partial class GameEntity
     public TargetHitEventComponent targetHitEvent { get { return (TargetHitEventComponent)GetComponent(GameComponentsLookup.TargetHitEvent); } }
     public bool hasTargetHitEvent { get { return HasComponent(GameComponentsLookup.TargetHitEvent); } }
 
-    public void AddTargetHitEvent(UnityEngine.Vector3 newPosition, int newBasePoints, int newMultiplier) {
+    public void AddTargetHitEvent(UnityEngine.Vector3 newHitPosition, int newBasePoints, int newMultiplier) {
         var index = GameComponentsLookup.TargetHitEvent;
         var component = CreateComponent<TargetHitEventComponent>(index);
-        component.Position = newPosition;
+        component.HitPosition = newHitPosition;
         component.BasePoints = newBasePoints;
         component.Multiplier = newMultiplier;
         AddComponent(index, component);

@@ -3,7 +3,7 @@ using Entitas;
 [Game]
 public class TargetHitEventComponent : IComponent
 {
-    public UnityEngine.Vector3 Position;
+    public UnityEngine.Vector3 HitPosition;
     public int BasePoints;
     public int Multiplier;
 
