@@ -1,0 +1,147 @@
+// Stand-in for the Unity engine (UnityEngine): how an asset is read from its data file, in place
+// of the engine's serialized assets. A data file is JSON naming the type and its serialized
+// field values, as the engine serializes them (public fields and [SerializeField] ones; of the
+// engine's own classes, their m_ fields):
+//   { "type": "Namespace.TypeName", "fields": { "_speed": 2.5, "_curve": { ... } } }
+// A GameObject (a prefab) names its components instead:
+//   { "type": "UnityEngine.GameObject", "components": [ { "type": "...", "fields": { ... } } ] }
+// A field holding an engine object takes the name of another asset of the same bundle, or an
+// object of the same form as a data file, or null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine {
+  internal static class AssetData {
+    internal const string Extension = ".json";
+
+    internal static Object Read(string file, Type requested, string name, AssetBundle bundle) {
+      JObject data = JObject.Parse(File.ReadAllText(file));
+      Object result = Create(data, requested, name, bundle);
+      return requested.IsInstanceOfType(result) ? result : Placeholder(requested, name);
+    }
+
+    internal static Object Create(JObject data, Type requested, string name, AssetBundle bundle) {
+      Type type = FindType((string)data["type"]) ?? requested;
+      if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
+        var gameObject = new GameObject(name);
+        Component first = null;
+        IEnumerable<JObject> components = data["components"]?.Children<JObject>() ?? Enumerable.Empty<JObject>();
+        if (type != typeof(GameObject))
+          components = new[] { data }.Concat(components);
+        foreach (JObject component in components) {
+          Type componentType = FindType((string)component["type"]);
+          if (componentType == null) continue;
+          Component added = gameObject.AddComponent(componentType);
+          Populate(added, component["fields"] as JObject, bundle);
+          first = first ?? added;
+        }
+        return type == typeof(GameObject) ? gameObject : (Object)first;
+      }
+      Object result = Placeholder(type, name);
+      Populate(result, data["fields"] as JObject, bundle);
+      return result;
+    }
+
+    /// <summary>A blank object of the type: a new ScriptableObject, GameObject, component on a new GameObject...</summary>
+    internal static Object Placeholder(Type type, string name) {
+      Object result;
+      if (type == typeof(Object) || type == typeof(GameObject)) result = new GameObject(name);
+      else if (typeof(Component).IsAssignableFrom(type)) result = new GameObject(name).AddComponent(type);
+      else if (typeof(ScriptableObject).IsAssignableFrom(type)) result = ScriptableObject.CreateInstance(type);
+      else if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+        result = (Object)Activator.CreateInstance(type, true);
+      else result = (Object)RuntimeHelpers.GetUninitializedObject(type);
+      result.name = name;
+      return result;
+    }
+
+    private static void Populate(object target, JObject fields, AssetBundle bundle) {
+      if (fields == null) return;
+      var serializer = JsonSerializer.Create(new JsonSerializerSettings {
+        ContractResolver = FieldsResolver.Instance,
+        Converters = { new ObjectReferenceConverter(bundle) },
+        ObjectCreationHandling = ObjectCreationHandling.Replace,
+      });
+      using (var reader = fields.CreateReader())
+        serializer.Populate(reader, target);
+    }
+
+    internal static Type FindType(string name) {
+      if (string.IsNullOrEmpty(name)) return null;
+      Type found = null;
+      foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()) {
+        Type type = assembly.GetType(name, false);
+        if (type != null) return type;
+        if (found == null && !assembly.IsDynamic) {
+          try {
+            found = assembly.GetTypes().FirstOrDefault(t => t.Name == name);
+          } catch (ReflectionTypeLoadException) {
+          }
+        }
+      }
+      return found;
+    }
+
+    // The engine's serialized fields: public ones and those marked [SerializeField], not
+    // [NonSerialized], up the class chain; properties are not serialized.
+    private class FieldsResolver : DefaultContractResolver {
+      internal static readonly FieldsResolver Instance = new FieldsResolver();
+
+      protected override List<MemberInfo> GetSerializableMembers(Type objectType) {
+        var members = new List<MemberInfo>();
+        var names = new HashSet<string>();
+        for (Type type = objectType; type != null && type != typeof(object) && type != typeof(Object); type = type.BaseType) {
+          foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+            if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly || !names.Add(field.Name)) continue;
+            if (field.IsPublic || field.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField") ||
+                (type.Assembly == typeof(Object).Assembly && field.Name.StartsWith("m_")))
+              members.Add(field);
+          }
+        }
+        return members;
+      }
+
+      protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization) {
+        JsonProperty property = base.CreateProperty(member, memberSerialization);
+        property.Readable = true;
+        property.Writable = true;
+        return property;
+      }
+    }
+
+    private class ObjectReferenceConverter : JsonConverter {
+      private readonly AssetBundle _bundle;
+
+      internal ObjectReferenceConverter(AssetBundle bundle) {
+        _bundle = bundle;
+      }
+
+      public override bool CanConvert(Type objectType) {
+        return typeof(Object).IsAssignableFrom(objectType);
+      }
+
+      public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {
+        JToken token = JToken.Load(reader);
+        if (token.Type == JTokenType.Null) return null;
+        if (token.Type == JTokenType.String) {
+          string name = (string)token;
+          return _bundle != null ? _bundle.LoadAsset(name, objectType) : Placeholder(objectType, name);
+        }
+        return Create((JObject)token, objectType, (string)token["name"] ?? objectType.Name, _bundle);
+      }
+
+      public override bool CanWrite => false;
+
+      public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) {
+        throw new NotSupportedException();
+      }
+    }
+  }
+}

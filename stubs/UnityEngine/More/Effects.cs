@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine (UnityEngine): particles, audio, text meshes and lights. Plain:
+// values kept, nothing drawn or heard; playing only marks the component as playing.
+namespace UnityEngine {
+  public class ParticleSystem : Component {
+    public bool isPlaying { get; private set; }
+
+    public void Play() {
+      isPlaying = true;
+    }
+
+    public void Stop() {
+      isPlaying = false;
+    }
+  }
+
+  public class AudioSource : Behaviour {
+    public float pitch { get; set; } = 1f;
+    public bool isPlaying { get; private set; }
+
+    public void Play() {
+      isPlaying = true;
+    }
+
+    public void Stop() {
+      isPlaying = false;
+    }
+  }
+
+  public class AudioListener : Behaviour {
+    public static bool pause { get; set; }
+  }
+
+  public class TextMesh : Component {
+    public string text { get; set; } = "";
+    public Color color { get; set; } = Color.white;
+  }
+
+  public class Light : Behaviour {
+  }
+
+  public static class RenderSettings {
+    public static Light sun { get; set; }
+  }
+}

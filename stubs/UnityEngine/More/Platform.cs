@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine (UnityEngine): the Android Java bridge, quality settings and
+// loading priorities. Plain: there is no Java machine here, so the bridge's objects are inert:
+// a call does nothing and answers the type's default value (an inert object for a Java object).
+using System;
+
+namespace UnityEngine {
+  public class AndroidJavaObject : IDisposable {
+    public AndroidJavaObject(string className, params object[] args) {
+      ClassName = className;
+    }
+
+    internal string ClassName { get; }
+
+    public void Call(string methodName, params object[] args) {
+    }
+
+    public ReturnType Call<ReturnType>(string methodName, params object[] args) => Answer<ReturnType>();
+
+    public void CallStatic(string methodName, params object[] args) {
+    }
+
+    public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Answer<ReturnType>();
+
+    public FieldType Get<FieldType>(string fieldName) => Answer<FieldType>();
+
+    public FieldType GetStatic<FieldType>(string fieldName) => Answer<FieldType>();
+
+    public void Dispose() {
+    }
+
+    private static T Answer<T>() {
+      if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject("java.lang.Object");
+      return default(T);
+    }
+  }
+
+  public class AndroidJavaClass : AndroidJavaObject {
+    public AndroidJavaClass(string className) : base(className) {
+    }
+  }
+
+  public enum ThreadPriority {
+    Low = 0,
+    BelowNormal = 1,
+    Normal = 2,
+    High = 4,
+  }
+
+  public static class QualitySettings {
+    public static int GetQualityLevel() => _level;
+
+    public static void SetQualityLevel(int index, bool applyExpensiveChanges) {
+      _level = index;
+    }
+
+    private static int _level;
+  }
+}

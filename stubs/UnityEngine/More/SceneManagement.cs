@@ -1,0 +1,130 @@
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes. Plain: scenes are not
+// written, so loading one makes an empty scene of that name; a scene holds the root GameObjects
+// made while it was the active one or moved into it. Loads finish at once.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement {
+  public enum LoadSceneMode {
+    Single = 0,
+    Additive = 1,
+  }
+
+  public struct Scene : IEquatable<Scene> {
+    internal readonly SceneData Data;
+
+    internal Scene(SceneData data) {
+      Data = data;
+    }
+
+    public string name => Data?.Name;
+    public bool isLoaded => Data != null && Data.Loaded;
+    public int buildIndex => -1;
+    public bool IsValid() => Data != null;
+
+    public GameObject[] GetRootGameObjects() {
+      if (!isLoaded) throw new ArgumentException("The scene is not loaded.");
+      return SceneManager.RootsOf(Data);
+    }
+
+    public bool Equals(Scene other) => Data == other.Data;
+    public override bool Equals(object obj) => obj is Scene other && Equals(other);
+    public override int GetHashCode() => Data == null ? 0 : Data.GetHashCode();
+    public static bool operator ==(Scene a, Scene b) => a.Data == b.Data;
+    public static bool operator !=(Scene a, Scene b) => a.Data != b.Data;
+  }
+
+  internal class SceneData {
+    internal string Name;
+    internal bool Loaded = true;
+  }
+
+  public static class SceneManager {
+    private static readonly List<SceneData> _scenes = new List<SceneData>();
+    private static SceneData _active;
+    // The scene each GameObject was put in; one not in the table belongs to the scene active
+    // when it was first seen (see Claim).
+    private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, SceneData> _owner =
+      new System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, SceneData>();
+
+    public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+    public static event UnityAction<Scene> sceneUnloaded;
+
+    public static int sceneCount => _scenes.Count;
+
+    public static Scene GetActiveScene() {
+      return new Scene(_active);
+    }
+
+    public static bool SetActiveScene(Scene scene) {
+      if (!scene.isLoaded) return false;
+      ClaimAll();
+      _active = scene.Data;
+      return true;
+    }
+
+    public static Scene GetSceneByName(string name) {
+      return new Scene(_scenes.FirstOrDefault(s => s.Name == name));
+    }
+
+    public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) {
+      ClaimAll();
+      if (mode == LoadSceneMode.Single) {
+        foreach (SceneData old in _scenes.ToList()) Unload(old);
+      }
+      var data = new SceneData { Name = sceneName };
+      _scenes.Add(data);
+      if (_active == null || mode == LoadSceneMode.Single) _active = data;
+      sceneLoaded?.Invoke(new Scene(data), mode);
+    }
+
+    public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) {
+      LoadScene(sceneName, mode);
+      var operation = new AsyncOperation();
+      AssetRequests.Finish(operation);
+      return operation;
+    }
+
+    public static AsyncOperation UnloadSceneAsync(string sceneName) {
+      SceneData data = _scenes.FirstOrDefault(s => s.Name == sceneName);
+      if (data == null) throw new ArgumentException("Scene to unload is invalid");
+      ClaimAll();
+      Unload(data);
+      var operation = new AsyncOperation();
+      AssetRequests.Finish(operation);
+      return operation;
+    }
+
+    public static void MoveGameObjectToScene(GameObject go, Scene scene) {
+      if (go == null || !scene.isLoaded) throw new ArgumentException("The object or the scene is not valid.");
+      ClaimAll();
+      _owner.AddOrUpdate(go, scene.Data);
+    }
+
+    internal static GameObject[] RootsOf(SceneData scene) {
+      ClaimAll();
+      return GameObject.s_All.ToArray().Where(g => g.transform.parent == null && _owner.TryGetValue(g, out SceneData s) && s == scene).ToArray();
+    }
+
+    // Objects marked DontDestroyOnLoad outlive their scene.
+    private static void Unload(SceneData data) {
+      foreach (GameObject root in RootsOf(data)) {
+        if (!root.m_DontDestroyOnLoad) Object.Destroy(root);
+      }
+      data.Loaded = false;
+      _scenes.Remove(data);
+      if (_active == data) _active = _scenes.FirstOrDefault();
+      sceneUnloaded?.Invoke(new Scene(data));
+    }
+
+    // Objects made since the last look belong to the scene active now.
+    private static void ClaimAll() {
+      if (_active == null) return;
+      foreach (GameObject go in GameObject.s_All.ToArray()) {
+        if (!_owner.TryGetValue(go, out _)) _owner.Add(go, _active);
+      }
+    }
+  }
+}

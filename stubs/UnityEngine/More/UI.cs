@@ -1,0 +1,161 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI): the components keep their values and draw
+// nothing. A Button's onClick really invokes its listeners when it is pressed (OnPointerClick),
+// and a ScrollRect's onValueChanged when its position changes.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI {
+  [RequireComponent(typeof(RectTransform))]
+  public abstract class Graphic : UIBehaviour {
+    private Material _material;
+
+    public virtual Color color { get; set; } = Color.white;
+    public RectTransform rectTransform => transform as RectTransform;
+
+    /// <summary>The graphic's own material, made blank on first use.</summary>
+    public virtual Material material {
+      get => _material ?? (_material = new Material((Shader)null));
+      set => _material = value;
+    }
+
+    protected virtual void OnPopulateMesh(VertexHelper vh) {
+      vh.Clear();
+    }
+  }
+
+  public abstract class MaskableGraphic : Graphic {
+  }
+
+  public class Text : MaskableGraphic {
+    public virtual string text { get; set; } = "";
+    public int fontSize { get; set; } = 14;
+    public FontStyle fontStyle { get; set; }
+  }
+
+  public class Image : MaskableGraphic {
+    public enum Type {
+      Simple = 0,
+      Sliced = 1,
+      Tiled = 2,
+      Filled = 3,
+    }
+
+    private float _fillAmount = 1f;
+
+    public Sprite sprite { get; set; }
+    public Type type { get; set; }
+
+    public float fillAmount {
+      get => _fillAmount;
+      set => _fillAmount = Mathf.Clamp01(value);
+    }
+  }
+
+  public class Selectable : UIBehaviour {
+    public bool interactable { get; set; } = true;
+
+    public virtual bool IsInteractable() => interactable;
+  }
+
+  public class Button : Selectable, IPointerClickHandler {
+    public class ButtonClickedEvent : UnityEvent {
+    }
+
+    public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+    /// <summary>A press: onClick's listeners run when the button is active and interactable.</summary>
+    public virtual void OnPointerClick(PointerEventData eventData) {
+      if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
+      if (!IsActive() || !IsInteractable()) return;
+      onClick.Invoke();
+    }
+  }
+
+  public class Slider : Selectable {
+    public float minValue { get; set; } = 0f;
+    public float maxValue { get; set; } = 1f;
+
+    private float _value;
+
+    public float value {
+      get => _value;
+      set => _value = Mathf.Clamp(value, minValue, maxValue);
+    }
+  }
+
+  [RequireComponent(typeof(RectTransform))]
+  public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler {
+    public class ScrollRectEvent : UnityEvent<Vector2> {
+    }
+
+    private Vector2 _normalizedPosition;
+
+    public RectTransform content { get; set; }
+    public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+
+    public Vector2 normalizedPosition {
+      get => _normalizedPosition;
+      set {
+        if (_normalizedPosition.x == value.x && _normalizedPosition.y == value.y) return;
+        _normalizedPosition = value;
+        onValueChanged.Invoke(value);
+      }
+    }
+
+    public float verticalNormalizedPosition {
+      get => _normalizedPosition.y;
+      set => normalizedPosition = new Vector2(_normalizedPosition.x, value);
+    }
+
+    public virtual void OnBeginDrag(PointerEventData eventData) {
+    }
+
+    public virtual void OnDrag(PointerEventData eventData) {
+    }
+
+    public virtual void OnEndDrag(PointerEventData eventData) {
+    }
+
+    public virtual void OnScroll(PointerEventData eventData) {
+    }
+  }
+
+  public class InputField : Selectable {
+    public string text { get; set; } = "";
+    public bool isFocused { get; private set; }
+
+    public void ActivateInputField() {
+      isFocused = true;
+    }
+  }
+
+  public class VertexHelper {
+    public void Clear() {
+    }
+  }
+
+  public class CanvasScaler : UIBehaviour {
+    public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+    public float matchWidthOrHeight { get; set; }
+  }
+
+  [RequireComponent(typeof(RectTransform))]
+  public abstract class LayoutGroup : UIBehaviour {
+  }
+
+  public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup {
+  }
+
+  public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup {
+  }
+
+  public class GridLayoutGroup : LayoutGroup {
+  }
+
+  public class Shadow : UIBehaviour {
+    public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
+  }
+
+  public class Outline : Shadow {
+  }
+}
