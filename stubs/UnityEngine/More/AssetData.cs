@@ -6,7 +6,7 @@
 // A GameObject (a prefab) names its components instead:
 //   { "type": "UnityEngine.GameObject", "components": [ { "type": "...", "fields": { ... } } ] }
 // A field holding an engine object takes the name of another asset of the same bundle, or an
-// object of the same form as a data file, or null.
+// object of the same form as a data file, or null. JsonUtility writes by the same rules.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,7 +91,7 @@ namespace UnityEngine {
 
     // The engine's serialized fields: public ones and those marked [SerializeField], not
     // [NonSerialized], up the class chain; properties are not serialized.
-    private class FieldsResolver : DefaultContractResolver {
+    internal class FieldsResolver : DefaultContractResolver {
       internal static readonly FieldsResolver Instance = new FieldsResolver();
 
       protected override List<MemberInfo> GetSerializableMembers(Type objectType) {
@@ -142,6 +142,14 @@ namespace UnityEngine {
       public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) {
         throw new NotSupportedException();
       }
+    }
+  }
+
+  public static class JsonUtility {
+    /// <summary>The object's serialized fields (public ones and [SerializeField] ones) as JSON.</summary>
+    public static string ToJson(object obj) {
+      if (obj == null) return "";
+      return JsonConvert.SerializeObject(obj, new JsonSerializerSettings { ContractResolver = AssetData.FieldsResolver.Instance });
     }
   }
 }

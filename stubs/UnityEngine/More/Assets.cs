@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): assets. Plain: a bundle is a folder, an asset is a
 // data file in it (see AssetData), Resources is the folder Assets/Resources; an asset with no data
-// file is a blank placeholder of the requested type. Loads finish at once.
+// file is a blank placeholder of the requested type. An asynchronous load finishes at the next
+// frame of the player loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,8 +64,7 @@ namespace UnityEngine {
 
     public static AssetBundleCreateRequest LoadFromFileAsync(string path) {
       var request = new AssetBundleCreateRequest();
-      request.assetBundle = LoadFromFile(path);
-      AssetRequests.Finish(request);
+      request.CompleteLater(() => request.assetBundle = LoadFromFile(path));
       return request;
     }
 
@@ -82,8 +82,9 @@ namespace UnityEngine {
       return Find(name) != null;
     }
 
+    /// <summary>The asset of whatever type its data file names; with none, a blank GameObject.</summary>
     public Object LoadAsset(string name) {
-      return LoadAsset(name, typeof(GameObject));
+      return LoadAsset(name, typeof(Object));
     }
 
     public T LoadAsset<T>(string name) where T : Object {
@@ -132,17 +133,4 @@ namespace UnityEngine {
     public AssetBundle assetBundle { get; internal set; }
   }
 
-  public class AssetBundleRequest : AsyncOperation {
-    public Object asset { get; internal set; }
-  }
-
-  public class ResourceRequest : AsyncOperation {
-    public Object asset { get; internal set; }
-  }
-
-  internal static class AssetRequests {
-    internal static void Finish(AsyncOperation operation) {
-      operation.Finish();
-    }
-  }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes. Plain: scenes are not
 // written, so loading one makes an empty scene of that name; a scene holds the root GameObjects
-// made while it was the active one or moved into it. Loads finish at once.
+// made while it was the active one or moved into it. An asynchronous load or unload happens at
+// the next frame of the player loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,19 +82,19 @@ namespace UnityEngine.SceneManagement {
     }
 
     public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) {
-      LoadScene(sceneName, mode);
       var operation = new AsyncOperation();
-      AssetRequests.Finish(operation);
+      operation.CompleteLater(() => LoadScene(sceneName, mode));
       return operation;
     }
 
     public static AsyncOperation UnloadSceneAsync(string sceneName) {
       SceneData data = _scenes.FirstOrDefault(s => s.Name == sceneName);
       if (data == null) throw new ArgumentException("Scene to unload is invalid");
-      ClaimAll();
-      Unload(data);
       var operation = new AsyncOperation();
-      AssetRequests.Finish(operation);
+      operation.CompleteLater(() => {
+        ClaimAll();
+        Unload(data);
+      });
       return operation;
     }
 
