@@ -22,9 +22,6 @@ namespace UnityEngine {
 
   public class AnimationClip : Object {
     private AnimationEvent[] m_Events = new AnimationEvent[0];
-    private float m_Length;
-
-    public float length => m_Length;
 
     public AnimationEvent[] events {
       get => (AnimationEvent[])m_Events.Clone();
@@ -72,16 +69,10 @@ namespace UnityEngine {
     internal int _nameHash;
     internal int _tagHash;
 
-    public int shortNameHash => _nameHash;
-    public float normalizedTime => 0f;
-    public bool IsName(string name) => Animator.StringToHash(name) == _nameHash;
     public bool IsTag(string tag) => Animator.StringToHash(tag) == _tagHash;
   }
 
   public abstract class StateMachineBehaviour : ScriptableObject {
-    public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-    }
-
     public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
     }
   }
@@ -113,8 +104,6 @@ namespace UnityEngine {
     public void SetFloat(int id, float value) => _parameters[id] = value;
     public float GetFloat(string name) => GetFloat(StringToHash(name));
     public float GetFloat(int id) => _parameters.TryGetValue(id, out object value) && value is float f ? f : 0f;
-    public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-    public void SetInteger(int id, int value) => _parameters[id] = value;
 
     public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) {
       Play(StringToHash(stateName), layer, normalizedTime);

@@ -20,10 +20,6 @@ namespace UnityEngine {
     public void Play() {
       isPlaying = true;
     }
-
-    public void Stop() {
-      isPlaying = false;
-    }
   }
 
   public class AudioListener : Behaviour {

@@ -6,32 +6,20 @@ namespace UnityEngine {
   public struct RaycastHit {
     public Vector3 point { get; set; }
     public Vector3 normal { get; set; }
-    public float distance { get; set; }
-    public Collider collider => null;
-    public Transform transform => null;
   }
 
   public struct LayerMask {
     private static readonly string[] _builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
-    public int value { get; set; }
-
     /// <summary>The engine's built-in layers only; other names count for nothing.</summary>
     public static int GetMask(params string[] layerNames) {
       int mask = 0;
       foreach (string layerName in layerNames) {
-        int layer = NameToLayer(layerName);
+        int layer = layerName == null ? -1 : Array.IndexOf(_builtIn, layerName);
         if (layer >= 0) mask |= 1 << layer;
       }
       return mask;
     }
-
-    public static int NameToLayer(string layerName) {
-      return layerName == null ? -1 : Array.IndexOf(_builtIn, layerName);
-    }
-
-    public static implicit operator int(LayerMask mask) => mask.value;
-    public static implicit operator LayerMask(int value) => new LayerMask { value = value };
   }
 
   /// <summary>Nothing is simulated, so no query hits anything.</summary>
@@ -48,24 +36,13 @@ namespace UnityEngine {
   }
 
   public class Collider : Component {
-    public bool enabled { get; set; } = true;
-    public bool isTrigger { get; set; }
   }
 
   public class BoxCollider : Collider {
-    public Vector3 center { get; set; }
     public Vector3 size { get; set; } = Vector3.one;
   }
 
   public class SphereCollider : Collider {
-    public Vector3 center { get; set; }
-    public float radius { get; set; } = 0.5f;
-  }
-
-  public class CapsuleCollider : Collider {
-    public Vector3 center { get; set; }
-    public float radius { get; set; } = 0.5f;
-    public float height { get; set; } = 2f;
   }
 
   public class MeshCollider : Collider {

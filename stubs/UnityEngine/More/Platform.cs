@@ -47,8 +47,6 @@ namespace UnityEngine {
   }
 
   public static class QualitySettings {
-    public static int GetQualityLevel() => _level;
-
     public static void SetQualityLevel(int index, bool applyExpensiveChanges) {
       _level = index;
     }

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): cameras, renderers, meshes, materials, shaders,
-// textures and sprites. Plain: values are kept and nothing is drawn; a camera's projections are
-// computed simply from its transform, field of view and the screen size.
+// Stand-in for the Unity engine (UnityEngine): cameras, renderers, meshes, materials, textures
+// and sprites. Plain: values are kept and nothing is drawn; a camera projects simply,
+// from its transform, field of view and the screen size.
 using System;
 using System.Collections.Generic;
 
@@ -26,77 +26,33 @@ namespace UnityEngine {
     }
 
     public float fieldOfView { get; set; } = 60f;
-    public bool orthographic { get; set; }
     public float orthographicSize { get; set; } = 5f;
     public float nearClipPlane { get; set; } = 0.3f;
-    public float farClipPlane { get; set; } = 1000f;
     public float depth { get; set; }
-    public Color backgroundColor { get; set; }
     public RenderTexture targetTexture { get; set; }
-    public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
     public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
     public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
     public float aspect => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
 
-    // Half the view's size at distance 1 from the camera (perspective) or in all (orthographic).
-    private Vector2 HalfExtent(float distance) {
-      float halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
-      return new Vector2(halfHeight * aspect, halfHeight);
-    }
+    // Half the view's height at distance 1 from the camera.
+    private float HalfHeight => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
-    public Vector3 WorldToViewportPoint(Vector3 position) {
-      Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-      Vector2 half = HalfExtent(orthographic ? 1f : local.z);
-      if (half.x == 0f || half.y == 0f) return new Vector3(0.5f, 0.5f, local.z);
-      return new Vector3(0.5f + 0.5f * local.x / half.x, 0.5f + 0.5f * local.y / half.y, local.z);
-    }
-
+    /// <summary>A perspective projection: pixels from the bottom left, z the distance along the view.</summary>
     public Vector3 WorldToScreenPoint(Vector3 position) {
-      Vector3 viewport = WorldToViewportPoint(position);
-      return new Vector3(viewport.x * pixelWidth, viewport.y * pixelHeight, viewport.z);
+      Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+      float halfHeight = HalfHeight * local.z;
+      if (halfHeight == 0f) return new Vector3(0.5f * pixelWidth, 0.5f * pixelHeight, local.z);
+      float x = 0.5f + 0.5f * local.x / (halfHeight * aspect);
+      float y = 0.5f + 0.5f * local.y / halfHeight;
+      return new Vector3(x * pixelWidth, y * pixelHeight, local.z);
     }
 
-    public Vector3 ViewportToWorldPoint(Vector3 position) {
-      Vector2 half = HalfExtent(orthographic ? 1f : position.z);
-      var local = new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z);
-      return transform.position + transform.rotation * local;
-    }
-
-    public Vector3 ScreenToWorldPoint(Vector3 position) {
-      return ViewportToWorldPoint(ScreenToViewport(position));
-    }
-
-    public Ray ViewportPointToRay(Vector3 position) {
-      if (orthographic) {
-        Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-        return new Ray(origin, transform.rotation * Vector3.forward);
-      }
-      Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
-      return new Ray(transform.position, far - transform.position);
-    }
-
+    /// <summary>From the camera through the screen point.</summary>
     public Ray ScreenPointToRay(Vector3 position) {
-      return ViewportPointToRay(ScreenToViewport(position));
-    }
-
-    private Vector3 ScreenToViewport(Vector3 position) {
-      return new Vector3(pixelWidth == 0 ? 0f : position.x / pixelWidth, pixelHeight == 0 ? 0f : position.y / pixelHeight, position.z);
-    }
-  }
-
-  public class Shader : Object {
-    private static readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
-
-    /// <summary>A shader of that name: nothing is drawn, so every name is found.</summary>
-    public static Shader Find(string name) {
-      return new Shader { name = name };
-    }
-
-    public static int PropertyToID(string name) {
-      lock (_ids) {
-        if (!_ids.TryGetValue(name, out int id)) _ids[name] = id = _ids.Count + 1;
-        return id;
-      }
+      float x = pixelWidth == 0 ? 0f : position.x / pixelWidth;
+      float y = pixelHeight == 0 ? 0f : position.y / pixelHeight;
+      var local = new Vector3((x - 0.5f) * 2f * HalfHeight * aspect, (y - 0.5f) * 2f * HalfHeight, 1f);
+      return new Ray(transform.position, transform.rotation * local);
     }
   }
 
@@ -110,17 +66,9 @@ namespace UnityEngine {
   public class Material : Object {
     private readonly ShaderProperties _properties = new ShaderProperties();
 
-    public Material(Shader shader) {
-      this.shader = shader;
+    internal Material() {
     }
 
-    public Material(Material source) {
-      shader = source.shader;
-      renderQueue = source.renderQueue;
-      foreach (KeyValuePair<string, object> pair in source._properties.Values) _properties.Values[pair.Key] = pair.Value;
-    }
-
-    public Shader shader { get; set; }
     public int renderQueue { get; set; } = 2000;
 
     public Color color {
@@ -128,16 +76,9 @@ namespace UnityEngine {
       set => SetColor("_Color", value);
     }
 
-    public Texture mainTexture {
-      get => _properties.Get<Texture>("_MainTex", null);
-      set => SetTexture("_MainTex", value);
-    }
-
     public void SetColor(string name, Color value) => _properties.Values[name] = value;
     public Color GetColor(string name) => _properties.Get(name, Color.white);
     public void SetFloat(string name, float value) => _properties.Values[name] = value;
-    public float GetFloat(string name) => _properties.Get(name, 0f);
-    public void SetInt(string name, int value) => _properties.Values[name] = (float)value;
     public void SetTexture(string name, Texture value) => _properties.Values[name] = value;
     public void SetTextureOffset(string name, Vector2 value) => _properties.Values[name + "_ST.offset"] = value;
   }
@@ -146,9 +87,6 @@ namespace UnityEngine {
     private readonly ShaderProperties _properties = new ShaderProperties();
 
     public void SetColor(string name, Color value) => _properties.Values[name] = value;
-    public Color GetColor(string name) => _properties.Get(name, Color.clear);
-    public void SetFloat(string name, float value) => _properties.Values[name] = value;
-    public float GetFloat(string name) => _properties.Get(name, 0f);
 
     internal void CopyFrom(MaterialPropertyBlock other) {
       _properties.Values.Clear();
@@ -157,20 +95,14 @@ namespace UnityEngine {
   }
 
   public class Renderer : Component {
-    private Material[] _materials = { new Material((Shader)null) };
+    private Material[] _materials = { new Material() };
     private readonly MaterialPropertyBlock _block = new MaterialPropertyBlock();
 
     public bool enabled { get; set; } = true;
-    public bool isVisible => false;
 
     public Material material {
       get => _materials.Length > 0 ? _materials[0] : null;
       set => _materials = new[] { value };
-    }
-
-    public Material sharedMaterial {
-      get => material;
-      set => material = value;
     }
 
     public Material[] materials {
@@ -190,8 +122,6 @@ namespace UnityEngine {
   }
 
   public class SpriteRenderer : Renderer {
-    public Sprite sprite { get; set; }
-    public Color color { get; set; } = Color.white;
   }
 
   public class LineRenderer : Renderer {
@@ -215,9 +145,6 @@ namespace UnityEngine {
   }
 
   public class TrailRenderer : Renderer {
-    public float time { get; set; } = 5f;
-    public bool emitting { get; set; } = true;
-
     public void Clear() {
     }
   }
@@ -227,7 +154,6 @@ namespace UnityEngine {
 
     public Vector3[] vertices { get; set; } = new Vector3[0];
     public int[] triangles { get; set; } = new int[0];
-    public Vector3[] normals { get; set; } = new Vector3[0];
     public Color[] colors { get; set; } = new Color[0];
 
     public Vector2[] uv {
@@ -238,17 +164,13 @@ namespace UnityEngine {
     public void SetUVs(int channel, List<Vector2> uvs) => _uvChannels[channel] = new List<Vector2>(uvs);
     public void SetColors(List<Color> inColors) => colors = inColors.ToArray();
 
-    /// <summary>Nothing is lit: one normal per vertex, facing up.</summary>
+    /// <summary>Nothing is lit, so there are no normals to compute.</summary>
     public void RecalculateNormals() {
-      var result = new Vector3[vertices.Length];
-      for (int i = 0; i < result.Length; i++) result[i] = Vector3.up;
-      normals = result;
     }
 
     public void Clear() {
       vertices = new Vector3[0];
       triangles = new int[0];
-      normals = new Vector3[0];
       colors = new Color[0];
       Array.Clear(_uvChannels, 0, _uvChannels.Length);
     }
@@ -269,7 +191,6 @@ namespace UnityEngine {
   public enum TextureFormat {
     ARGB32 = 5,
     RGBA32 = 4,
-    RGB24 = 3,
   }
 
   public class Texture : Object {
@@ -285,20 +206,13 @@ namespace UnityEngine {
 
     public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) {
       Resize(width, height);
-      format = textureFormat;
     }
 
     private Texture2D() : this(1, 1) {
     }
 
-    public TextureFormat format { get; }
-
     public void SetPixel(int x, int y, Color color) {
       if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = color;
-    }
-
-    public Color GetPixel(int x, int y) {
-      return width == 0 || height == 0 ? Color.clear : _pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
     }
 
     public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) {
@@ -340,10 +254,7 @@ namespace UnityEngine {
     public RenderTexture(int width, int height, int depth) {
       this.width = width;
       this.height = height;
-      this.depth = depth;
     }
-
-    public int depth { get; set; }
   }
 
   public class Sprite : Object {
@@ -352,18 +263,10 @@ namespace UnityEngine {
     }
 
     public Texture2D texture { get; private set; }
-    public Rect rect { get; private set; }
-    public Vector2 pivot { get; private set; }
-    public float pixelsPerUnit { get; private set; } = 100f;
 
-    /// <summary>A sprite over the part rect of the texture; pivot is given relative to rect.</summary>
+    /// <summary>A sprite over the texture; nothing is drawn, so the part and pivot are not kept.</summary>
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) {
-      return new Sprite {
-        texture = texture,
-        rect = rect,
-        pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-        pixelsPerUnit = pixelsPerUnit,
-      };
+      return new Sprite { texture = texture };
     }
   }
 }

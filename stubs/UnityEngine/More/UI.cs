@@ -14,7 +14,7 @@ namespace UnityEngine.UI {
 
     /// <summary>The graphic's own material, made blank on first use.</summary>
     public virtual Material material {
-      get => _material ?? (_material = new Material((Shader)null));
+      get => _material ?? (_material = new Material());
       set => _material = value;
     }
 
@@ -28,22 +28,12 @@ namespace UnityEngine.UI {
 
   public class Text : MaskableGraphic {
     public virtual string text { get; set; } = "";
-    public int fontSize { get; set; } = 14;
-    public FontStyle fontStyle { get; set; }
   }
 
   public class Image : MaskableGraphic {
-    public enum Type {
-      Simple = 0,
-      Sliced = 1,
-      Tiled = 2,
-      Filled = 3,
-    }
-
     private float _fillAmount = 1f;
 
     public Sprite sprite { get; set; }
-    public Type type { get; set; }
 
     public float fillAmount {
       get => _fillAmount;
