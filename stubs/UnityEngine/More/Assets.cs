@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): assets. Plain: a bundle is a folder, an asset is a
-// data file in it (see AssetData), Resources is the folder Assets/Resources; an asset with no data
-// file is a blank placeholder of the requested type. An asynchronous load finishes at the next
-// frame of the player loop.
+// data file in it (see AssetData), Resources is the folder Resources under Application.dataPath;
+// an asset with no data file is a blank placeholder of the requested type. An asynchronous load
+// finishes at the next frame of the player loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +17,6 @@ namespace UnityEngine {
   }
 
   public static class Resources {
-    // Relative to the working directory, like the project's own "Assets/Resources/..." paths.
     internal static string Root => Path.Combine(Application.dataPath, "Resources");
 
     public static T Load<T>(string path) where T : Object {

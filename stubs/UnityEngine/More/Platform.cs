@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): the Android Java bridge, quality settings and
-// loading priorities. Plain: there is no Java machine here, so the bridge's objects are inert:
+// Stand-in for the Unity engine (UnityEngine): the Android Java bridge and quality settings.
+// Plain: there is no Java machine here, so the bridge's objects are inert:
 // a call does nothing and answers the type's default value (an inert object for a Java object).
 using System;
 
@@ -37,13 +37,6 @@ namespace UnityEngine {
   public class AndroidJavaClass : AndroidJavaObject {
     public AndroidJavaClass(string className) : base(className) {
     }
-  }
-
-  public enum ThreadPriority {
-    Low = 0,
-    BelowNormal = 1,
-    Normal = 2,
-    High = 4,
   }
 
   public static class QualitySettings {
