@@ -52,6 +52,7 @@ namespace UnityEngine {
   public class Rigidbody : Component {
     public Vector3 velocity { get; set; }
     public bool isKinematic { get; set; }
+    public bool detectCollisions { get; set; } = true;
   }
 
   public struct ClothSphereColliderPair {

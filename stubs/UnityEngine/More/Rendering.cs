@@ -150,18 +150,21 @@ namespace UnityEngine {
   }
 
   public class Mesh : Object {
-    private readonly List<Vector2>[] _uvChannels = new List<Vector2>[8];
+    // Each uv channel keeps the list it was given (of Vector2 or Vector4).
+    private readonly System.Collections.IList[] _uvChannels = new System.Collections.IList[8];
 
     public Vector3[] vertices { get; set; } = new Vector3[0];
+    public Vector4[] tangents { get; set; } = new Vector4[0];
     public int[] triangles { get; set; } = new int[0];
     public Color[] colors { get; set; } = new Color[0];
 
     public Vector2[] uv {
-      get => (_uvChannels[0] ?? new List<Vector2>()).ToArray();
+      get => _uvChannels[0] is List<Vector2> uvs ? uvs.ToArray() : new Vector2[0];
       set => _uvChannels[0] = new List<Vector2>(value ?? new Vector2[0]);
     }
 
     public void SetUVs(int channel, List<Vector2> uvs) => _uvChannels[channel] = new List<Vector2>(uvs);
+    public void SetUVs(int channel, List<Vector4> uvs) => _uvChannels[channel] = new List<Vector4>(uvs);
     public void SetColors(List<Color> inColors) => colors = inColors.ToArray();
 
     /// <summary>Nothing is lit, so there are no normals to compute.</summary>
@@ -170,6 +173,7 @@ namespace UnityEngine {
 
     public void Clear() {
       vertices = new Vector3[0];
+      tangents = new Vector4[0];
       triangles = new int[0];
       colors = new Color[0];
       Array.Clear(_uvChannels, 0, _uvChannels.Length);
