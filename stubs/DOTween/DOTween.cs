@@ -2,6 +2,7 @@
 // Complete) and the list of playing tweens that the player loop advances each frame.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -22,6 +23,48 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
             return Add(new ValueTweener<int>(getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * t), (a, b) => a + b));
+        }
+
+        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+        {
+            return Add(new ValueTweener<Color>(getter, setter, endValue, duration, Color.LerpUnclamped, (a, b) => a + b));
+        }
+
+        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
+        {
+            return Add(new ValueTweener<Vector3>(getter, setter, endValue, duration, Vector3.LerpUnclamped, (a, b) => a + b));
+        }
+
+        internal static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
+        {
+            return Add(new ValueTweener<Vector2>(getter, setter, endValue, duration, Vector2.LerpUnclamped, (a, b) => a + b));
+        }
+
+        /// <summary>
+        /// Shakes the value around where it was at the start, about vibrato times a second within
+        /// strength on each axis (narrowing to nothing when fadeOut is set), and ends on the start.
+        /// </summary>
+        public static Tweener Shake(DOGetter<Vector3> getter, DOSetter<Vector3> setter, float duration, Vector3 strength,
+            int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        {
+            int steps = Math.Max(2, (int)(vibrato * duration));
+            var offsets = new Vector3[steps + 1];
+            for (int i = 0; i < steps; ++i)
+            {
+                float scale = fadeOut ? 1f - (float)i / steps : 1f;
+                offsets[i] = new Vector3(
+                    UnityEngine.Random.Range(-strength.x, strength.x),
+                    UnityEngine.Random.Range(-strength.y, strength.y),
+                    UnityEngine.Random.Range(-strength.z, strength.z)) * scale;
+            }
+            offsets[0] = Vector3.zero;
+            offsets[steps] = Vector3.zero;
+            return Add(new OffsetTweener<Vector3>(getter, setter, duration, (start, t) =>
+            {
+                float at = t * steps;
+                int i = Math.Min(steps - 1, (int)at);
+                return start + Vector3.LerpUnclamped(offsets[i], offsets[i + 1], at - i);
+            }));
         }
 
         /// <summary>
@@ -54,8 +97,11 @@ namespace DG.Tweening
 
         internal static T Add<T>(T tween) where T : Tween
         {
+            if (!DOTweenComponent.EnsureCreated())
+            {
+                Playing.Clear();
+            }
             Playing.Add(tween);
-            DOTweenComponent.EnsureCreated();
             return tween;
         }
 
@@ -75,7 +121,17 @@ namespace DG.Tweening
                 {
                     continue;
                 }
-                tween.Goto(tween.position + deltaTime, true);
+                try
+                {
+                    tween.Goto(tween.position + deltaTime, true);
+                }
+                catch (Exception e)
+                {
+                    // A tween whose target is gone is dropped, not left to fail every frame.
+                    Debug.LogException(e);
+                    tween.Kill(false);
+                    continue;
+                }
                 if (tween.IsComplete && tween.autoKill)
                 {
                     tween.Kill(false);
