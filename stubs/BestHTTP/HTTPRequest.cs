@@ -1,5 +1,6 @@
 // Stand-in for BestHTTP's HTTPRequest: a request handed to System.Net.Http. Its Callback gets the
-// response, or a null response when the request fails (no network, refused certificate, ...).
+// response, or a null response when the request fails (no network, refused certificate, ...),
+// in a frame of the player loop.
 // The project's own BestHTTPTypes.cs defines HTTPMethods and OnRequestFinishedDelegate, which this
 // assembly cannot see: MethodType takes any enum value and goes out under its name (Get -> GET),
 // and Callback is an Action of the same shape as OnRequestFinishedDelegate.
@@ -9,7 +10,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using BestHTTP.Authentication;
 
@@ -47,23 +47,15 @@ namespace BestHTTP
         }
 
         /// <summary>
-        /// Sends in the background. The callback runs on the sending thread's synchronization
-        /// context when it has one (the player loop's), else on the thread that finishes.
+        /// Sends in the background; the callback runs in a later frame of the player loop.
         /// </summary>
         public HTTPRequest Send()
         {
-            SynchronizationContext context = SynchronizationContext.Current;
+            HTTPUpdateDelegator.EnsureCreated();
             Task.Run(SendAsync).ContinueWith(task =>
             {
                 HTTPResponse response = task.IsCompletedSuccessfully ? task.Result : null;
-                if (context != null)
-                {
-                    context.Post(_ => Finish(response), null);
-                }
-                else
-                {
-                    Finish(response);
-                }
+                HTTPUpdateDelegator.Enqueue(() => Finish(response));
             });
             return this;
         }
