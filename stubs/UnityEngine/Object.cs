@@ -184,6 +184,9 @@ namespace UnityEngine {
 
     public bool activeSelf => m_ActiveSelf;
 
+    [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+    public bool active { get => activeInHierarchy; set => SetActive(value); }
+
     public bool activeInHierarchy {
       get {
         for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
