@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The engine stand-in's objects and player loop are static: tests that run them share one collection.
-[Collection("Engine")]
+[Collection("PlayerLoop")]
 public class EngineLoopTests {
   static void SetSerialized(object target, string field, object value) =>
     target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
@@ -37,5 +37,25 @@ public class EngineLoopTests {
     Object.Destroy(copy);
     PlayerLoop.Tick(0f);
     Assert.True(copy == null);
+  }
+
+  [Fact]
+  public void CoroutineWrapperDispatchesOnLaterFramesAfterTheDelay() {
+    var wrapper = new CoroutineWrapper("Dispatcher");
+    float nextFrame = -1f, delayed = -1f;
+    float start = Time.time;
+
+    wrapper.DispatchAsync(() => nextFrame = Time.time - start);
+    wrapper.DispatchAsync(() => delayed = Time.time - start, 0.5f);
+    Assert.Equal(-1f, nextFrame);
+
+    PlayerLoop.Tick(0.125f);
+    Assert.Equal(0.125f, nextFrame, 4);
+    Assert.Equal(-1f, delayed);
+
+    PlayerLoop.RunFrames(2, 0.125f);
+    Assert.Equal(-1f, delayed);
+    PlayerLoop.Tick(0.125f);
+    Assert.Equal(0.5f, delayed, 4);
   }
 }
