@@ -67,10 +67,13 @@ namespace UnityEngine {
 
     public Keyframe this[int index] => m_Keys[index];
     public int length => m_Keys.Length;
-    public WrapMode preWrapMode { get; set; } = WrapMode.ClampForever;
-    public WrapMode postWrapMode { get; set; } = WrapMode.ClampForever;
+    WrapMode m_PreInfinity = WrapMode.ClampForever;
+    WrapMode m_PostInfinity = WrapMode.ClampForever;
+    public WrapMode preWrapMode { get => m_PreInfinity; set => m_PreInfinity = value; }
+    public WrapMode postWrapMode { get => m_PostInfinity; set => m_PostInfinity = value; }
 
     public float Evaluate(float time) {
+      if (m_Keys == null) m_Keys = new Keyframe[0];
       int n = m_Keys.Length;
       if (n == 0) return 0f;
       if (n == 1) return m_Keys[0].value;

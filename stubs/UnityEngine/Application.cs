@@ -80,7 +80,7 @@ namespace UnityEngine {
     public static bool isPlaying => true;
     public static bool isMobilePlatform => false;
     public static bool isConsolePlatform => false;
-    public static bool isBatchMode { get; set; } = true;
+    public static bool isBatchMode { get; set; }
     public static bool isFocused { get; private set; } = true;
     public static bool genuine => true;
     public static bool genuineCheckAvailable => false;

@@ -141,7 +141,7 @@ namespace UnityEngine {
         if (!go.activeInHierarchy) continue;
         if (type.IsInstanceOfType(go)) found.Add(go);
         foreach (var c in go.m_Components)
-          if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.m_Enabled)) found.Add(c);
+          if (type.IsInstanceOfType(c)) found.Add(c);
       }
       return found.ToArray();
     }
