@@ -13,7 +13,8 @@ namespace UnityEngine {
   }
 
   public static class Debug {
-    static readonly Thread s_MainThread = Thread.CurrentThread;
+    // The thread that runs the player loop (or, before its first frame, the first to log).
+    internal static Thread s_MainThread = Thread.CurrentThread;
     [ThreadStatic] static int s_Depth;
 
     public static bool isDebugBuild { get; set; } = true;

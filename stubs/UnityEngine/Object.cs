@@ -189,10 +189,31 @@ namespace UnityEngine {
 
     public bool activeInHierarchy {
       get {
-        for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+        Transform root = m_Transform;
+        for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent) {
           if (!t.m_GameObject.m_ActiveSelf) return false;
-        return !m_Destroyed;
+          root = t;
+        }
+        return !m_Destroyed && !root.m_GameObject.m_IsAsset;
       }
+    }
+
+    // An asset (a prefab loaded from data) is no part of the running scene: it and its children
+    // are never active in the hierarchy, so their scripts get no messages; only its copies
+    // (Instantiate) run. The asset loaders mark the root before adding components.
+    internal bool m_IsAsset;
+
+    internal static GameObject CreateAsset(string name) {
+      var go = new GameObject(name);
+      go.MarkAsAsset();
+      return go;
+    }
+
+    internal void MarkAsAsset() {
+      var before = Hierarchy.ActiveStates(this);
+      m_IsAsset = true;
+      Hierarchy.ApplyActivation(before);
+      foreach (var go in Hierarchy.DepthFirst(this)) s_All.Remove(go);
     }
 
     public void SetActive(bool value) {

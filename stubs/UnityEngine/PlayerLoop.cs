@@ -36,6 +36,7 @@ namespace UnityEngine {
 
     /// <summary>Runs one frame of deltaTime seconds (scaled by Time.timeScale for game time).</summary>
     public static void Tick(float deltaTime) {
+      Debug.s_MainThread = System.Threading.Thread.CurrentThread;
       Time.BeginFrame(deltaTime);
 
       while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.s_Time && Time.fixedDeltaTime > 0f) {
@@ -76,6 +77,22 @@ namespace UnityEngine {
         Tick(deltaTime);
       }
       return condition();
+    }
+
+    /// <summary>Runs frames in real time (each frame's deltaTime measured on the clock, frames paced at
+    /// Application.targetFrameRate, or 60 per second when it is not set) until Application.Quit is
+    /// called or maxSeconds of real time passed.</summary>
+    public static void RunRealtime(double maxSeconds = double.PositiveInfinity) {
+      var clock = System.Diagnostics.Stopwatch.StartNew();
+      double last = 0;
+      while (!QuitRequested && clock.Elapsed.TotalSeconds < maxSeconds) {
+        double now = clock.Elapsed.TotalSeconds;
+        Tick((float)(now - last));
+        last = now;
+        double frame = 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+        double wait = last + frame - clock.Elapsed.TotalSeconds;
+        if (wait > 0) System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(wait));
+      }
     }
 
     /// <summary>Forgets every object, coroutine and timer and resets Time, Random and the quit flag (for tests).</summary>
