@@ -1,5 +1,6 @@
 using System;
 using UnityEngine.Networking;
+using NetworkSystem = UnityEngine.Networking.NetworkSystem;
 
 public class GameClient : IGameClient {
 

@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using UnityEngine.Networking;
+
+namespace BRIBEVEL
+{
+    /// <summary>
+    /// The match server's transport: a NetworkServerSimple whose connections and messages are
+    /// handed to the game as INetworkConnection and INetworkMessage. Update must be called every
+    /// frame.
+    /// </summary>
+    public class Server : NetworkServerSimple, IServer
+    {
+        /// <summary>
+        /// The server's end of a remote connection.
+        /// </summary>
+        private class Connection : NetworkConnection, INetworkConnection
+        {
+        }
+
+        /// <summary>
+        /// A received message, read through the UNET message it wraps.
+        /// </summary>
+        private class Message : INetworkMessage
+        {
+            private NetworkMessage _message;
+
+            public Message(NetworkMessage message)
+            {
+                _message = message;
+            }
+
+            public short msgType { get { return _message.msgType; } }
+            public INetworkConnection conn { get { return (INetworkConnection)_message.conn; } }
+            public NetworkReader reader { get { return _message.reader; } }
+            public int channelId { get { return _message.channelId; } }
+
+            public string Dump(byte[] payload, int sz)
+            {
+                return NetworkMessage.Dump(payload, sz);
+            }
+
+            public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new()
+            {
+                return _message.ReadMessage<TMsg>();
+            }
+
+            public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase
+            {
+                _message.ReadMessage(msg);
+            }
+        }
+
+        private CoroutineWrapper _coroutineWrapper;
+        private INetworkConnectionPool _connectionPool;
+        private IDictionary<short, GameNetworkMessageDelegate> _handlers;
+
+        public OnConnectedDelegate OnConnectedHandler { get; set; }
+        public OnConnectErrorDelegate OnConnectErrorHandler { get; set; }
+        public OnDisconnectedDelegate OnDisconnectedHandler { get; set; }
+        public OnDisconnectErrorDelegate OnDisconnectErrorHandler { get; set; }
+        public OnDataErrorDelegate OnDataErrorHandler { get; set; }
+
+        public INetworkConnectionPool ConnectionPool
+        {
+            get { return _connectionPool; }
+        }
+
+        public IDictionary<short, GameNetworkMessageDelegate> handlers
+        {
+            get { return _handlers; }
+        }
+
+        public Server(CoroutineWrapper coroutineWrapper)
+        {
+            _coroutineWrapper = coroutineWrapper;
+            _connectionPool = new NetworkConnectionPool(this);
+            _handlers = new Dictionary<short, GameNetworkMessageDelegate>();
+            // Remote connections are made as Connection, so every one of them is an
+            // INetworkConnection.
+            SetNetworkConnectionClass<Connection>();
+        }
+
+        /// <summary>
+        /// Null for an id with no live connection.
+        /// </summary>
+        public new INetworkConnection FindConnection(int connectionId)
+        {
+            return base.FindConnection(connectionId) as INetworkConnection;
+        }
+
+        public void RegisterHandler(short msgType, GameNetworkMessageDelegate handler)
+        {
+            _handlers[msgType] = handler;
+            RegisterHandler(msgType, (NetworkMessage netMsg) => handler(new Message(netMsg)));
+        }
+
+        public new void UnregisterHandler(short msgType)
+        {
+            _handlers.Remove(msgType);
+            base.UnregisterHandler(msgType);
+        }
+
+        #region NetworkServerSimple callbacks
+
+        public override void OnConnected(NetworkConnection conn)
+        {
+            if (OnConnectedHandler != null)
+            {
+                OnConnectedHandler((INetworkConnection)conn);
+            }
+        }
+
+        public override void OnConnectError(int connectionId, byte error)
+        {
+            if (OnConnectErrorHandler != null)
+            {
+                OnConnectErrorHandler(connectionId, error);
+            }
+        }
+
+        public override void OnDisconnected(NetworkConnection conn)
+        {
+            if (OnDisconnectedHandler != null)
+            {
+                OnDisconnectedHandler((INetworkConnection)conn);
+            }
+        }
+
+        public override void OnDisconnectError(NetworkConnection conn, byte error)
+        {
+            if (OnDisconnectErrorHandler != null)
+            {
+                OnDisconnectErrorHandler((INetworkConnection)conn, error);
+            }
+        }
+
+        public override void OnDataError(NetworkConnection conn, byte error)
+        {
+            if (OnDataErrorHandler != null)
+            {
+                OnDataErrorHandler((INetworkConnection)conn, error);
+            }
+        }
+
+        #endregion NetworkServerSimple callbacks
+    }
+}
