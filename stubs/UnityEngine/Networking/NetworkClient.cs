@@ -2,7 +2,7 @@
 // sockets: Connect(host, port) reaches the NetworkServerSimple listening on that port in this
 // process, whatever the host; with none there, the attempt ends in a disconnect (a timeout), as
 // an unanswered connect does. Like the engine, the player loop updates every client each frame
-// (UpdateClients), which delivers what arrived to the registered handlers.
+// (UpdateClients, see NetworkUpdater), which delivers what arrived to the registered handlers.
 using System.Collections.Generic;
 
 namespace UnityEngine.Networking {
@@ -34,6 +34,7 @@ namespace UnityEngine.Networking {
     }
 
     public void Connect(string serverIp, int serverPort) {
+      NetworkUpdater.Ensure();
       if (m_Connection != null) m_Connection.Disconnect();
       m_ServerIp = serverIp;
       m_ServerPort = serverPort;
@@ -114,7 +115,7 @@ namespace UnityEngine.Networking {
       }
     }
 
-    /// <summary>Called by the player loop once a frame.</summary>
+    /// <summary>Called once a frame by the player loop, through NetworkUpdater.</summary>
     internal static void UpdateClients() {
       foreach (var client in allClients) {
         client.Update();

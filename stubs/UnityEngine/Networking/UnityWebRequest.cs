@@ -2,7 +2,8 @@
 // download handlers. Requests really run, on a worker: http(s) through System.Net.Http, file
 // paths from the disk. A failed request ends as the engine's does, with isNetworkError or
 // isHttpError and error set. The request's isDone turns true on the worker; its operation
-// completes (isDone, then the completed callbacks) on the next frame of the player loop.
+// completes (isDone, then the completed callbacks) on the next frame of the player loop (see
+// NetworkUpdater).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -37,6 +38,7 @@ namespace UnityEngine.Networking {
     public UnityWebRequestAsyncOperation SendWebRequest() {
       if (m_Operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; create a new one");
       m_Operation = new UnityWebRequestAsyncOperation(this);
+      NetworkUpdater.Ensure();
       Task.Run(Run);
       return m_Operation;
     }

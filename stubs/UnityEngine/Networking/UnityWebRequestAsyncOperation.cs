@@ -26,7 +26,7 @@ namespace UnityEngine.Networking {
         s_Finished.Clear();
       }
       foreach (var op in finished) {
-        op.Done();
+        op.Complete();
       }
     }
   }
