@@ -72,7 +72,7 @@ namespace UnityEngine.Networking {
       }
       if (downloadHandler != null) downloadHandler.Receive(data ?? new byte[0]);
       m_IsDone = true;
-      m_Operation.Finish();
+      m_Operation.RequestDone();
     }
 
     void Fail(bool network, string message) {

@@ -13,7 +13,7 @@ namespace UnityEngine.Networking {
     public UnityWebRequest webRequest { get; private set; }
 
     /// <summary>Called on the worker when the request is done.</summary>
-    internal void Finish() {
+    internal void RequestDone() {
       lock (s_Finished) s_Finished.Add(this);
     }
 
