@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using UI;
 
 /// <summary>
 /// Pop-up with a title, a message, and either two buttons or one. The single-button form can also

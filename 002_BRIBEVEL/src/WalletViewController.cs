@@ -9,6 +9,7 @@ public class WalletViewController : UI.ViewControllerImplementation<WalletView>,
 	private Action _openShopCoins;
 	private Action _openShopGems;
 	private Action _openSettings;
+	private WalletView walletViewControllerView { get { return cwb; } }
 
 	public WalletViewController(WalletView viewPrefab) :
 		base(viewPrefab)

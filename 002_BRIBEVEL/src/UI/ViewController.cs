@@ -1,0 +1,112 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace UI {
+    /// <summary>
+    /// Drives one view instance, made from the prefab when the controller is built so its setup
+    /// can run before it is presented. Subclasses fill Present and Dismiss; the Implementation
+    /// methods show or hide the view around them. Child controllers are presented over this one
+    /// or attached inside its view, and remember who presented them so they can dismiss
+    /// themselves.
+    /// </summary>
+    public abstract class ViewController : IViewController {
+        private readonly View _viewInstance;
+        private ViewController _presenter;
+
+        protected ViewController(View viewPrefab) {
+            _viewInstance = Object.Instantiate(viewPrefab);
+            var rootScene = Framework.RootScene;
+            if (rootScene.IsValid())
+                SceneManager.MoveGameObjectToScene(_viewInstance.gameObject, rootScene);
+        }
+
+        public abstract void Present();
+        public abstract void Dismiss();
+
+        public virtual void PresentImplementation() {
+            _viewInstance.gameObject.SetActive(true);
+            Present();
+        }
+
+        /// <summary>
+        /// The hook runs while the view is still shown; a view that already destroyed itself is
+        /// left alone.
+        /// </summary>
+        public virtual void DismissImplementation() {
+            Dismiss();
+            if (_viewInstance)
+                _viewInstance.gameObject.SetActive(false);
+        }
+
+        public View View() {
+            return _viewInstance;
+        }
+
+        /// <summary>
+        /// Releases the view, with the subviews attached inside it. Dismiss first: this does not
+        /// run the Dismiss hook.
+        /// </summary>
+        public virtual void Destroy() {
+            _presenter = null;
+            if (_viewInstance)
+                Object.Destroy(_viewInstance.gameObject);
+        }
+
+        /// <summary>
+        /// The child's view stays where it is (a canvas view stands on its own, a regular view is
+        /// placed by the caller) and is shown over this one.
+        /// </summary>
+        public void PresentViewController(IViewController viewController) {
+            Adopt(viewController);
+            viewController.PresentImplementation();
+        }
+
+        /// <summary>
+        /// The child's view goes inside this view, so it is hidden and destroyed with it.
+        /// </summary>
+        public void AttachViewController(IViewController viewController) {
+            viewController.View().AddAsSubview(_viewInstance);
+            Adopt(viewController);
+            viewController.PresentImplementation();
+        }
+
+        public void DismissViewController(IViewController viewController) {
+            var child = viewController as ViewController;
+            if (child != null && child._presenter == this)
+                child._presenter = null;
+            viewController.DismissImplementation();
+        }
+
+        /// <summary>
+        /// Dismisses this controller from the one that presented it, or by itself when nothing
+        /// did.
+        /// </summary>
+        public void DismissViewController() {
+            if (_presenter != null)
+                _presenter.DismissViewController(this);
+            else
+                DismissImplementation();
+        }
+
+        private void Adopt(IViewController viewController) {
+            var child = viewController as ViewController;
+            if (child != null)
+                child._presenter = this;
+        }
+    }
+
+    /// <summary>
+    /// A view controller that knows its view's type.
+    /// </summary>
+    public abstract class ViewController<T> : ViewController where T : View {
+        protected T _view;
+
+        protected ViewController(T viewPrefab) : base(viewPrefab) {
+            _view = (T)base.View();
+        }
+
+        public new T View() {
+            return _view;
+        }
+    }
+}
