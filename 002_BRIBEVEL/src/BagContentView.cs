@@ -1,5 +1,4 @@
 using DG.Tweening;
-using BRIBEVEL.UI;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using BRIBEVEL.UI;
 using UI;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Maestro.Metagame;
 using BRIBEVEL;
-using UI.Inventory.InventoryCardView;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using Maestro.Metagame;
 using UI;
-using UI.Inventory.InventoryCardView;
 using UnityEngine;
 
 /// <summary>

@@ -5,7 +5,6 @@ using Maestro;
 using SimpleMVC;
 using BRIBEVEL.Modules;
 using UI;
-using UI.Inventory.InventoryCardView;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Maestro.Metagame;
-using UI.Inventory.InventoryCardView;
 using UnityEngine;
 using UnityEngine.UI;
 

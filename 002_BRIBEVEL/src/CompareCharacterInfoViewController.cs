@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Maestro.Metagame;
 using UI;
-using UI.Inventory.InventoryCardView;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using Pitaya;
 using SimpleJson;
 using BRIBEVEL.Modules;
 using UI;
-using UI.Popup;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using BRIBEVEL;
 using BRIBEVEL.Gameplay.AI;
 using BRIBEVEL.Gameplay.Blueprints;
 using BRIBEVEL.Gameplay.Cheats;
-using BRIBEVEL.UI;
 using UI;
 using UnityEngine;
 using Random = System.Random;

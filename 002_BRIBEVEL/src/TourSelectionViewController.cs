@@ -3,7 +3,6 @@ using Spine.Unity;
 using System;
 using BRIBEVEL.Modules;
 using UI;
-using UI.Shop;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Networking;

@@ -1,7 +1,6 @@
 using System;
 using BRIBEVEL.Modules;
 using UI;
-using UI.Shop;
 using UnityEngine;
 using UnityEngine.Analytics;
 

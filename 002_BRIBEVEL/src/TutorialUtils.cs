@@ -1,6 +1,4 @@
 using BRIBEVEL;
-using BRIBEVEL.UI;
-using BRIBEVEL.UI.Matchmaking.Tutorial;
 using UnityEngine;
 using UI;
 

@@ -14,8 +14,6 @@ using BRIBEVEL.AccountLinking;
 using BRIBEVEL.Core;
 using BRIBEVEL.Modules;
 using UI;
-using UI.General;
-using UI.Matchmaking.RoomList;
 using UnityEngine;
 
 using UnityEngine.SceneManagement;

@@ -8,7 +8,6 @@ using BRIBEVEL;
 using BRIBEVEL.Core;
 using BRIBEVEL.Modules;
 using UI;
-using UI.General;
 using UnityEngine;
 using static UI.Framework;
 using UnityEngine.SceneManagement;
