@@ -1,7 +1,9 @@
 // Stand-in for DOTween (DG.Tweening): the shortcut tweens of transforms (move, scale, rotate,
-// punch) and rect transforms (anchored position); each tween's target is the component.
+// punch), rect transforms (anchored position), canvas groups and materials (fade) and UI graphics
+// (color); each tween's target is the component or material.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace DG.Tweening
 {
@@ -116,6 +118,26 @@ namespace DG.Tweening
                 p.y = v;
                 target.anchoredPosition = p;
             }, endValue, duration), target);
+        }
+
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return Targeted(DOTween.To(() => target.alpha, v => target.alpha = v, endValue, duration), target);
+        }
+
+        public static Tweener DOFade(this Material target, float endValue, float duration)
+        {
+            return Targeted(DOTween.To(() => target.color.a, v =>
+            {
+                Color c = target.color;
+                c.a = v;
+                target.color = c;
+            }, endValue, duration), target);
+        }
+
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
+        {
+            return Targeted(DOTween.To(() => target.color, v => target.color = v, endValue, duration), target);
         }
 
         /// <summary>
