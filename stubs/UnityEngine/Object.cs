@@ -519,11 +519,22 @@ namespace UnityEngine {
     }
 
     public static ScriptableObject CreateInstance(Type type) {
+      var so = CreateUnawakened(type);
+      so.Awaken();
+      return so;
+    }
+
+    // For the asset loaders: an instance whose fields are filled in before Awaken sends Awake and
+    // OnEnable, as Unity does for an asset it loads.
+    internal static ScriptableObject CreateUnawakened(Type type) {
       var so = (ScriptableObject)Activator.CreateInstance(type, true);
       so.m_Name = "";
-      so.SendMessageToSelf("Awake");
-      so.SendMessageToSelf("OnEnable");
       return so;
+    }
+
+    internal void Awaken() {
+      SendMessageToSelf("Awake");
+      SendMessageToSelf("OnEnable");
     }
 
     public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));

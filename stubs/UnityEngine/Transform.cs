@@ -159,6 +159,9 @@ namespace UnityEngine {
         rotation = worldRotation;
         Vector3 parentScale = ReferenceEquals(parent, null) ? Vector3.one : parent.lossyScale;
         localScale = Divide(worldScale, parentScale);
+      } else if (this is RectTransform rt) {
+        // A RectTransform keeps its anchored layout under the new parent.
+        rt.anchoredPosition = rt.m_AnchoredPosition;
       }
       hasChanged = true;
       Hierarchy.ApplyActivation(before);
