@@ -58,4 +58,17 @@ public class EngineLoopTests {
     PlayerLoop.Tick(0.125f);
     Assert.Equal(0.5f, delayed, 4);
   }
+
+  // The line call: a ball mark that touches the line is in, one that stops short of it is out.
+  [Theory]
+  [InlineData(4.2f, 6f, true)]     // past the sideline by less than its half-width
+  [InlineData(4.3f, 6f, false)]
+  [InlineData(0f, 11.95f, true)]   // past the baseline by less than its half-length
+  [InlineData(0f, 12.1f, false)]
+  [InlineData(1f, 6f, true)]
+  public void BallMarkTouchingTheLineIsIn(float x, float y, bool expected) {
+    var inbounds = new Rect(-4.115f, 0f, 8.23f, 11.885f);
+    var mark = new OfficialReview.BallEllipse(Vector2.up, new Vector2(x, y), 0.1f, 0.15f);
+    Assert.Equal(expected, OfficialReview.BallLandedInsideCourt(mark, inbounds));
+  }
 }
