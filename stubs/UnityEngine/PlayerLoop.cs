@@ -419,6 +419,9 @@ namespace UnityEngine {
       } catch (TargetInvocationException e) {
         Debug.LogException(e.InnerException ?? e, target);
         return null;
+      } catch (ArgumentException e) {
+        Debug.LogException(e, target);
+        return null;
       }
     }
   }
