@@ -30,7 +30,7 @@ namespace UnityEngine {
     internal static Object Create(JObject data, Type requested, string name, AssetBundle bundle) {
       Type type = FindType((string)data["type"]) ?? requested;
       if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
-        var gameObject = new GameObject(name);
+        GameObject gameObject = AssetGameObject(name);
         Component first = null;
         IEnumerable<JObject> components = data["components"]?.Children<JObject>() ?? Enumerable.Empty<JObject>();
         if (type != typeof(GameObject))
@@ -42,7 +42,17 @@ namespace UnityEngine {
           Populate(added, component["fields"] as JObject, bundle);
           first = first ?? added;
         }
+        gameObject.m_ActiveSelf = true;
         return type == typeof(GameObject) ? gameObject : (Object)first;
+      }
+      if (typeof(ScriptableObject).IsAssignableFrom(type)) {
+        // Like a loaded asset: its fields are read before it wakes.
+        var asset = (ScriptableObject)Activator.CreateInstance(type, true);
+        asset.name = name;
+        Populate(asset, data["fields"] as JObject, bundle);
+        asset.SendMessageToSelf("Awake");
+        asset.SendMessageToSelf("OnEnable");
+        return asset;
       }
       Object result = Placeholder(type, name);
       Populate(result, data["fields"] as JObject, bundle);
@@ -52,14 +62,27 @@ namespace UnityEngine {
     /// <summary>A blank object of the type: a new ScriptableObject, GameObject, component on a new GameObject...</summary>
     internal static Object Placeholder(Type type, string name) {
       Object result;
-      if (type == typeof(Object) || type == typeof(GameObject)) result = new GameObject(name);
-      else if (typeof(Component).IsAssignableFrom(type)) result = new GameObject(name).AddComponent(type);
+      if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
+        GameObject gameObject = AssetGameObject(name);
+        result = type == typeof(Object) || type == typeof(GameObject) ? gameObject : (Object)gameObject.AddComponent(type);
+        gameObject.m_ActiveSelf = true;
+      }
       else if (typeof(ScriptableObject).IsAssignableFrom(type)) result = ScriptableObject.CreateInstance(type);
       else if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
         result = (Object)Activator.CreateInstance(type, true);
       else result = (Object)RuntimeHelpers.GetUninitializedObject(type);
       result.name = name;
       return result;
+    }
+
+    // A prefab is an asset, in no scene: its components do not wake (it is built inactive and
+    // then marked active without a message) and it is not among the scene's objects; its copies
+    // made by Instantiate are.
+    private static GameObject AssetGameObject(string name) {
+      var gameObject = new GameObject(name);
+      gameObject.m_ActiveSelf = false;
+      GameObject.s_All.Remove(gameObject);
+      return gameObject;
     }
 
     private static void Populate(object target, JObject fields, AssetBundle bundle) {
