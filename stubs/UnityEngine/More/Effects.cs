@@ -1,24 +1,18 @@
 // Stand-in for the Unity engine (UnityEngine): particles, audio, text meshes and lights. Plain:
-// values kept, nothing drawn or heard; playing only marks the component as playing.
+// values kept, nothing drawn or heard.
 namespace UnityEngine {
   public class ParticleSystem : Component {
-    public bool isPlaying { get; private set; }
-
     public void Play() {
-      isPlaying = true;
     }
 
     public void Stop() {
-      isPlaying = false;
     }
   }
 
   public class AudioSource : Behaviour {
     public float pitch { get; set; } = 1f;
-    public bool isPlaying { get; private set; }
 
     public void Play() {
-      isPlaying = true;
     }
   }
 
