@@ -6,7 +6,6 @@ namespace UnityEngine.Events {
   public delegate void UnityAction();
   public delegate void UnityAction<T0>(T0 arg0);
   public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-  public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
   public abstract class UnityEventBase {
     private protected readonly List<System.Delegate> _listeners = new List<System.Delegate>();
@@ -44,15 +43,6 @@ namespace UnityEngine.Events {
 
     public void Invoke(T0 arg0) {
       foreach (UnityAction<T0> call in Listeners<UnityAction<T0>>()) call(arg0);
-    }
-  }
-
-  public class UnityEvent<T0, T1> : UnityEventBase {
-    public void AddListener(UnityAction<T0, T1> call) => Add(call);
-    public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-
-    public void Invoke(T0 arg0, T1 arg1) {
-      foreach (UnityAction<T0, T1> call in Listeners<UnityAction<T0, T1>>()) call(arg0, arg1);
     }
   }
 }
