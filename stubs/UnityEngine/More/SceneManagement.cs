@@ -53,8 +53,6 @@ namespace UnityEngine.SceneManagement {
     public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
     public static event UnityAction<Scene> sceneUnloaded;
 
-    public static int sceneCount => _scenes.Count;
-
     public static Scene GetActiveScene() {
       return new Scene(_active);
     }
