@@ -46,7 +46,7 @@ namespace UnityEngine.SceneManagement {
     private static readonly List<SceneData> _scenes = new List<SceneData>();
     private static SceneData _active;
     // The scene each GameObject was put in; one not in the table belongs to the scene active
-    // when it was first seen (see Claim).
+    // when it was first seen (see ClaimAll).
     private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, SceneData> _owner =
       new System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, SceneData>();
 
