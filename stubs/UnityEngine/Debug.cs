@@ -17,7 +17,7 @@ namespace UnityEngine {
     internal static Thread s_MainThread = Thread.CurrentThread;
     [ThreadStatic] static int s_Depth;
 
-    public static bool isDebugBuild { get; set; } = true;
+    public static bool isDebugBuild { get; set; }
     public static bool developerConsoleVisible { get; set; }
 
     static void Write(LogType type, string message, string stackTrace) {
