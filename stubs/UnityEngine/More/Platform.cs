@@ -17,9 +17,16 @@ namespace UnityEngine {
     public ReturnType Call<ReturnType>(string methodName, params object[] args) => Answer<ReturnType>();
 
     public void CallStatic(string methodName, params object[] args) {
+      Dispatch(methodName, args);
     }
 
-    public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Answer<ReturnType>();
+    public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Dispatch(methodName, args) is ReturnType r ? r : Answer<ReturnType>();
+
+    // A Java class's stand-in, a static C# class of the same full name in stubs/, answers its calls.
+    private object Dispatch(string methodName, object[] args) {
+      var method = typeof(AndroidJavaObject).Assembly.GetType(ClassName)?.GetMethod(methodName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+      return method != null && method.GetParameters().Length == args.Length ? method.Invoke(null, args) : null;
+    }
 
     public FieldType Get<FieldType>(string fieldName) => Answer<FieldType>();
 
