@@ -8,6 +8,9 @@ public class PreStrokeInputComponent : IComponent
     [EntityIndex]
     public int OwnerId;
 
+    public UnityEngine.Vector3 InitialVelocity;
+    public UnityEngine.Vector3 TargetPosition;
     public float SwipeNormalizedSpeed;
+    public UnityEngine.Vector3 SwipeDirection;
     public float SwipeLength;
 }
