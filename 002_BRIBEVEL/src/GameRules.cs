@@ -6,6 +6,8 @@ using BehaviorTree;
 /// </summary>
 public interface IGameplayCamera {
     Camera Camera { get; }
+    Vector3 LookAt { get; set; }
+    Vector3 Follow { get; set; }
     CameraMode Mode { get; set; }
 
     void SetServingInterestPoints(CourtSide courtSide, HalfCourtSide halfCourtSide);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class CourtTerrainProperties {
+    [SerializeField]
+    private Vector3 _terminalVelocity;
+}
