@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -7,11 +8,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using SimpleJson;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The behaviour the project's code rests on in its libraries: JSON in and out (SimpleJson),
 // HTTP requests (BestHTTP) and tweens (DOTween), through the project's own classes.
-[Collection("PlayerLoop")]
+// The player loop is static: tests that run it share one collection.
+[Collection("Engine")]
 public class LibraryTests {
   // Runs player-loop frames of 20 ms, in real time, until the condition holds or 10 s pass.
   static bool RunFramesUntil(Func<bool> condition) {
@@ -60,5 +63,41 @@ public class LibraryTests {
     var room = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(body);
     Assert.Equal("dev-room", room["id"]);
     Assert.Equal("match-host:7777", ((JsonObject)room["metadata"])["host"]);
+  }
+
+  // Sets a [SerializeField] reference as a scene would.
+  static T Wire<T>(MonoBehaviour owner, string field, T value) {
+    owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
+    return value;
+  }
+
+  [Fact]
+  public void AttributeRowCountsUpAndMovesOnWhenItsTweenEnds() {
+    var row = new GameObject("attribute row").AddComponent<UpgradableAttributeView>();
+    Wire(row, "_textName", new GameObject("name").AddComponent<Text>());
+    Wire(row, "_textIncrement", new GameObject("increment text").AddComponent<Text>());
+    Text value = Wire(row, "_textAbsoluteValue", new GameObject("value").AddComponent<Text>());
+    Slider bar = Wire(row, "_sliderBaseStat", new GameObject("base").AddComponent<Slider>());
+    Wire(row, "_sliderUpgradedStat", new GameObject("upgraded").AddComponent<Slider>());
+    GameObject increment = Wire(row, "_visualIncrement", new GameObject("increment"));
+    Wire(row, "_visualAbsolutePercentage", new GameObject("percentage"));
+
+    bool movedOn = false;
+    row.Animate(20f, 45f, 100f, new SpeedDisplayFormatter(), "SPEED", () => movedOn = true);
+
+    // A 0.3 s pause, then 0.5 s of counting from 20 to 45; the completion comes at the end.
+    for (int frame = 0; frame < 10; frame++) PlayerLoop.Tick(0.02f);
+    Assert.False(movedOn);
+    Assert.Equal("20", value.text);
+    Assert.Equal(0.2f, bar.value, 3);
+    Assert.False(increment.activeSelf);
+    for (int frame = 0; frame < 25; frame++) PlayerLoop.Tick(0.02f);
+    Assert.False(movedOn);
+    Assert.InRange(bar.value, 0.21f, 0.449f);
+    for (int frame = 0; frame < 20; frame++) PlayerLoop.Tick(0.02f);
+    Assert.True(movedOn);
+    Assert.Equal("45", value.text);
+    Assert.Equal(0.45f, bar.value, 3);
+    Assert.True(increment.activeSelf);
   }
 }
