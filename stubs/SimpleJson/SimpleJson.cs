@@ -16,6 +16,7 @@ namespace SimpleJson
             DateParseHandling = DateParseHandling.None,
             FloatParseHandling = FloatParseHandling.Double,
             Culture = CultureInfo.InvariantCulture,
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
         /// <summary>
