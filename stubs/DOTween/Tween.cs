@@ -3,6 +3,7 @@
 // sequence renders the tweens and callbacks it holds at their places on its own timeline.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DG.Tweening
 {
@@ -300,7 +301,10 @@ namespace DG.Tweening
 
         internal override void Startup()
         {
-            _items.Sort((a, b) => a.At.CompareTo(b.At));
+            // Stable: items at the same time keep the order they were added in.
+            List<Item> ordered = _items.OrderBy(item => item.At).ToList();
+            _items.Clear();
+            _items.AddRange(ordered);
         }
 
         internal override void Render(float loopPosition)
