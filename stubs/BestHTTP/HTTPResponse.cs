@@ -3,7 +3,7 @@ namespace BestHTTP
 {
     public class HTTPResponse
     {
-        public HTTPResponse(int statusCode, byte[] data)
+        internal HTTPResponse(int statusCode, byte[] data)
         {
             StatusCode = statusCode;
             Data = data;

@@ -10,11 +10,10 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public object id;
-        public object target;
         public TweenCallback onComplete;
-        public TweenCallback onKill;
-        public TweenCallback onStart;
-        public TweenCallback onUpdate;
+        internal object target;
+        internal TweenCallback onStart;
+        internal TweenCallback onUpdate;
 
         internal float delay;
         internal float duration;
@@ -157,7 +156,6 @@ namespace DG.Tweening
             }
             active = false;
             DOTween.Remove(this);
-            Call(onKill);
         }
 
         internal static void Call(TweenCallback callback)

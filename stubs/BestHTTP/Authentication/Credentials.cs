@@ -13,10 +13,10 @@ namespace BestHTTP.Authentication
             Password = password;
         }
 
-        public Enum Type { get; private set; }
+        internal Enum Type { get; private set; }
 
-        public string UserName { get; private set; }
+        internal string UserName { get; private set; }
 
-        public string Password { get; private set; }
+        internal string Password { get; private set; }
     }
 }
