@@ -3,7 +3,6 @@ using System.Text;
 using System.IO;
 using System.Security.Cryptography;
 
-using Pitaya;
 using UnityEngine;
 using SimpleJson;
 
