@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Net;
@@ -99,5 +100,34 @@ public class LibraryTests {
     Assert.Equal("45", value.text);
     Assert.Equal(0.45f, bar.value, 3);
     Assert.True(increment.activeSelf);
+  }
+
+  [Fact]
+  public void ServerConfigIsCachedOnDiskAndReadBackWithItsValues() {
+    string cache = Path.Combine(Path.GetTempPath(), "bribevel-configs-" + Guid.NewGuid().ToString("N"));
+    Application.temporaryCachePath = cache;
+    try {
+      var answer = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(
+        "{\"hash\":\"h-42\",\"content\":{\"racquet_01\":{\"level\":3,\"power\":12.5,\"name\":\"Basic\"," +
+        "\"tags\":[\"light\",7],\"owned\":true,\"since\":\"2018-11-26T12:06:56Z\",\"shop\":null}}}");
+      new MetagameConfigLoader(new List<string> { "racquets" }).LoadConfig("racquets", answer);
+
+      // The next start reads the hash and the data back from the cache files.
+      var loader = new MetagameConfigLoader(new List<string> { "racquets" });
+      Assert.Equal("h-42", loader.GetHash("racquets"));
+      loader.LoadLocalConfig("racquets");
+      var racquet = (JsonObject)((JsonObject)loader.GetConfig("racquets")["content"])["racquet_01"];
+      Assert.Equal(new[] { "level", "power", "name", "tags", "owned", "since", "shop" }, racquet.Keys);
+      Assert.Equal(3L, racquet["level"]);
+      Assert.Equal(12.5, racquet["power"]);
+      Assert.Equal("Basic", racquet["name"]);
+      Assert.Equal(new object[] { "light", 7L }, (JsonArray)racquet["tags"]);
+      Assert.Equal(true, racquet["owned"]);
+      Assert.Equal("2018-11-26T12:06:56Z", racquet["since"]);
+      Assert.Null(racquet["shop"]);
+    } finally {
+      Application.temporaryCachePath = null;
+      if (Directory.Exists(cache)) Directory.Delete(cache, true);
+    }
   }
 }
