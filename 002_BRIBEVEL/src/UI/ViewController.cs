@@ -16,7 +16,7 @@ namespace UI {
         protected ViewController(View viewPrefab) {
             _viewInstance = Object.Instantiate(viewPrefab);
             var rootScene = Framework.RootScene;
-            if (rootScene.IsValid())
+            if (rootScene.isLoaded)
                 SceneManager.MoveGameObjectToScene(_viewInstance.gameObject, rootScene);
         }
 
