@@ -141,7 +141,7 @@ namespace UnityEngine {
         if (!go.activeInHierarchy) continue;
         if (type.IsInstanceOfType(go)) found.Add(go);
         foreach (var c in go.m_Components)
-          if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.m_Enabled)) found.Add(c);
+          if (type.IsInstanceOfType(c)) found.Add(c);
       }
       return found.ToArray();
     }
@@ -189,10 +189,31 @@ namespace UnityEngine {
 
     public bool activeInHierarchy {
       get {
-        for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+        Transform root = m_Transform;
+        for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent) {
           if (!t.m_GameObject.m_ActiveSelf) return false;
-        return !m_Destroyed;
+          root = t;
+        }
+        return !m_Destroyed && !root.m_GameObject.m_IsAsset;
       }
+    }
+
+    // An asset (a prefab loaded from data) is no part of the running scene: it and its children
+    // are never active in the hierarchy, so their scripts get no messages; only its copies
+    // (Instantiate) run. The asset loaders mark the root before adding components.
+    internal bool m_IsAsset;
+
+    internal static GameObject CreateAsset(string name) {
+      var go = new GameObject(name);
+      go.MarkAsAsset();
+      return go;
+    }
+
+    internal void MarkAsAsset() {
+      var before = Hierarchy.ActiveStates(this);
+      m_IsAsset = true;
+      Hierarchy.ApplyActivation(before);
+      foreach (var go in Hierarchy.DepthFirst(this)) s_All.Remove(go);
     }
 
     public void SetActive(bool value) {
@@ -498,11 +519,22 @@ namespace UnityEngine {
     }
 
     public static ScriptableObject CreateInstance(Type type) {
+      var so = CreateUnawakened(type);
+      so.Awaken();
+      return so;
+    }
+
+    // For the asset loaders: an instance whose fields are filled in before Awaken sends Awake and
+    // OnEnable, as Unity does for an asset it loads.
+    internal static ScriptableObject CreateUnawakened(Type type) {
       var so = (ScriptableObject)Activator.CreateInstance(type, true);
       so.m_Name = "";
-      so.SendMessageToSelf("Awake");
-      so.SendMessageToSelf("OnEnable");
       return so;
+    }
+
+    internal void Awaken() {
+      SendMessageToSelf("Awake");
+      SendMessageToSelf("OnEnable");
     }
 
     public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
