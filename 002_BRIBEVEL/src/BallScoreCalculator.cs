@@ -1,4 +1,4 @@
-using GameplayAttributes;
+using static GameplayAttributes;
 
 public static class BallScoreCalculator 
 {

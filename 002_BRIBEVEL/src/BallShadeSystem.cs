@@ -1,6 +1,6 @@
 using Entitas;
-using OfficialReview;
-using Rules;
+using static OfficialReview;
+using static Rules;
 using UnityEngine;
 
 /// <summary>

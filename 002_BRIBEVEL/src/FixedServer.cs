@@ -1,4 +1,3 @@
-using FastTouch.Core.ServeRule;
 
 /// <summary>
 /// Serve rule that always returns the same server and team, whatever the score.

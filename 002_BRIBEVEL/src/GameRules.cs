@@ -1,5 +1,4 @@
 using UnityEngine;
-using BehaviorTree;
 
 /// <summary>
 /// Match camera, either in serving mode or tracking the rally.

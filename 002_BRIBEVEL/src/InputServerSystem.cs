@@ -1,6 +1,5 @@
 using Entitas;
 using UnityEngine;
-using Logger = Obtania.CasualFantasy.Utils.Logger;
 
 /// <summary>
 /// Contains all input related systems, to be ran on the server side.

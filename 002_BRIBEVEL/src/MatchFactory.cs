@@ -3,28 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Entitas;
 using JetBrains.Annotations;
-using Game.Client.Visuals;
-using MatchSimulation.Client;
-using MatchSimulation.Client.Systems;
-using MatchSimulation.Client.Systems.Visuals;
-using MatchSimulation.Domain;
-using MatchSimulation.Domain.Systems.Server;
-using Metagame.Client.Systems;
 using BRIBEVEL.Modules;
 using TMPro;
 using UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Black.Generics;
-using Metagame.Bags;
-using Metagame.Config;
-using Metagame.Domain;
-using Metagame.TourWorlds;
-using RemoteAssets;
-using Metagame.Client;
-using Metagame.Specific.Config;
-using Metagame.Tours;
-using Visual = MatchSimulation.Client.Visuals.Visual;
 
 public class MatchFactory {
     private readonly AsyncLoader _asyncLoader;

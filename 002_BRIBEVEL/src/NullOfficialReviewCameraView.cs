@@ -1,4 +1,4 @@
-using OfficialReview;
+using static OfficialReview;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FastTouch.Core.ServeRule;
 
 /// <summary>
 /// End handler that uploads nothing and returns an empty result, whatever the payload.

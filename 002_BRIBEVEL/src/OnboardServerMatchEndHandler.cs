@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using CustomExtensions;
-using FastTouch.Core.ServeRule;
-using FastTouch.FastTouch.PlayerData;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CustomExtensions;
-using FastTouch.Core.ServeRule;
 using FastTouch.FastTouch.Matches;
 using JetBrains.Annotations;
 using SimpleJson;

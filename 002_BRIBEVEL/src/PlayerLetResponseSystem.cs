@@ -1,5 +1,4 @@
 using Entitas;
-using Tennis.Entity.Game;
 using UnityEngine;
 
 /// <summary>

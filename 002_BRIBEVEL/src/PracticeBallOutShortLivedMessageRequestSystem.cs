@@ -1,4 +1,3 @@
-using Devdog.General.Extensions;
 using Entitas;
 using BRIBEVEL.Modules;
 using UnityEngine;

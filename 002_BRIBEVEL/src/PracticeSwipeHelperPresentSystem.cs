@@ -1,4 +1,3 @@
-using Core;
 using Entitas;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using FastTouch.Core.ServeRule;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Entitas;
 using System;
 using UnityEngine.Networking;
-using Obtania.CasualFantasy.Utils;
 using System.Collections.Generic;
 
 /// <summary>

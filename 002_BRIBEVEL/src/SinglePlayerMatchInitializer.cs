@@ -1,8 +1,5 @@
 using System;
 using BRIBEVEL;
-using BRIBEVEL.Gameplay.AI;
-using BRIBEVEL.Gameplay.Blueprints;
-using BRIBEVEL.Gameplay.Cheats;
 using UI;
 using UnityEngine;
 using Random = System.Random;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BRIBEVEL;
-using BRIBEVEL.SkinRendering;
 using UnityEngine;
 
 public class TourAssetsCollection : MonoBehaviour

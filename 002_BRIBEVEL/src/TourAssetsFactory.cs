@@ -1,5 +1,4 @@
 using BRIBEVEL;
-using BRIBEVEL.SkinRendering;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

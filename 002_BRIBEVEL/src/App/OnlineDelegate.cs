@@ -1,5 +1,4 @@
 using System;
-using Backend;
 using CIE.Metagame.Client;
 using CIE.MyPortal.Client;
 using MoreLinq;

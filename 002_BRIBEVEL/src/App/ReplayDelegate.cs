@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;
-using Logger = BRIBEVEL.Logger;
+using Logger = global::Logger;
 
 namespace App
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;
-using Logger = BRIBEVEL.Logger;
+using Logger = global::Logger;
 using Server = BRIBEVEL.Server;
 
 namespace App

@@ -1,4 +1,3 @@
-using FastTouch.Core.ServeRule;
 using Pitaya;
 using UnityEngine;
 
