@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class Defines {
 
-    public static string metagameUrl = "metagame.example";
+    public static string metagameUrl = "localhost";
 
     public static string environment = metagameUrl;
 

@@ -234,15 +234,26 @@ namespace Pitaya
             JsonObject leagues = ReadConfig(Text(start, "leaguesConfig"));
             JsonArray tourList = tours != null ? tours["tours"] as JsonArray : null;
             JsonObject leagueTypes = leagues != null ? leagues["types"] as JsonObject : null;
-            if (tourList == null || tourList.Count == 0 || leagueTypes == null || leagueTypes.Count == 0)
+            if (tourList == null || tourList.Count == 0 || leagueTypes == null)
             {
                 return null;
             }
             string tour = (string)((JsonObject)tourList[0])["id"];
+            // A new player starts in the easiest league.
             string league = null;
-            foreach (string type in leagueTypes.Keys)
+            long easiest = long.MaxValue;
+            foreach (object value in leagueTypes.Values)
             {
-                league = league ?? type;
+                JsonObject info = value as JsonObject;
+                if (info != null && Text(info, "type") != null && Number(info, "difficulty") < easiest)
+                {
+                    easiest = Number(info, "difficulty");
+                    league = Text(info, "type");
+                }
+            }
+            if (league == null)
+            {
+                return null;
             }
             DateTime now = DateTime.UtcNow;
 
