@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Code.UI;
 using BRIBEVEL.Modules;
 using UI;
 using UnityEngine;

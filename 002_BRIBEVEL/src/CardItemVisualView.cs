@@ -1,7 +1,5 @@
 using System;
-using Code.UI;
 using Maestro;
-using SimpleMVC;
 using BRIBEVEL.Modules;
 using UI;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using TennisRemoteConfig;
+using static TennisRemoteConfig;
 using UnityEngine;
 
 /// <summary>

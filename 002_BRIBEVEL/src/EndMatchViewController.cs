@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
-using SocketIO;
 using UI;
-using Match;
-using Metagame;
-using GameSchedule;
 using UnityEngine;
-using Tournaments;
-using SocialPlatforms;
 
 public class EndMatchViewController : ViewControllerImplementation<EndMatchView>, IEndMatchController
 {

@@ -1,15 +1,12 @@
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
 using System.Collections;
-using Tennis.Replay;
 using Pitaya;
 using UI;
 using System;
 using System.Collections.Generic;
 using BRIBEVEL.Modules;
 using UnityEngine.SceneManagement;
-using BRIBEVEL.Modules.Amazon;
-using Cheats;
 
 /// <summary>
 /// Shared startup state: the task barrier decides when the game may start, and the progress map

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UI;
-using BRIBEVEL.Modules.Iap;
+using static BRIBEVEL.Modules.Iap;
 using UnityEngine;
 
 //View controller that instantiates everything necessary for the gems promotion view to work as intended, such as

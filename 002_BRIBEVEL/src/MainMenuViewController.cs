@@ -1,7 +1,6 @@
 using System;
 using DesperateDevs.Utils;
 using Facebook.Unity;
-using maestro.ui;
 using Pitaya;
 using SimpleJson;
 using BRIBEVEL.Modules;

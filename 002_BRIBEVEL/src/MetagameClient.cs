@@ -3,7 +3,6 @@ using UnityEngine;
 using SimpleJson;
 using Pitaya;
 using BRIBEVEL;
-using I2.Loc;
 
 public class MetagameClient
 {

@@ -1,4 +1,3 @@
-using Zensatix.Unityscript;
 using System;
 
 public class MetagameConfigClient : IMetagameConfigClient {

@@ -1,4 +1,3 @@
-using Zensatix.Unityscript;
 using System;
 using System.Collections.Generic;
 using CustomExtensions;

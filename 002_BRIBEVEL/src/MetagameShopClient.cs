@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CustomExtensions;
-using BRIBEVEL.Modules.Iap;
+using static BRIBEVEL.Modules.Iap;
 
 /// <summary>
 /// A shop entry's price state. Each purchase raises the cost by priceDelta and counts toward

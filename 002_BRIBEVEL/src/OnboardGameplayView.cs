@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Janus;
 using System;
 using System.Collections.Generic;
 using UI;

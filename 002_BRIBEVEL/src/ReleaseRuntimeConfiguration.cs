@@ -1,4 +1,4 @@
-using TennisRemoteConfig;
+using static TennisRemoteConfig;
 
 /// <summary>
 /// Most values are fixed for release builds, and only IsSwipeDirect from the remote config can

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIBEVEL.Modules;
-using BRIBEVEL.Modules.Iap;
+using static BRIBEVEL.Modules.Iap;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -10,7 +10,6 @@ using MoreLinq;
 
 using SimpleJson;
 using BRIBEVEL;
-using BRIBEVEL.AccountLinking;
 using BRIBEVEL.Core;
 using BRIBEVEL.Modules;
 using UI;

@@ -1,4 +1,4 @@
-using Notifications;
+using static BRIBEVEL.Modules.Notifications;
 
 namespace BRIBEVEL.Modules
 {

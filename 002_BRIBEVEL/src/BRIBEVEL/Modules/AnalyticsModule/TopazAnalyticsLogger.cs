@@ -46,7 +46,7 @@ namespace BRIBEVEL.Modules.AnalyticsModule
             if (UnityEngine.Application.isEditor) return;
         
             // Consent helper is initialized before the analytics wrapper starts.
-            GDPRHelperModule.GDPRHelper.Initialize();
+            GDPRHelper.Initialize();
 
             headerModifier = new Dictionary<string, object>();
             using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))

@@ -3,7 +3,7 @@ namespace BRIBEVEL.Modules.GDPRHelperModule
     using System;
     using UnityEngine;
     using BRIBEVEL;
-    using GDPRHelper = BRIBEVEL.Modules.GDPRHelperModule.GDPRHelper;
+    using GDPRHelper = BRIBEVEL.Modules.GDPRHelper;
 
     /// <summary>
     /// Bridge to the Java consent wrapper; results come back through the named callbacks below.

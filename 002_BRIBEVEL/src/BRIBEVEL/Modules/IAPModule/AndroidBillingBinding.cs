@@ -5,7 +5,7 @@ namespace BRIBEVEL.Modules.IAPModule
     using System.Linq;
     using UnityEngine;
     using BRIBEVEL;
-    using Iap;
+    using static Iap;
     
     /// <summary>
     /// Static bridge between the game and the Java billing wrapper; native callbacks arrive as

@@ -2,7 +2,7 @@ namespace BRIBEVEL.Modules.IAPModule
 {
     using System;
     using UnityEngine;
-    using Iap;
+    using static Iap;
 
     /// <summary>
     /// Store keys for IAP setup, loaded once from the module asset and cached.
