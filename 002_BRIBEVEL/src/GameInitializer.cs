@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using BRIBEVEL.Modules;
 using UnityEngine.SceneManagement;
-using BRIBEVEL.Modules.Amazon;
 
 /// <summary>
 /// Shared startup state: the task barrier decides when the game may start, and the progress map
