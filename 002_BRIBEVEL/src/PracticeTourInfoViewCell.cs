@@ -14,6 +14,7 @@ public class PracticeTourInfoViewCell : EnhancedScrollerCellView
     private Action<TourInfoHolder, TourInfoViewCell> _tourClicked;
 
     private RectTransform _root;
+    private Vector3 _scale;
 
     public void Setup(TourInfoHolder tourInfo)
     {

@@ -70,6 +70,7 @@ public class TourInfoViewCell : EnhancedScrollerCellView
     private bool _callAttentionForBeginners;
 
     private RectTransform _root;
+    private Vector3 _scale;
 
     public void Setup(bool unlocked, bool callAttentionForBeginners, long currentTrophies, TourInfoHolder tourInfo)
     {

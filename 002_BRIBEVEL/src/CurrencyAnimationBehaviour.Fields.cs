@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class CurrencyAnimationBehaviour
+{
+    private Vector3 origin;
+    private Vector3 destination;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public partial class MonoBehaviorDrawer {
+    List<Vector3> _positions;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class NetCollisionTest
+{
+    Vector3 collisionPosition;
+}

@@ -1,0 +1,3 @@
+public partial class NetPositionTest {
+    TrajectoryMath.WorldConstants constants;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class TreeBaker {
+    [SerializeField]
+    private Vector3 offset;
+}
