@@ -18,27 +18,29 @@ public class NetworkTests {
   public void GameClientMessageReachesGameplayServerHandlerAndBack() {
     var server = new GameplayServer(new BRIBEVEL.Server(new CoroutineWrapper("NetworkTests")));
     server.Initialize(Port);
-    PreEmojiInputComponent received = null;
-    server.RegisterHandler(GameplayMsg.Emoji, msg => {
-      received = msg.ReadMessage<PreEmojiInputComponent>();
-      server.Send(GameplayMsg.Emoji, received, new[] { msg.conn.connectionId });
+    JoinMatchMessage received = null;
+    server.RegisterHandler(GameplayMsg.JoinMatch, msg => {
+      received = msg.ReadMessage<JoinMatchMessage>();
+      var prepare = new PrepareMatchMessage { Seed = 77 };
+      prepare.GameIds[received.AccessToken] = 2;
+      server.Send(GameplayMsg.PrepareMatch, prepare, new[] { msg.conn.connectionId });
     });
 
     var client = new GameClient();
-    PreEmojiInputComponent echoed = null;
-    client.On<PreEmojiInputComponent>(GameplayMsg.Emoji, m => echoed = m);
+    PrepareMatchMessage prepared = null;
+    client.On<PrepareMatchMessage>(GameplayMsg.PrepareMatch, m => prepared = m);
     bool connected = false, failed = false;
     client.Connect("localhost", Port, () => connected = true, () => failed = true);
     for (int i = 0; i < 10 && !connected && !failed; i++) Frame(server);
     Assert.True(connected);
 
-    client.Send(GameplayMsg.Emoji, new PreEmojiInputComponent { SimulationTick = 1234, OwnerId = -1, EmojiId = "wave" });
-    for (int i = 0; i < 10 && echoed == null; i++) Frame(server);
+    client.Send(GameplayMsg.JoinMatch, new JoinMatchMessage { MatchId = "match-1", AccessToken = "token-é" });
+    for (int i = 0; i < 10 && prepared == null; i++) Frame(server);
 
-    Assert.Equal(1234, received.SimulationTick);
-    Assert.Equal(-1, received.OwnerId);
-    Assert.Equal("wave", received.EmojiId);
-    Assert.Equal("wave", echoed.EmojiId);
+    Assert.Equal("match-1", received.MatchId);
+    Assert.Equal("token-é", received.AccessToken);
+    Assert.Equal(2, prepared.GameIds["token-é"]);
+    Assert.Equal(77, prepared.Seed);
     client.Disconnect();
     server.Stop();
   }
