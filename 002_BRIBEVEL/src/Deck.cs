@@ -38,7 +38,7 @@ public class Deck
         int cumulativePower = 0;
         
         PhysicsItemInfo aggregatedItems = new PhysicsAggregator(_itemsConfig).AggregatePhysicsItems( _items);
-        List<ItemAttributeData> itemAttributeData = new ItemAttributeParser().Parse( aggregatedItems);
+        IList<ItemAttributeData> itemAttributeData = new ItemAttributeParser().Parse( aggregatedItems);
         foreach (ItemAttributeData attributeData in itemAttributeData)
         {
             if(!attributeData.Name.Equals("VOLLEY"))

@@ -525,7 +525,7 @@ public class GameInitializer {
             _externalRequestHandler.ReplayRequestHandler = new NullReplayRequestHandler();
             // At step 3 the player gets the short onboarding match; at any other step the practice
             // onboarding is shown.
-            if (_clientFactory.CreateTutorialClient().GetTutorialStep(Tutorials.GAMEPLAY_STARTUP_TUTORIAL) == (int)Tutorials.Step.Step_3){
+            if (_clientFactory.CreateTutorialClient().GetTutorialStep(Tutorials.GAMEPLAY_STARTUP_TUTORIAL) == (int)GameplayStartupTutorialSteps.DONE){
                 localMatchFactory.CreateOnboardShortLocalMatch(
                     () => {
                         _wireframe.PresentLoadingView("main_menu");

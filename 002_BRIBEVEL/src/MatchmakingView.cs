@@ -65,6 +65,15 @@ public class MatchmakingView : UI.CanvasView
     }
 
     /// <summary>
+    /// The opponent found: their name and picture take the searching place.
+    /// </summary>
+    public void MatchFoundOnFindMatch(string opponentName, Sprite opponentPicture)
+    {
+        _opponentNameLabel.text = opponentName;
+        _opponentImage.sprite = opponentPicture;
+    }
+
+    /// <summary>
     /// Once the match is found, the cancel button goes and the two characters take its place.
     /// </summary>
     public void SetupCharacters(CharacterVisual playerCharacter, CharacterVisual opponentCharacter)

@@ -1,3 +1,4 @@
+using CustomExtensions;
 using System.Collections.Generic;
 using UnityEngine.Assertions;
 

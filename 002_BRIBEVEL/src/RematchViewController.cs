@@ -43,7 +43,7 @@ public class RematchViewController : ViewControllerImplementation<MatchmakingVie
         foreach (ServerItem item in profile.EquippedItems)
         {
             ItemConfig itemConfig = _itemConfigs.GetItemConfig(item.Id);
-            if (itemConfig.MetagameInfo.Type == MetagameItemType.CHARACTERS)
+            if (itemConfig.MetagameInfo.Type == ItemType.CHARACTER)
             {
                 return _itemAssets.GetCharacterSprite(itemConfig.Id);
             }

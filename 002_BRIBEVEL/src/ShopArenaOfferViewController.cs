@@ -69,7 +69,7 @@ public class ShopArenaOfferViewController : ViewControllerImplementation<ShopAre
     /// </summary>
     public string GetStringTimeLeft()
     {
-        DateTime offerExpiresAt = _packData.TimeWhenOfferExpires;
+        long offerExpiresAt = _packData.TimeWhenOfferExpires;
         long timeLeft = MetagameUtil.SecondsToCollect(offerExpiresAt, _clock);
 
         if (timeLeft < 0) {

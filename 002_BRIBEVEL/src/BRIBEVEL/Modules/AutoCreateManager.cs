@@ -36,6 +36,18 @@ namespace BRIBEVEL.Modules
             var instance = Instance;
         }
 
+        /// <summary>
+        /// Drops the manager and its object; the next use creates a fresh one.
+        /// </summary>
+        protected void Reset()
+        {
+            if (_instance == this)
+            {
+                _instance = null;
+            }
+            Destroy(gameObject);
+        }
+
         protected virtual void Awake()
         {
             // A second copy of the manager gives way to the first one.

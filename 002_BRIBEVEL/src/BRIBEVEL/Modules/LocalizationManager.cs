@@ -474,36 +474,32 @@ namespace BRIBEVEL.Modules
                 {
                     switch (rc)
                     {
-                        case RemoteAssetsClient.HttpReturnCode.OK:
+                        case RemoteAssetsClient.HttpReturnCode.Ok:
                             DLog(string.Format("Successfully downloaded {0} to file {1}", lang, file));
                             // Only SameLanguage results are merged into memory below.
                             finishedStatus = lang == requestLang ? DownloadStatus.SameLanguage : DownloadStatus.DifferentLanguage;
                             break;
-                        case RemoteAssetsClient.HttpReturnCode.ALREADY_DOWNLOADED:
+                        case RemoteAssetsClient.HttpReturnCode.NoDownloadNeeded:
                             DLog(string.Format("No download needed for {0}", requestLang));
                             finishedStatus = DownloadStatus.AlreadyDownloaded;
                             break;
-                        case RemoteAssetsClient.HttpReturnCode.LATEST_CACHED_BUNDLE:
-                            DLog(string.Format("No download needed locally"));
-                            finishedStatus = DownloadStatus.LatestLocal;
-                            break;
-                        case RemoteAssetsClient.HttpReturnCode.INTERNAL_ERROR:
+                        case RemoteAssetsClient.HttpReturnCode.Internal:
                             DLogError(string.Format("Error on download: INTERNAL"));
                             finishedStatus = DownloadStatus.UnexpectedError;
                             break;
-                        case RemoteAssetsClient.HttpReturnCode.TIMEOUT:
+                        case RemoteAssetsClient.HttpReturnCode.Timeout:
                             DLogError(string.Format("Error on download: Timed out"));
                             finishedStatus = DownloadStatus.Timeout;
                             break;
-                        case RemoteAssetsClient.HttpReturnCode.UNAUTHORIZED:
+                        case RemoteAssetsClient.HttpReturnCode.Unauthorized:
                             DLogError(string.Format("Error on download: Unauthorized"));
                             finishedStatus = DownloadStatus.UnexpectedError;
                             break;
-                        case RemoteAssetsClient.HttpReturnCode.COULD_NOT_RESOLVE_HOST:
+                        case RemoteAssetsClient.HttpReturnCode.CouldNotResolveHost:
                             DLogError(string.Format("Error on download: Could not resolve host"));
                             finishedStatus = DownloadStatus.UnexpectedError;
                             break;
-                        case RemoteAssetsClient.HttpReturnCode.NOT_FOUND:
+                        case RemoteAssetsClient.HttpReturnCode.ResourceNotFound:
                             DLog("Resource was not found on the server");
                             finishedStatus = DownloadStatus.NotFound;
                             break;
