@@ -4,4 +4,5 @@
 public enum CameraMode {
     ServingCamera = 0,
     RallyCamera = 1,
+    RallyAnchoredCamera = 2,
 }

@@ -41,7 +41,7 @@ public class DebugGameplayCamera : MonoBehaviour {
 
     void Update() {
         // Toggling _serving in the inspector switches the camera mode live.
-        _gameplayCamera.Mode = _serving ? CameraMode.SERVING : CameraMode.RALLY;
+        _gameplayCamera.Mode = _serving ? CameraMode.ServingCamera : CameraMode.RallyCamera;
         _gameplayCamera.Follow = _playerVisual.transform.position;
 
         var pos = transform.position;

@@ -2938,19 +2938,19 @@ public sealed partial class GameEntity
     public TimerDurationComponent timerDuration { get { return (TimerDurationComponent)GetComponent(GameComponentsLookup.TimerDuration); } }
     public bool hasTimerDuration { get { return HasComponent(GameComponentsLookup.TimerDuration); } }
 
-    public void AddTimerDuration(float newTime, int newTicks) {
+    public void AddTimerDuration(int newTicks, float newTime) {
         var index = GameComponentsLookup.TimerDuration;
         var component = CreateComponent<TimerDurationComponent>(index);
-        component.Time = newTime;
         component.Ticks = newTicks;
+        component.Time = newTime;
         AddComponent(index, component);
     }
 
-    public void ReplaceTimerDuration(float newTime, int newTicks) {
+    public void ReplaceTimerDuration(int newTicks, float newTime) {
         var index = GameComponentsLookup.TimerDuration;
         var component = CreateComponent<TimerDurationComponent>(index);
-        component.Time = newTime;
         component.Ticks = newTicks;
+        component.Time = newTime;
         ReplaceComponent(index, component);
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Entitas;
+using FastTouch.Core.ServeSideRule;
 using JetBrains.Annotations;
 using BRIBEVEL.Modules;
 using TMPro;

@@ -35,7 +35,7 @@ public struct BasicMatchData
     public string tourId;
     public BasicGameplayProfile[] profiles;
 
-    public BasicMatchData(int seed, string matchId, float timeScale, string tourId, BasicGameplayProfile[] profiles)
+    public BasicMatchData(int seed, string matchId, float timeScale, string tourId, params BasicGameplayProfile[] profiles)
     {
         this.seed = seed;
         this.matchId = matchId;

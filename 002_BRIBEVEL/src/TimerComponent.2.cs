@@ -10,6 +10,6 @@ public class FixedTimerComponent : IComponent {
 }
 
 [Game] public class TimerDurationComponent : IComponent {
-    public float Time;
     public int Ticks;
+    public float Time;
 }

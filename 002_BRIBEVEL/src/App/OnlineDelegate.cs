@@ -6,6 +6,7 @@ using SimpleJson;
 using BRIBEVEL;
 using BRIBEVEL.Core;
 using BRIBEVEL.Modules;
+using FastTouch.FastTouch.Matches.Handlers;
 using UI;
 using UnityEngine;
 using static UI.Framework;

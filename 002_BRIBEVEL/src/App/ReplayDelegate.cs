@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;
-using Logger = global::Logger;
 
 namespace App
 {
@@ -46,8 +45,8 @@ namespace App
             Application.targetFrameRate = 60;
             _coroutineWrapper = new CoroutineWrapper("ClientCoroutineWrapper");
      
-#if DEBUG_BUILD
             var configuration = new DebugRuntimeConfiguration();
+#if DEBUG_BUILD
             
             var debugmenu = new GameObject("DebugMenu");
             var internalTennisDebugMenu = debugmenu.AddComponent<InternalTennisDebugMenu>();
@@ -110,7 +109,7 @@ namespace App
                     var runtimeConfigurator = new RuntimeConfigurator(inputFactory, configuration);
                     
                     var file = System.IO.File.ReadAllBytes(Application.streamingAssetsPath + "/aaefe263-c573-43fe-a4aa-6990ca750c6b.tcr");
-                    var replay = ReplaySerializer.Parse(file);
+                    var replay = ReplaySerializer.Parse(file, null);
                     
                     MatchmakingData matchmakingData = localGameMatchFactory.CreateMatchmakingData(replay.MatchData);
                     

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;
-using Logger = global::Logger;
+using FastTouch.FastTouch.Matches.Handlers;
 using Server = BRIBEVEL.Server;
 
 namespace App
