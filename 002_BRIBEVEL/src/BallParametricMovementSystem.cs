@@ -27,11 +27,11 @@ public class BallParametricMovementSystem : IExecuteSystem
 			// when scheduling launches.
 			ballComponent.ParametricTime += flightComponent.Constants.Power * _context.timeScale.scaledFixedDeltaTime;
             // Only for trajectories not marked as crossing the net: once the ball passes the net
-            // position, gravity rises to -22 so it drops faster.
+            // position, its terminal velocity becomes -22 so it drops faster.
             if (!trajectory.CrossNet() && trajectory.CrossedNetAtTime(ballComponent.ParametricTime))
 			{
 				var constants = flightComponent.Constants;
-                constants.gravity = new Vector3(0, -22, 0);
+                constants.TerminalVelocity = new Vector3(0, -22, 0);
                 flightComponent.Constants = constants;
             }
 		}	

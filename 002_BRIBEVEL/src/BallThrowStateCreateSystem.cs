@@ -79,7 +79,7 @@ public class BallThrowStateCreateSystem : IExecuteSystem
 
     public GameEntity GetPlayerEntity(int id)
     {
-        IGroup<GameEntity> playerGroup = _gameContext.GetEntitiesWithPlayer(id);
+        var playerGroup = _gameContext.GetEntitiesWithPlayer(id);
         return playerGroup.SingleEntity();
     }
 }

@@ -39,7 +39,7 @@ public class ClientEmojiInputHistoryWriterSystem : ReactiveSystem<InputEntity>
 		foreach (var emojiEntity in entities)
 		{
 			var input = emojiEntity.emojiInput;
-			var inputEntity = _historyContext.CreateEntity().AddEmojiInput(
+			_historyContext.CreateEntity().AddEmojiInput(
 				input.SimulationTick,
 				input.OwnerId,
 				input.EmojiId);

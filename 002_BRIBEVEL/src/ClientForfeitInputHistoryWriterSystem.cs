@@ -36,7 +36,7 @@ public class ClientForfeitInputHistoryWriterSystem : ReactiveSystem<InputEntity>
 		foreach (var forfeitEntity in entities)
 		{
 			var input = forfeitEntity.forfeitInput;
-			var inputEntity = _historyContext.CreateEntity().AddForfeitInput(
+			_historyContext.CreateEntity().AddForfeitInput(
 				input.SimulationTick,
 				input.OwnerId);
 			Logger.Log("Adds forfeit in history");

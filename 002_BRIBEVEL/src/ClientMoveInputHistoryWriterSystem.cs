@@ -36,7 +36,7 @@ public class ClientMoveInputHistoryWriterSystem : ReactiveSystem<InputEntity>
 		foreach (var moveEntity in entities)
 		{
 			var moveInput = moveEntity.moveInput;
-			var inputEntity = _historyContext.CreateEntity().AddMoveInput(
+			_historyContext.CreateEntity().AddMoveInput(
 				moveInput.SimulationTick,
 				moveInput.OwnerId,
 				moveInput.Position,

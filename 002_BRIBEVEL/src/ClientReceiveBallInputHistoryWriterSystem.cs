@@ -36,7 +36,7 @@ public class ClientReceiveBallInputHistoryWriterSystem : ReactiveSystem<InputEnt
 		foreach (var receiveEntity in entities)
 		{
 			var receive = receiveEntity.receiveBallInput;
-			var inputEntity = _historyContext.CreateEntity().AddReceiveBallInput(
+			_historyContext.CreateEntity().AddReceiveBallInput(
 				receive.SimulationTick,
 				receive.OwnerId);
 		}

@@ -31,7 +31,7 @@ public class ClientStrokeInputHistoryWriterSystem : ReactiveSystem<InputEntity>
 		foreach (var strokeEntity in entities)
 		{
 			var stroke = strokeEntity.strokeInput;
-			var inputEntity = _historyContext.CreateEntity().AddStrokeInput(
+			_historyContext.CreateEntity().AddStrokeInput(
 				stroke.SimulationTick,
 				stroke.OwnerId,
 				stroke.InitialVelocity,

@@ -36,7 +36,7 @@ public class ClientThrowInputHistoryWriterSystem : ReactiveSystem<InputEntity>
 		foreach (var throwEntity in entities)
 		{
 			var input = throwEntity.throwInput;
-			var inputEntity = _historyContext.CreateEntity().AddThrowInput(
+			_historyContext.CreateEntity().AddThrowInput(
 				input.SimulationTick,
 				input.OwnerId);
 		}

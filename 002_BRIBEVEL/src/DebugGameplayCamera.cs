@@ -26,8 +26,8 @@ public class DebugGameplayCamera : MonoBehaviour {
         _gameplayCamera = FindObjectOfType<GameplayCamera>();
         _gameplayCamera.SetInterestPointsFactory(this._interestPoints);
         // The half-court side comes from the player's z position: z >= 0 (including exactly 0)
-        // gives WEST, and negative z gives EAST.
-        _gameplayCamera.Setup(CourtSide.NEAR, _playerVisual.position.z >= 0 ? HalfCourtSide.WEST : HalfCourtSide.EAST);
+        // gives Positive, and negative z gives Negative.
+        _gameplayCamera.Setup(_serveSide, _playerVisual.position.z >= 0 ? HalfCourtSide.Positive : HalfCourtSide.Negative);
         _gameplayCamera.SetPlayerTransform(_playerVisual);
         _gameplayCamera.SetOpponentTransform(_opponentVisual);
 

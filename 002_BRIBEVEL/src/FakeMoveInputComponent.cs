@@ -4,4 +4,5 @@ using Entitas;
 public class FakeMoveInputComponent : IComponent
 {
     public int OwnerId;
+    public UnityEngine.Vector3 Position;
 }

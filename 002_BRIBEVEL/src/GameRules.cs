@@ -6,6 +6,8 @@ using UnityEngine;
 public interface IGameplayCamera {
     Camera Camera { get; }
     CameraMode Mode { get; set; }
+    Vector3 LookAt { get; set; }
+    Vector3 Follow { get; set; }
 
     void SetServingInterestPoints(CourtSide courtSide, HalfCourtSide halfCourtSide);
     void SetRelaxingNormalizedTime(float time);

@@ -14,6 +14,10 @@ public class GameplayConfig
     public SwipeTimeGameplayParameters SwipeTimeParameters { get; private set; }
     public StaminaParameters StaminaParameters { get; private set; }
     public CameraParameters CameraParameters { get; private set; }
+    /// <summary>
+    /// Whether perfect timed strokes are scheduled; off unless the match's setup turns it on.
+    /// </summary>
+    public bool HasTimedStrokes { get; set; }
 
     public GameplayConfig(
         BallVisualParameters ballVisualParameters,

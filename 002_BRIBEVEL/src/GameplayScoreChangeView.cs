@@ -1,5 +1,4 @@
 using BRIBEVEL.Modules;
-using BRIBEVELAssets;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;

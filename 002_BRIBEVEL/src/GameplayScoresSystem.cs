@@ -1,3 +1,4 @@
+using BRIBEVEL.Modules;
 using Entitas;
 
 /// <summary>

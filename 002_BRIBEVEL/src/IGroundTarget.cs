@@ -5,6 +5,10 @@ public interface IGroundTarget
 {
     int GetPoints();
 
+    UnityEngine.Vector3 GetPosition();
+
+    UnityEngine.Vector3 GetLocalScale();
+
     void LightUp();
 
     void LightDown();

@@ -6,5 +6,6 @@ using UnityEngine;
 public interface IOfficialReviewCamera
 {
     GameObject gameObject { get; }
+    void Show(OfficialReview.BallEllipse ballEllipse, Vector3 forward);
     void Hide();
 }

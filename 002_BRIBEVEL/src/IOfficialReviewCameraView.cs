@@ -7,5 +7,6 @@ public interface IOfficialReviewCameraView
 {
     Transform transform { get; }
     IOfficialReviewCamera ReviewCamera { get; set; }
+    void Show(OfficialReview.BallEllipse ballEllipse, Vector3 forward);
     void Hide();
 }

@@ -69,6 +69,11 @@ public interface ITennisAnalytics : IShopTennisAnalytics
     void ShowCompareCardInfo(string itemId, string currentItemId);
     void ShowCardInfo(string itemId);
     void EquippedNewCard(string itemId, string oldItemId);
+    void HitBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition);
+    void ServeBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition, int serveCount);
+    void TapToMoveEvent(UnityEngine.Vector3 currentPosition, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3[] opponentPositions);
+    void TrainingCampHitBall(float ballSpeed, float ballSpeedOut, float distance, float ballHeight, UnityEngine.Vector3 playerPos, UnityEngine.Vector3 ballLandingPos, bool ballLandedInbounds, int ballPoints);
+    void TutorialHitBall(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, bool isServe, bool ballWillLandInbounds, NewTennisBallTrajectory trajectory, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition);
     void TrainingCampEnter();
     void TrainingCampInterruptedOnApplicationPause();
     /// <summary>

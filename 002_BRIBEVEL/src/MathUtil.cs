@@ -219,7 +219,8 @@ public static class MathUtil
 		// The strike point is taken at a fixed height of 1.0 above the projected foot position.
 		// The answer is whatever time the trajectory reports for that point.
 		float estimatedTimeOfOpponentStrike = ballEntity.flightState.Trajectory()
-				.TimeAtPosition(new Vector3(closestPosAtPlayerFeet.x, 1.0f, closestPosAtPlayerFeet.y));
+				.TimeAtPosition(new Vector3(closestPosAtPlayerFeet.x, 1.0f, closestPosAtPlayerFeet.y),
+					ballEntity.ball.ParametricTime, ballEntity.flightState.Trajectory().TimeTillBallOutOfGame());
 
 		return estimatedTimeOfOpponentStrike;
 	}

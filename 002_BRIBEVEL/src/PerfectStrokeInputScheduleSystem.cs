@@ -107,7 +107,7 @@ public class PerfectStrokeInputScheduleSystem : IExecuteSystem
 		{
 			Logger.Log($"Save input with timeToLand: {aimEntity.aim.TimeToLand} at tick {aimEntity.clock.Tick}");
 
-			var savedStrokeEntity = _gameContext.CreateEntity().AddSavedStrokeInput(
+			_gameContext.CreateEntity().AddSavedStrokeInput(
 				aimEntity.player.Id,
 				aimEntity.aim.StrokeVelocity,
 				aimEntity.aim.TargetPosition,

@@ -100,10 +100,10 @@ public class PracticeAnalyticsSystem : IExecuteSystem{
                 hitEvent.BallLandingPosition,
                 hitEvent.BallLandedInbounds,
                 hitEvent.BallPoints);
-            // Despite its name, ticks is the clock tick converted to whole seconds: 500 ticks at
+            // elapsedTime is the clock tick converted to whole seconds: 500 ticks at
             // 0.02 give 10.
-            _analytics.SetPracticeMemory(ticks: (int)(clockTick * _gameContext.timeScale.unscaledFixedDeltaTime),
-                score: scoreComponent.Score, ballsIn: scoreComponent.BallsIn, ballsOut: scoreComponent.BallsOut);
+            _analytics.SetPracticeMemory(elapsedTime: (int)(clockTick * _gameContext.timeScale.unscaledFixedDeltaTime),
+                totalPoints: scoreComponent.Score, ballsWithPoints: scoreComponent.BallsIn, ballsWithoutPoints: scoreComponent.BallsOut);
         }
     }
 }

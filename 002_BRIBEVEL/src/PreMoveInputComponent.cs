@@ -7,5 +7,6 @@ public class PreMoveInputComponent : IComponent
     public int SimulationTick;
     [EntityIndex]
     public int OwnerId;
+    public UnityEngine.Vector3 Position;
     public int Rally;
 }

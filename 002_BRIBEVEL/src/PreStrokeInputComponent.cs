@@ -8,6 +8,10 @@ public class PreStrokeInputComponent : IComponent
     [EntityIndex]
     public int OwnerId;
 
+    public UnityEngine.Vector3 InitialVelocity;
+    public UnityEngine.Vector3 TargetPosition;
+    public UnityEngine.Vector3 SwipeDirection;
+
     public float SwipeNormalizedSpeed;
     public float SwipeLength;
 }

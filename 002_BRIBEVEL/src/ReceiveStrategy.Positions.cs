@@ -36,4 +36,17 @@ public partial class ReceiveStrategy
         // The ball position this score was computed for
         public readonly BallPositionData BallPositionData;
     }
+
+    public partial class FreezeData
+    {
+        // Where the player stands to receive, and where it meets the ball
+        public Vector3 ReceivePosition;
+        public Vector3 StrokePoint;
+    }
+
+    public partial class LetFreezeData
+    {
+        // Where the player was heading before the let changed the ball's flight
+        public Vector3 BeforeLetReceivePosition;
+    }
 }

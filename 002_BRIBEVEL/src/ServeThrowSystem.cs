@@ -30,7 +30,7 @@ public class ServeThrowSystem : IExecuteSystem{
                 // velocity.
                 var height = yContactPosition.y - yBallHandsPosition.y;
                 var constants = new TrajectoryMath.WorldConstants(1f, -9.8f, new Vector3(0f, -22f, 0f));
-                var ballVelocity = BallTrajectoryUtil.GetThrowInitialVelocity(height, contactTimeForThrow: contactTimeMin, constants);
+                var ballVelocity = BallTrajectoryUtil.GetThrowInitialVelocity(height, strokeContactTime: contactTimeMin, constants);
                 
                 // Shot Score Calculator
                 var playerCenter = CharacterUtil.CharacterReachCenter(playerEntity.position.Position, playerEntity.gameplayAttributes);

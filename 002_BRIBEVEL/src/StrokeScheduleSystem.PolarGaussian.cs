@@ -118,7 +118,7 @@ public class PolarGaussianStrokeScheduleSystem : IExecuteSystem
 
 				// Only the velocity is randomized. The target, speed, direction and swipe length
 				// stay as they were aimed.
-				var savedStrokeEntity = _gameContext.CreateEntity().AddSavedStrokeInput(
+				_gameContext.CreateEntity().AddSavedStrokeInput(
 					aimEntity.player.Id,
 					randomizedAim.Aim.StrokeVelocity,
 					aimEntity.aim.TargetPosition,

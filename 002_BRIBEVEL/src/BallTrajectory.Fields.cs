@@ -1,0 +1,10 @@
+using UnityEngine;
+using static TrajectoryMath;
+
+public partial class BallTrajectory {
+    protected readonly Vector3 _initialPosition;
+    protected readonly Vector3 _initialVelocity;
+    protected readonly Vector3 _restitution;
+    protected readonly WorldConstants _constants;
+    protected readonly Vector3 _stopPosition;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class CourtTerrainProperties
+{
+    [SerializeField]
+    private Vector3 _terminalVelocity;
+}

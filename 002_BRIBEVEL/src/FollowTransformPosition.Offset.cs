@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class FollowTransformPosition
+{
+    [SerializeField]
+    private Vector3 _offset;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class GameplaySound
+{
+    private Vector3 lastPosition;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GaussianErrorTest
+{
+    [SerializeField] Vector3 initialPosition;
+    [SerializeField] Vector3 targetPosition;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class GroundTargetParameters
+{
+    private Vector3 _position;
+}

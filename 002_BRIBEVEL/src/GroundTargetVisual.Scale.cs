@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class GroundTargetVisual
+{
+    private Vector3 _originalMainScale;
+}

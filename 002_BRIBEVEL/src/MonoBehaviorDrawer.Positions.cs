@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class MonoBehaviorDrawer
+{
+    private List<Vector3> _positions;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class NetCollisionTest
+{
+    private Vector3 collisionPosition;
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public partial class TennisCourtProperties
+{
+    [Header("Positions")]
+    [SerializeField]
+    private Vector3                 _positiveTPosition;
+
+    [SerializeField]
+    private Vector3                 _negativeTPosition;
+
+    [SerializeField]
+    private Vector3                 _positiveAdServePosition;
+
+    [SerializeField]
+    private Vector3                 _negativeAdServePosition;
+
+    [SerializeField]
+    private Vector3                 _positiveDeuceServePosition;
+
+    [SerializeField]
+    private Vector3                 _negativeDeuceServePosition;
+
+    [SerializeField]
+    private Vector3                 _positiveAdReceivePosition;
+
+    [SerializeField]
+    private Vector3                 _negativeAdReceivePosition;
+
+    [SerializeField]
+    private Vector3                 _positiveDeuceReceivePosition;
+
+    [SerializeField]
+    private Vector3                 _negativeDeuceReceivePosition;
+
+    [Header("Net (x: distance from the centre, y: height)")]
+    [SerializeField]
+    private Vector3                 _netCenterHeight;
+
+    [SerializeField]
+    private Vector3                 _netDeuceHeight;
+
+    [SerializeField]
+    private Vector3                 _netAdHeight;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class TrajectoryStep
+{
+    public Vector3 Position;
+}

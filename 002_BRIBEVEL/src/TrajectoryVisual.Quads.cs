@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public partial class TrajectoryVisual
+{
+    private partial class Quad
+    {
+        // The mark's centre and its left and right corners at both ends
+        public Vector3 pos;
+        public Vector3 poslA;
+        public Vector3 posrA;
+        public Vector3 poslB;
+        public Vector3 posrB;
+    }
+
+    private Vector3[] vertices;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class TreeBaker
+{
+    [SerializeField]
+    private Vector3 offset;
+}

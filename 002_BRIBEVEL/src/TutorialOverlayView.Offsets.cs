@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class TutorialOverlayView
+{
+    private Vector3 _highlightOffset;
+    private Vector3 _handDestPosition;
+}
