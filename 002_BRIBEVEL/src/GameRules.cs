@@ -8,8 +8,6 @@ public interface IGameplayCamera {
     Vector3 LookAt { get; set; }
     Vector3 Follow { get; set; }
     CameraMode Mode { get; set; }
-    Vector3 LookAt { get; set; }
-    Vector3 Follow { get; set; }
 
     void SetServingInterestPoints(CourtSide courtSide, HalfCourtSide halfCourtSide);
     void SetRelaxingNormalizedTime(float time);

@@ -1,7 +1,0 @@
-using UnityEngine;
-
-public partial class CurrencyAnimationBehaviour
-{
-    private Vector3 origin;
-    private Vector3 destination;
-}

@@ -1,7 +1,0 @@
-using UnityEngine;
-
-public partial class FollowTransformPosition
-{
-    [SerializeField]
-    private Vector3 _offset;
-}

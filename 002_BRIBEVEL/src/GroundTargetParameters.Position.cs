@@ -1,6 +1,0 @@
-using UnityEngine;
-
-public partial class GroundTargetParameters
-{
-    private Vector3 _position;
-}

@@ -1,6 +1,0 @@
-using UnityEngine;
-
-public partial class GroundTargetVisual
-{
-    private Vector3 _originalMainScale;
-}

@@ -1,7 +1,0 @@
-using System.Collections.Generic;
-using UnityEngine;
-
-public partial class MonoBehaviorDrawer
-{
-    private List<Vector3> _positions;
-}

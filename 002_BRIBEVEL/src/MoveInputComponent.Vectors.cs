@@ -1,9 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// Where the player moves to.
-/// </summary>
-public partial class MoveInputComponent
-{
-    public Vector3 Position;
-}

@@ -1,6 +1,0 @@
-using UnityEngine;
-
-public partial class NetCollisionTest
-{
-    private Vector3 collisionPosition;
-}

@@ -1,7 +1,0 @@
-using UnityEngine;
-
-public partial class TreeBaker
-{
-    [SerializeField]
-    private Vector3 offset;
-}

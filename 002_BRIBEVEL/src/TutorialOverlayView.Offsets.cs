@@ -1,7 +1,0 @@
-using UnityEngine;
-
-public partial class TutorialOverlayView
-{
-    private Vector3 _highlightOffset;
-    private Vector3 _handDestPosition;
-}
