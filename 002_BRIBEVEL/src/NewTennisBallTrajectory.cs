@@ -104,8 +104,6 @@ public class NewTennisBallTrajectory : IBallTrajectory
         return _ballTrajectory.VelocityAtTime(time);
     }
 
-    public float TimeAtPosition(Vector3 position) => TimeAtPosition(position, 0f, TimeTillBallOutOfGame());
-
     /// <summary>
     /// Bisection on the z coordinate only; x and y of position are ignored. The range [initialX0,
     /// initialX1] should hold a single crossing of position.z.
