@@ -5,7 +5,6 @@ public static partial class TrajectoryMath {
         public float Power;
         public float Gravity;
         public Vector3 TerminalVelocity;
-        public Vector3 gravity;
     }
 
     /// <summary>
