@@ -1,7 +1,7 @@
 // Stand-in for the Pitaya client library (Pitaya): the client the game reaches its backend with.
 // No socket is opened: a connection reaches the small backend of this stand-in (LocalBackend),
 // which serves the hosts of this machine. Every answer, push and change of state reaches the
-// caller on the player loop, as the library's own dispatcher does.
+// caller on the player loop (in the Update of a hidden object), never inside the call itself.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
