@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Implementers must also provide every member of IShopTennisAnalytics, since this interface
@@ -83,7 +82,7 @@ public interface ITennisAnalytics : IShopTennisAnalytics
     /// </summary>
     void TrainingCampInterruptedOnExit(long elapsedTime, int totalPoints, int ballsWithPoints, int ballsWithoutPoints);
     void TrainingCampEnd(long elapsedTime, int totalPoints, int ballsWithPoints, int ballsWithoutPoints);
-    void SetPracticeMemory(int ticks, int score, int ballsIn, int ballsOut);
+    void SetPracticeMemory(int elapsedTime, int totalPoints, int ballsWithPoints, int ballsWithoutPoints);
     void ResetPracticeMemory();
     void DoubleDefeatOfferPopUpShow(string highestUnlockedTour, int totalTrophies, int playerHardCurrency, int playerSoftCurrency, string tour, int entryFee, int softCurrencyOffered, int price);
     /// <summary>
@@ -117,9 +116,4 @@ public interface ITennisAnalytics : IShopTennisAnalytics
     void TutorialBuyOpenBagNow(MetagameMatchBag bagInfo, long secondsRemaining, long initialSeconds, int price, bool hasAnyOtherBagBeingOpened);
     void DownloadLanguageTimeoutError(int timeoutNumber, long timeSpent);
     void DownloadLanguageUnexpectedError(long timeSpent);
-    void HitBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, Vector3 swipeDirection, float swipeLength, Vector3 targetPosition, Vector3 landPosition, bool ballWillLandInbounds, Vector3 opponentPosition, Vector3 playerPosition);
-    void ServeBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, Vector3 swipeDirection, float swipeLength, Vector3 targetPosition, Vector3 landPosition, bool ballWillLandInbounds, Vector3 opponentPosition, Vector3 playerPosition, int serveCount);
-    void TapToMoveEvent(Vector3 currentPosition, Vector3 targetPosition, Vector3[] opponentPositions);
-    void TrainingCampHitBall(float ballSpeed, float ballSpeedOut, float distance, float ballHeight, Vector3 playerPos, Vector3 ballLandingPos, bool ballLandedInbounds, int ballPoints);
-    void TutorialHitBall(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, bool isServe, bool ballWillLandInbounds, NewTennisBallTrajectory trajectory, Vector3 opponentPosition, Vector3 playerPosition);
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Analytics that send nothing: for the server and the developer scenes, which have no player to
@@ -187,6 +186,26 @@ public class NullTennisAnalytics : ITennisAnalytics
     {
     }
 
+    public void HitBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition)
+    {
+    }
+
+    public void ServeBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition, int serveCount)
+    {
+    }
+
+    public void TapToMoveEvent(UnityEngine.Vector3 currentPosition, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3[] opponentPositions)
+    {
+    }
+
+    public void TrainingCampHitBall(float ballSpeed, float ballSpeedOut, float distance, float ballHeight, UnityEngine.Vector3 playerPos, UnityEngine.Vector3 ballLandingPos, bool ballLandedInbounds, int ballPoints)
+    {
+    }
+
+    public void TutorialHitBall(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, bool isServe, bool ballWillLandInbounds, NewTennisBallTrajectory trajectory, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition)
+    {
+    }
+
     public void TrainingCampEnter()
     {
     }
@@ -203,7 +222,7 @@ public class NullTennisAnalytics : ITennisAnalytics
     {
     }
 
-    public void SetPracticeMemory(int ticks, int score, int ballsIn, int ballsOut)
+    public void SetPracticeMemory(int elapsedTime, int totalPoints, int ballsWithPoints, int ballsWithoutPoints)
     {
     }
 
@@ -312,26 +331,6 @@ public class NullTennisAnalytics : ITennisAnalytics
     }
 
     public void DownloadLanguageUnexpectedError(long timeSpent)
-    {
-    }
-
-    public void HitBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, Vector3 swipeDirection, float swipeLength, Vector3 targetPosition, Vector3 landPosition, bool ballWillLandInbounds, Vector3 opponentPosition, Vector3 playerPosition)
-    {
-    }
-
-    public void ServeBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, Vector3 swipeDirection, float swipeLength, Vector3 targetPosition, Vector3 landPosition, bool ballWillLandInbounds, Vector3 opponentPosition, Vector3 playerPosition, int serveCount)
-    {
-    }
-
-    public void TapToMoveEvent(Vector3 currentPosition, Vector3 targetPosition, Vector3[] opponentPositions)
-    {
-    }
-
-    public void TrainingCampHitBall(float ballSpeed, float ballSpeedOut, float distance, float ballHeight, Vector3 playerPos, Vector3 ballLandingPos, bool ballLandedInbounds, int ballPoints)
-    {
-    }
-
-    public void TutorialHitBall(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, bool isServe, bool ballWillLandInbounds, NewTennisBallTrajectory trajectory, Vector3 opponentPosition, Vector3 playerPosition)
     {
     }
 
