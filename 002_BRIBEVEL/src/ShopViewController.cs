@@ -447,7 +447,7 @@ public class ShopViewController : TabBarItemViewController<ShopView>, IMainMenuT
 		{
 			// Items the player has never owned are shown as level 0 with 0 copies, so the stats
 			// preview can still be computed.
-			itemInfo = new PlayerItemInfo(consumableInfo.cellId, 0, 0);
+			itemInfo = new PlayerItemInfo(consumableInfo.cellId, 0, 0, false, false);
 		}
 		ConsumableInfoViewController popup = _vcFactory.CreateConsumableInfoViewController();
 		// The stats come from the whole deck with this item swapped into its slot, not from the
@@ -473,7 +473,7 @@ public class ShopViewController : TabBarItemViewController<ShopView>, IMainMenuT
 				DisplayGemsPromotionPopup(popup, missingGems, "Shop");
 			});
 		}, _itemsConfig.GetItemConfig(itemInfo.ItemId).MetagameInfo.Category.Is(ItemCategory.CONSUMABLEITEM));
-		popup.SetupStore(isInteractable: true);
+		popup.SetupStore(inStore: true);
 		popup.SetCallbacks(delegate
 		{
 			TabBarViewController.ViewController().DismissViewController(popup);
@@ -526,12 +526,12 @@ public class ShopViewController : TabBarItemViewController<ShopView>, IMainMenuT
 		}
 		else
 		{
-			playerItemInfo = new PlayerItemInfo(packInfo.cellId, 0, 0);
+			playerItemInfo = new PlayerItemInfo(packInfo.cellId, 0, 0, false, false);
 		}
 		popup.Setup(packInfo.cellImage, itemConfig.MetagameInfo.Rarity, packInfo.cellTitle, playerItemInfo.CopiesOwned, itemConfig.MetagameInfo.GetCopiesForNextLevel(playerItemInfo.Level), playerItemInfo.DisplayLevel);
 		popup.SetupBuy(packInfo.purchaseLimitReached, packInfo.cellPrice, isOwned);
 		popup.DisableUpgrade();
-		popup.SetupEquipButton(isEnabled: false);
+		popup.SetupEquipButton(showEquipButton: false);
 		popup.SetupAttributes(new ItemAttributeParser().Parse(new PhysicsAggregator(_itemsConfig).AggregatePhysicsItems(Enumerable.Select(_inventoryCache.GetDeckWithItem(itemConfig.MetagameInfo.Type, itemConfig, playerItemInfo), (KeyValuePair<ItemType, PlayerItemInfo> kv) => new ServerItem(kv.Value.ItemId, kv.Value.Level)).ToList())));
 		popup.SetCallbacks(delegate
 		{

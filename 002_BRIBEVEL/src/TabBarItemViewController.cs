@@ -17,4 +17,8 @@ public abstract class TabBarItemViewController<T>  : ViewControllerImplementatio
     }
 
     public bool HasFocus { get; set; }
+
+    // The tab's view, under the names its subclasses use.
+    protected T view { get { return cwb; } }
+    protected T TypedView { get { return cwb; } }
 }

@@ -230,7 +230,7 @@ public class TutorialMainMenuViewController : MainMenuViewController, IMetagameT
 			// wrap-up step is marked done only when that animation completes.
 			tourSelectionVc.View().SetCurrentTour(_tourConfig.GetTours().Count - 1);
 			tourSelectionVc.View().AnimateBackTo(_tourConfig.GetPracticeTours(), ()=>{
-				_gameplayTutorial.FinishTutorialStep(Tutorials.METAGAME_WRAPUP_TUTORIAL, 1);
+				_gameplayTutorial.FinishTutorialStep(Tutorials.METAGAME_WRAPUP_TUTORIAL, 1, null);
 				});
 		}
 	}

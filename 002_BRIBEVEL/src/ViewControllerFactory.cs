@@ -1,5 +1,6 @@
 using UnityEngine;
 using SimpleJson;
+using UI;
 
 /// <summary>
 /// Builds every screen controller of the game from view assets in the bundle and hands each one the
@@ -533,7 +534,7 @@ public class ViewControllerFactory
             var tourController = new TutorialTourSelectionViewController(view, this,
                 practiceFactory, _cacheCollection.PlayerCache, _cacheCollection.PlayerShopCache, _cacheCollection.PlayerInventoryCache,
                 _configCollection.TourConfig, _configCollection.ItemsConfig, _tourAssetsCollection,
-                _wireframe, _analytics, _ads, _asyncLoader, _coroutineWrapper, _clientFactory.CreateTutorialClient());
+                _wireframe, _analytics, _ads, _asyncLoader, _coroutineWrapper, _clientFactory.CreateTutorialClient(), _bundleLibrary);
 
             var walletVc = CreateWalletViewController();
             // Same behaviour as the normal tour screen: rebuild the hub, open tab 2, and scroll
