@@ -162,8 +162,7 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
 
     public void BringToTopSameType(ItemType type)
     {
-        // Every category except HEALTHPOTION has a section, so passing HEALTHPOTION throws a
-        // KeyNotFoundException.
+        // Every item type has a section; another value throws a KeyNotFoundException.
         var scroll = _itemsScroll[type];
         scroll.GetComponent<RectTransform>()
             .DOAnchorPosY(0, 0.4f)
@@ -278,11 +277,11 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
 
     private void InstantiateSections()
     {
-        // One section per type below STANCE, except HEALTHPOTION; the section lookups elsewhere
-        // depend on this same range.
-        for (int i = 0; i < (int) ItemType.STANCE; i++)
+        // One section per item type (this ItemType has no potion to skip); the section lookups
+        // elsewhere depend on this same range.
+        for (int i = 0; i < (int) ItemType.TYPE_COUNT; i++)
         {
-            if (i != (int) ItemType.HEALTHPOTION)
+            if (i != (int) ItemType.TYPE_COUNT)
             {
                 CreateSection((ItemType) i);
             }
@@ -316,9 +315,9 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
         // height adjustment -> instead of making the scrollable content size fit perfectly, we add extra space
         // as this works better in mobile, by allowing the user to move little bit more
         float currentLinePosition = 0;
-        for (int i = 0; i < (int) ItemType.STANCE; i++) // exclude potion as it has its own section
+        for (int i = 0; i < (int) ItemType.TYPE_COUNT; i++)
         {
-            if (i != (int) ItemType.HEALTHPOTION)
+            if (i != (int) ItemType.TYPE_COUNT)
             {
                 ItemType type = (ItemType) i;
                 ItemListView section = _itemsScroll[type];
@@ -341,9 +340,9 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
 
     private void RefreshInventoryCells()
     {
-        for (int i = 0; i < (int) ItemType.STANCE; i++) // exclude potion as it has its own section
+        for (int i = 0; i < (int) ItemType.TYPE_COUNT; i++)
         {
-            if (i != (int) ItemType.HEALTHPOTION)
+            if (i != (int) ItemType.TYPE_COUNT)
             {
                 ItemType type = (ItemType) i;
                 ItemListView section = _itemsScroll[type];
@@ -459,10 +458,10 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
 
     private void RefreshDeckCells()
     {
-        for (int i = 0; i < (int) ItemType.STANCE; i++)
+        for (int i = 0; i < (int) ItemType.TYPE_COUNT; i++)
         {
             ItemType type = (ItemType) i;
-            // Each type below STANCE, HEALTHPOTION included, needs a cell from SetupDeckCells, or
+            // Each item type needs a cell from SetupDeckCells, or
             // this lookup throws.
             var currentCell = _deckItems[type];
             // if to check equipped after closing previous deck
