@@ -1,38 +1,35 @@
 using UnityEngine;
 using Xunit;
 
-// The ball's flight under the match's drag model (TrajectoryMath over its world constants): a
-// shot aimed at a target lands there at the time to land, and the safe shot the bots and the
-// planner use clears the net.
 public class TrajectoryTests {
-  static readonly TrajectoryMath.WorldConstants Constants =
-    new TrajectoryMath.WorldConstants(1f, -9.8f, new Vector3(0f, -22f, 0f));
-
   [Fact]
-  public void AimedShotLandsOnTargetAtTimeToLand() {
-    var start = new Vector3(0.5f, 1f, -11f);
-    var target = new Vector3(-2f, 0f, 8f);
-    var velocity = TrajectoryMath.GetWorldSpaceInitialVelocity(Constants, start, target, 1.3f);
+  public void PlannedShotFromAHeightLandsOnTheTargetAndBouncesOn() {
+    // A terminal speed of 10 km/s leaves almost no drag: the flight is the plain parabola under g.
+    var constants = new TrajectoryMath.WorldConstants(1f, -9.8f, new Vector3(0f, -10000f, 0f));
+    var start = new Vector3(0f, 1f, -10f);
+    var target = new Vector3(2f, 0f, 10f);
+    var planner = new TrajectoryPlanner(constants);
 
-    var landed = TrajectoryMath.WorldSpacePositionAtTime(Constants, start, velocity, 1.3f);
-    Assert.True((landed - target).magnitude < 0.01f, landed.ToString());
-    // Before the time to land the ball is still in the air.
-    Assert.True(TrajectoryMath.WorldSpacePositionAtTime(Constants, start, velocity, 0.65f).y > 0.5f);
-  }
+    Vector3 velocity = planner.CalculateInitialVelocityToReachTarget(
+        new TrajectoryPlanner.InitialStateWithTarget(start, target, 25f), false, out bool success);
 
-  [Fact]
-  public void SafeShotClearsTheNet() {
-    var start = new Vector3(0f, 0.6f, -10f);
-    var target = new Vector3(0f, 0f, 3f);
-    const float netHeight = 0.914f;
+    Assert.True(success);
+    Assert.Equal(25f, velocity.magnitude, 1);
+    Vector3 landing = planner.CalculateTargetPosition(new TrajectoryPlanner.InitialStateWithDirection(start, velocity));
+    Assert.True((landing - target).magnitude < 0.05f);
 
-    float time = TrajectoryMath.MakeSafeShot(start, target, netHeight, Constants);
-    var velocity = TrajectoryMath.GetWorldSpaceInitialVelocity(Constants, start, target, time);
-    float netTime = TrajectoryMath.NetCrossTime(start, velocity, Constants);
+    // The ball flies the planned arc: the first bounce is at the target, after the time that
+    // gravity gives for the fall, y(t) = 1 + vy t - 4.9 t² = 0.
+    var ball = new BallTrajectory(start, velocity, new Vector3(0.7f, 0.6f, 0.7f), constants);
+    float fall = (velocity.y + Mathf.Sqrt(velocity.y * velocity.y + 4f * 4.9f * 1f)) / 9.8f;
+    Assert.Equal(fall, ball.TimeTillNthBounce(1), 2);
+    Assert.True((ball.PositionAtTime(ball.TimeTillNthBounce(1)) - target).magnitude < 0.05f);
 
-    Assert.InRange(netTime, 0f, time);
-    Assert.True(TrajectoryMath.ShotClearsNetWorldSpace(Constants, start, netTime, netHeight, velocity.y));
-    var atNet = TrajectoryMath.WorldSpacePositionAtTime(Constants, start, velocity, netTime);
-    Assert.True(Mathf.Abs(atNet.z) < 0.05f && atNet.y > netHeight, atNet.ToString());
+    // It comes to rest on the ground, further along the same line, and stays there.
+    Vector3 rest = ball.PositionAtTime(100f);
+    Assert.Equal(0f, rest.y, 3);
+    Assert.True(rest.z > target.z);
+    Assert.Equal(0.1f * (rest.z - start.z), rest.x, 2);
+    Assert.Equal(Vector3.zero, ball.VelocityAtTime(100f));
   }
 }

@@ -1,10 +1,9 @@
 using UnityEngine;
-using static TrajectoryMath;
 
 public partial class BallTrajectory {
     protected readonly Vector3 _initialPosition;
     protected readonly Vector3 _initialVelocity;
     protected readonly Vector3 _restitution;
-    protected readonly WorldConstants _constants;
+    protected readonly TrajectoryMath.WorldConstants _constants;
     protected readonly Vector3 _stopPosition;
 }

@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public interface IGameplayCamera {
     Camera Camera { get; }
-    CameraMode Mode { get; set; }
     Vector3 LookAt { get; set; }
     Vector3 Follow { get; set; }
+    CameraMode Mode { get; set; }
 
     void SetServingInterestPoints(CourtSide courtSide, HalfCourtSide halfCourtSide);
     void SetRelaxingNormalizedTime(float time);

@@ -10,8 +10,7 @@ public class PreStrokeInputComponent : IComponent
 
     public UnityEngine.Vector3 InitialVelocity;
     public UnityEngine.Vector3 TargetPosition;
-    public UnityEngine.Vector3 SwipeDirection;
-
     public float SwipeNormalizedSpeed;
+    public UnityEngine.Vector3 SwipeDirection;
     public float SwipeLength;
 }

@@ -1,23 +1,17 @@
 using UnityEngine;
 
-public static partial class TrajectoryMath
-{
-    /// <summary>
-    /// Power scales the playback of the flight, Gravity is the downward acceleration and
-    /// TerminalVelocity the velocity the drag model tends to.
-    /// </summary>
-    public partial struct WorldConstants
-    {
+public static partial class TrajectoryMath {
+    public partial struct WorldConstants {
         public float Power;
         public float Gravity;
         public Vector3 TerminalVelocity;
+        public Vector3 gravity;
     }
 
     /// <summary>
-    /// The two world axes spanning the plane of a flight.
+    /// The two orthonormal axes of the plane a shot flies in.
     /// </summary>
-    public partial struct PlaneBasis
-    {
+    public partial struct PlaneBasis {
         public Vector3 xAxis;
         public Vector3 yAxis;
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class TrajectoryStudy : MonoBehaviour {
+public partial class TrajectoryStudy {
 	public Vector3 _p0;
 	public Vector3 _restitution;
 	public TrajectoryMath.WorldConstants _constants;

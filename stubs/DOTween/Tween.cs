@@ -3,17 +3,17 @@
 // sequence renders the tweens and callbacks it holds at their places on its own timeline.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DG.Tweening
 {
     public abstract class Tween
     {
         public object id;
-        public object target;
         public TweenCallback onComplete;
-        public TweenCallback onKill;
-        public TweenCallback onStart;
-        public TweenCallback onUpdate;
+        internal object target;
+        internal TweenCallback onStart;
+        internal TweenCallback onUpdate;
 
         internal float delay;
         internal float duration;
@@ -156,7 +156,6 @@ namespace DG.Tweening
             }
             active = false;
             DOTween.Remove(this);
-            Call(onKill);
         }
 
         internal static void Call(TweenCallback callback)
@@ -300,7 +299,10 @@ namespace DG.Tweening
 
         internal override void Startup()
         {
-            _items.Sort((a, b) => a.At.CompareTo(b.At));
+            // Stable: items at the same time keep the order they were added in.
+            List<Item> ordered = _items.OrderBy(item => item.At).ToList();
+            _items.Clear();
+            _items.AddRange(ordered);
         }
 
         internal override void Render(float loopPosition)
