@@ -13,7 +13,7 @@ public class LocalMetagameConfigClient : IMetagameConfigClient
         _downloadableConfigs = downloadableConfigs;
     }
     
-    public void GetMetagameConfigs(Action<MetagameConfigCollection> success, Action<string, JsonObject> failure)
+    public void GetMetagameConfigs(Action<MetagameConfigCollection> success, Action<string, JsonObject> failure = null)
     {
         IList<string> allConfigs = _downloadableConfigs.GetAllConfigs();
         MetagameConfigLoader configLoader = new MetagameConfigLoader(allConfigs);
