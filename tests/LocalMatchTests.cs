@@ -1,53 +1,43 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// A local client and a local server joined by the project's Loopback in one process, as a local
-// or replayed match wires them: the client's message reaches the handler the server registered
-// for its type, and the server's answer reaches the client's handler, both as the bytes their
-// Serialize wrote.
+// A local client and a local server joined by the project's Loopback in one process, built by
+// LocalClientServerFactory as the local and replayed matches build them: the client's join
+// reaches the handler the server registered for it, and the server's answer reaches the client,
+// both as the bytes their Serialize wrote.
 [Collection("PlayerLoop")]
 public class LocalMatchTests {
   [Fact]
-  public void LocalClientMessageReachesLocalServerHandlerAndBack() {
-    var coroutineWrapper = new CoroutineWrapper("LocalMatchTests");
-    var loopback = new Loopback();
-    var connectionPool = new LocalNetworkConnectionPool(loopback, coroutineWrapper);
-    var server = new LocalGameplayServer(loopback, connectionPool, coroutineWrapper);
-    loopback.SetupLoopback(server, connectionPool);
+  public void LocalClientJoinReachesLocalServerHandlerAndPrepareComesBack() {
+    var factory = new LocalClientServerFactory(new CoroutineWrapper("LocalMatchTests"));
+    Loopback loopback = factory.CreateLoopback();
+    LocalGameplayServer server = loopback.Server;
 
-    PreEmojiInputComponent received = null;
-    int senderId = 0;
-    server.RegisterHandler(GameplayMsg.Emoji, msg => {
-      received = msg.ReadMessage<PreEmojiInputComponent>();
-      senderId = msg.conn.connectionId;
-      server.Send(GameplayMsg.Emoji, received, new[] { senderId });
+    JoinMatchMessage joined = null;
+    server.RegisterHandler(GameplayMsg.JoinMatch, msg => {
+      joined = msg.ReadMessage<JoinMatchMessage>();
+      var prepare = new PrepareMatchMessage { Seed = 77, GameIds = new Dictionary<string, short> { { "player", 1 } } };
+      server.Send(GameplayMsg.PrepareMatch, prepare, new[] { msg.conn.connectionId });
     });
 
-    var client = new LocalGameClient(loopback, coroutineWrapper);
-    PreEmojiInputComponent echoed = null;
-    client.On<PreEmojiInputComponent>(GameplayMsg.Emoji, m => echoed = m);
-    bool connected = false;
-    client.Connect("", 0, () => connected = true, () => { });
-    for (int i = 0; i < 10 && !connected; i++) PlayerLoop.Tick(0.02f);
-    Assert.True(connected);
+    IGameplayClient client = factory.CreateLocalGameplayClient(loopback);
+    bool beforeJoin = false;
+    PrepareMatchMessage prepared = null;
+    client.Connect("token-1", () => beforeJoin = true, m => prepared = m, e => Assert.Fail(e.Message));
+    for (int i = 0; i < 20 && prepared == null; i++) PlayerLoop.Tick(0.02f);
 
-    var sent = new PreEmojiInputComponent { SimulationTick = 321, OwnerId = 2, EmojiId = "wave" };
-    client.Send(GameplayMsg.Emoji, sent);
-    for (int i = 0; i < 10 && echoed == null; i++) PlayerLoop.Tick(0.02f);
-
-    Assert.NotSame(sent, received);
-    Assert.Equal(321, received.SimulationTick);
-    Assert.Equal(2, received.OwnerId);
-    Assert.Equal("wave", received.EmojiId);
-    Assert.Equal(1, senderId);
-    Assert.Equal("wave", echoed.EmojiId);
+    Assert.True(beforeJoin);
+    Assert.Equal("token-1", joined.AccessToken);
+    Assert.Equal(77, prepared.Seed);
+    Assert.Equal((short)1, prepared.GameIds["player"]);
 
     // Once the server drops its handler, the client's messages go nowhere.
-    server.UnregisterHandler(GameplayMsg.Emoji);
-    received = null;
-    client.Send(GameplayMsg.Emoji, sent);
-    PlayerLoop.RunFrames(3, 0.02f);
-    Assert.Null(received);
+    server.UnregisterHandler(GameplayMsg.JoinMatch);
+    joined = null;
+    client.Reconnect();
+    PlayerLoop.RunFrames(5, 0.02f);
+    Assert.Null(joined);
     client.Disconnect();
   }
 }
