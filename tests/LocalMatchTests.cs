@@ -40,4 +40,33 @@ public class LocalMatchTests {
     Assert.Null(joined);
     client.Disconnect();
   }
+
+  // The match's own rule for a joining player: the local match server admits the client by its
+  // access token and prepares it with the match's game ids and seed.
+  [Fact]
+  public void PlayerJoiningLocalMatchIsPreparedWithTheMatchGameIdsAndSeed() {
+    var factory = new LocalClientServerFactory(new CoroutineWrapper("LocalMatchTests"));
+    Loopback loopback = factory.CreateLoopback();
+    LocalGameplayMatchRouter router = factory.CreateLocalGameplayMatchRouter(loopback);
+
+    var p1 = new PlayerServerMatchmakingProfile("p1", "token-p1", "One", 10, Team.A, new PhysicsAttributes(), new ServerItem[0]);
+    var p2 = new PlayerServerMatchmakingProfile("p2", "token-p2", "Two", 20, Team.B, new PhysicsAttributes(), new ServerItem[0]);
+    var matchmaking = new ServerMatchmakingData("m1", "Tour1", 1f, p1, p2, new List<BotProfile>(), 0);
+    MatchData matchData = MatchDataFactory.CreateMatchData(matchmaking.MatchmakingData(),
+      new Dictionary<string, short> { { "p1", 1 }, { "p2", 2 } }, 1234);
+    GameplayMatchServer matchServer = factory.CreateLocalMatchServer(matchData, matchmaking, router);
+    Assert.True(matchServer.CanConnect("token-p2"));
+    Assert.False(matchServer.CanConnect("p2"));
+
+    IGameplayClient client = factory.CreateLocalGameplayClient(loopback);
+    PrepareMatchMessage prepared = null;
+    client.Connect("token-p2", null, m => prepared = m, e => Assert.Fail(e.Message));
+    for (int i = 0; i < 20 && prepared == null; i++) PlayerLoop.Tick(0.02f);
+
+    Assert.Equal(1234, prepared.Seed);
+    Assert.Equal((short)1, prepared.GameIds["p1"]);
+    Assert.Equal((short)2, prepared.GameIds["p2"]);
+    Assert.Equal(1, matchServer.GetConnectionCount());
+    client.Disconnect();
+  }
 }
