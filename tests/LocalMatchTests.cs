@@ -69,4 +69,34 @@ public class LocalMatchTests {
     Assert.Equal(1, matchServer.GetConnectionCount());
     client.Disconnect();
   }
+
+  // The match server turns the backend's create-match payload into its matchmaking data: both
+  // players with their access tokens, the bot playing with the physics of its bot spec (sent as a
+  // JSON string), and the time scale as the inverse of the slowdown.
+  [Fact]
+  public void CreateMatchPayloadMakesServerMatchmakingData() {
+    var payload = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(
+      "{\"roomIndex\":3,\"slowdownFactor\":2,\"matchId\":\"m2\"," +
+      "\"teamA\":[{\"publicId\":\"p1\",\"tourId\":\"Tour1\",\"name\":\"One\",\"accessToken\":\"token-p1\",\"trophies\":5,\"items\":[]}]," +
+      "\"teamB\":[{\"publicId\":\"bot\",\"tourId\":\"Tour1\",\"name\":\"Bot\",\"accessToken\":\"token-bot\",\"trophies\":0,\"items\":[]}]," +
+      "\"botPublicIds\":[\"bot\"]," +
+      "\"botSpec\":\"{\\\"bot\\\":{\\\"decisionTypes\\\":{\\\"moveDecisionType\\\":1,\\\"strokeDecisionType\\\":1}," +
+      "\\\"physics\\\":{\\\"speed\\\":4,\\\"stamina\\\":150,\\\"height\\\":1.8,\\\"reach\\\":1,\\\"maxShotSpeed\\\":50}}}\"}");
+
+    ServerMatchmakingData data = new ServerMatchmakingDataFactory(new ItemConfigCollection(), null).CreateMatchmakingData(payload);
+
+    Assert.Equal("m2", data.MatchId);
+    Assert.Equal("Tour1", data.TourId);
+    Assert.Equal(0.5f, data.TimeScale);
+    Assert.Equal(3, data.RoomIndex);
+    Assert.Equal("p1", data.GetAccessTokens()["token-p1"]);
+    Assert.Equal("bot", data.GetAccessTokens()["token-bot"]);
+    Assert.Equal(Team.B, data.P2.Team);
+    Assert.Equal(4f, data.P2.Physics.CharacterSpeed);
+    Assert.Equal(150f, data.P2.Physics.Stamina);
+    BotProfile bot = Assert.Single(data.BotProfiles);
+    Assert.Equal("bot", bot.BotId);
+    Assert.Equal(BotProfile.StrokeDecisionType.RandomReturnBall, bot.StrokeType);
+    Assert.Equal(BotProfile.MoveDecisionType.AutomaticWalkFast, bot.MoveType);
+  }
 }
