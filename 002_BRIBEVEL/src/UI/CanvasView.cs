@@ -6,11 +6,14 @@ namespace UI {
     /// be presented over other screens.
     /// </summary>
     public class CanvasView : View {
-        /// <summary>
-        /// The camera the view's canvas is drawn with, set on the prefab.
-        /// </summary>
-        public Camera Camera { get { return _camera; } }
+        [SerializeField]
+        private Camera _camera = null;
 
-        [SerializeField] private Camera _camera;
+        /// <summary>
+        /// The camera that draws this view's canvas, set on the prefab.
+        /// </summary>
+        public Camera Camera {
+            get { return _camera; }
+        }
     }
 }
