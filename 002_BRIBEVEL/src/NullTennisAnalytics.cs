@@ -186,6 +186,26 @@ public class NullTennisAnalytics : ITennisAnalytics
     {
     }
 
+    public void HitBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition)
+    {
+    }
+
+    public void ServeBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition, int serveCount)
+    {
+    }
+
+    public void TapToMoveEvent(UnityEngine.Vector3 currentPosition, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3[] opponentPositions)
+    {
+    }
+
+    public void TrainingCampHitBall(float ballSpeed, float ballSpeedOut, float distance, float ballHeight, UnityEngine.Vector3 playerPos, UnityEngine.Vector3 ballLandingPos, bool ballLandedInbounds, int ballPoints)
+    {
+    }
+
+    public void TutorialHitBall(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, bool isServe, bool ballWillLandInbounds, NewTennisBallTrajectory trajectory, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition)
+    {
+    }
+
     public void TrainingCampEnter()
     {
     }
@@ -367,26 +387,6 @@ public class NullTennisAnalytics : ITennisAnalytics
     }
 
     public void EnteredStore(string sourceLocation)
-    {
-    }
-
-    public void HitBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition)
-    {
-    }
-
-    public void ServeBallEvent(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, float swipeNormalizedSpeed, UnityEngine.Vector3 swipeDirection, float swipeLength, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3 landPosition, bool ballWillLandInbounds, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition, int serveCount)
-    {
-    }
-
-    public void TapToMoveEvent(UnityEngine.Vector3 currentPosition, UnityEngine.Vector3 targetPosition, UnityEngine.Vector3[] opponentPositions)
-    {
-    }
-
-    public void TrainingCampHitBall(float ballSpeed, float ballSpeedOut, float distance, float ballHeight, UnityEngine.Vector3 playerPos, UnityEngine.Vector3 ballLandingPos, bool ballLandedInbounds, int ballPoints)
-    {
-    }
-
-    public void TutorialHitBall(BallScoreCalculator.ScoreVariables scoreVariables, BallScoreComponent ballScore, bool isServe, bool ballWillLandInbounds, NewTennisBallTrajectory trajectory, UnityEngine.Vector3 opponentPosition, UnityEngine.Vector3 playerPosition)
     {
     }
 }
