@@ -272,6 +272,16 @@ namespace UnityEngine {
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) {
       return new Sprite { texture = texture };
     }
+
+    /// <summary>The same sprite; with no drawing, the extrusion, mesh type and border are not kept.</summary>
+    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border) {
+      return new Sprite { texture = texture };
+    }
+  }
+
+  public enum SpriteMeshType {
+    FullRect = 0,
+    Tight = 1,
   }
 }
 
