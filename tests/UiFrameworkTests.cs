@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using BRIBEVEL.Modules;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -93,5 +94,43 @@ public class UiFrameworkTests {
     screen.Destroy();
     PlayerLoop.Tick(0.02f);
     Assert.True(screen.View() == null);
+  }
+
+  [Fact]
+  public void ConnectionErrorPopupOverAScreenRetriesOnItsButton() {
+    var factory = new BasicViewControllerFactory(null, PopupPrefab().gameObject, null,
+      Prefab<FriendInviteNotificationView>("FriendNotification").gameObject, null);
+    var wireframe = new SceneWireframe(factory);
+    var screen = new TutorialOverlayViewController(OverlayPrefab());
+    wireframe.PresentViewController(screen);
+    Assert.Same(screen, wireframe.CurrentViewController);
+    Assert.True(screen.View().gameObject.activeInHierarchy);
+
+    // With no strings loaded the popup shows its keys.
+    var localization = new GameObject("Localization").AddComponent<LocalizationManager>();
+    int retries = 0;
+    wireframe.PresentConnectionError("metagame", () => retries++);
+    var popupView = Object.FindObjectOfType<GenericPopupView>();
+    Assert.Equal("build_connection_error_title", popupView.transform.Find("Title").GetComponent<Text>().text);
+
+    PressSingleButton(popupView);
+
+    Assert.Equal(1, retries);
+    Assert.False(popupView.gameObject.activeInHierarchy);
+    PlayerLoop.Tick(0.02f);
+    Assert.True(popupView == null);
+    Assert.True(screen.View().gameObject.activeInHierarchy);
+
+    // The next screen replaces this one, which goes with its view.
+    var next = new TutorialOverlayViewController(OverlayPrefab());
+    wireframe.PresentViewController(next);
+    PlayerLoop.Tick(0.02f);
+    Assert.True(screen.View() == null);
+    Assert.Same(next, wireframe.CurrentViewController);
+    Assert.True(next.View().gameObject.activeInHierarchy);
+
+    wireframe.Destroy();
+    Object.Destroy(localization.gameObject);
+    PlayerLoop.Tick(0.02f);
   }
 }
