@@ -1,5 +1,6 @@
 using UnityEngine;
 using SimpleJson;
+using UI;
 
 /// <summary>
 /// Builds every screen controller of the game from view assets in the bundle and hands each one the
