@@ -38,7 +38,6 @@ public class MainMenuViewController : TabBarItemViewController<MainMenuView>, IM
 	private ExternalRequestHandler _externalRequestHandler;
 	private ITennisAnalytics _analytics;
 	private MainMenuTabBarItemView _tabItemView;
-	private MainMenuView view { get { return cwb; } }
 	private GameObject _characterObject;
 	private GameObject _mainMenuArena;
 	private string[] _itemIds;

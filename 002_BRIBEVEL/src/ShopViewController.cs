@@ -22,7 +22,6 @@ public class ShopViewController : TabBarItemViewController<ShopView>, IMainMenuT
 	public delegate void OnGemsPackClicked(ShopGemsInfo gemsInfo, ShopGemsViewCell cell);
 
 	private ItemConfigCollection _itemsConfig;
-	private ShopView TypedView { get { return cwb; } }
 
 	private ShopCardsViewController _shopCardsViewController;
 
