@@ -64,6 +64,7 @@ public enum MetagameUpgradeTutorialSteps
 {
     OPEN_BAG = 0,
     UPGRADE_HOPE = 1,
+    ITEM_WITH_HELP_TOOLTIP = UPGRADE_HOPE,
     DONE = 2,
 }
 
