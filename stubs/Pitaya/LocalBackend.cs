@@ -39,6 +39,8 @@ namespace Pitaya
             { "metagame.playerHandler.authenticate", Authenticate },
             { "metagame.gemStoreHandler.getPlayerStore", GetPlayerStore },
             { "metagame.metagameHandler.get", GetConfigs },
+            // A match server binds its session before it takes matches.
+            { "game.gameHandler.bindUnitySession", body => Ok(new JsonObject()) },
         };
 
         /// <summary>The backend's data folder; Backend/ under Application.dataPath unless set.</summary>

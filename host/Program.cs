@@ -1,0 +1,74 @@
+// Stands in for the Unity player that loads a scene: it runs the modules' load methods, loads the
+// named scene with its root delegate, and runs the player loop until the game quits.
+// Usage: Host <SceneName> [frames | <seconds>s] [persistentDataPath] [--game-option value]
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program {
+  // Each scene's root and the delegate it holds.
+  public static readonly Dictionary<string, Type> Scenes = new Dictionary<string, Type> {
+    { "GameScene", typeof(App.AppDelegate) },
+    { "ServerScene", typeof(App.ServerDelegate) },
+    { "OnlineScene", typeof(App.OnlineDelegate) },
+    { "PracticeScene", typeof(App.PracticeDelegate) },
+    { "ReplayScene", typeof(App.ReplayDelegate) },
+  };
+
+  public static int Main(string[] arguments) {
+    // Options for the game (e.g. the server's --pitaya-server-id <id>) are left to it.
+    var args = new List<string>();
+    for (int i = 0; i < arguments.Length; i++) {
+      if (arguments[i].StartsWith("--")) i++;
+      else args.Add(arguments[i]);
+    }
+    if (args.Count == 0 || !Scenes.ContainsKey(args[0])) {
+      Console.Error.WriteLine("usage: Host <" + string.Join("|", Scenes.Keys) + "> [frames | <seconds>s] [persistentDataPath] [--game-option value]");
+      return 2;
+    }
+    string run = args.Count > 1 ? args[1] : null;
+    string persistent = args.Count > 2 ? args[2] : Path.Combine(Path.GetTempPath(), "BRIBEVEL", args[0]);
+    Start(args[0], FindData(), persistent);
+    if (run == null) PlayerLoop.RunRealtime();
+    else if (run.EndsWith("s")) PlayerLoop.RunRealtime(double.Parse(run.TrimEnd('s')));
+    else PlayerLoop.RunFrames(int.Parse(run), 1f / 60f);
+    // A try that ran its frames or seconds ends with 0 unless the game quit with a code.
+    int exitCode = PlayerLoop.CrashRequested ? 1 : PlayerLoop.QuitRequested ? PlayerLoop.ExitCode : 0;
+    Console.WriteLine("[Host] " + args[0] + ": " + Time.frameCount + " frames, " + (PlayerLoop.QuitRequested ? "quit with " + exitCode : "still running"));
+    PlayerLoop.SendApplicationQuit();
+    return exitCode;
+  }
+
+  /// <summary>Loads the scene as the player does: load methods, the scene and its root delegate, then the after-load methods.</summary>
+  public static GameObject Start(string sceneName, string dataPath, string persistentDataPath) {
+    Application.dataPath = dataPath;
+    Application.persistentDataPath = persistentDataPath;
+    Assembly game = Scenes[sceneName].Assembly;
+    PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded,
+      RuntimeInitializeLoadType.BeforeSplashScreen, RuntimeInitializeLoadType.BeforeSceneLoad);
+    SceneManager.LoadScene(sceneName);
+    // The scene's root as the scene holds it: its delegate's serialized fields come from Data/Scenes/<SceneName>.json.
+    GameObject root;
+    if (File.Exists(Path.Combine(dataPath, "Scenes", sceneName + ".json")))
+      root = (GameObject)UnityEngine.Object.Instantiate(AssetBundle.LoadFromFile(dataPath).LoadAsset<GameObject>("Scenes/" + sceneName));
+    else
+      root = new GameObject(sceneName, Scenes[sceneName]);
+    root.name = sceneName;
+    PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);
+    return root;
+  }
+
+  // 002_BRIBEVEL/Data, looked for above the program and above the current directory.
+  static string FindData() {
+    foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() }) {
+      for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent) {
+        string data = Path.Combine(dir.FullName, "002_BRIBEVEL", "Data");
+        if (Directory.Exists(data)) return data;
+      }
+    }
+    throw new DirectoryNotFoundException("002_BRIBEVEL/Data not found");
+  }
+}
