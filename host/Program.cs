@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -31,7 +32,16 @@ public static class Program {
     }
     string run = args.Count > 1 ? args[1] : null;
     string persistent = args.Count > 2 ? args[2] : Path.Combine(Path.GetTempPath(), "BRIBEVEL", args[0]);
+    // As the player's log: an exception's stack trace follows its message.
+    Application.logMessageReceived += (message, stackTrace, type) => {
+      if (type == LogType.Exception) Console.Error.WriteLine(stackTrace);
+    };
+    // As the player's main thread: async continuations and async void exceptions come back to the loop.
+    var context = new MainThreadContext();
+    SynchronizationContext.SetSynchronizationContext(context);
     Start(args[0], FindData(), persistent);
+    var pump = new GameObject("MainThreadContext", typeof(MainThreadContext.Pump));
+    UnityEngine.Object.DontDestroyOnLoad(pump);
     if (run == null) PlayerLoop.RunRealtime();
     else if (run.EndsWith("s")) PlayerLoop.RunRealtime(double.Parse(run.TrimEnd('s')));
     else PlayerLoop.RunFrames(int.Parse(run), 1f / 60f);
@@ -70,5 +80,28 @@ public static class Program {
       }
     }
     throw new DirectoryNotFoundException("002_BRIBEVEL/Data not found");
+  }
+}
+
+// The player's synchronization context: what is posted to it runs in the next frame, and what
+// throws there is logged, as the player does.
+class MainThreadContext : SynchronizationContext {
+  static readonly Queue<(SendOrPostCallback, object)> s_Posted = new Queue<(SendOrPostCallback, object)>();
+
+  public override void Post(SendOrPostCallback d, object state) {
+    lock (s_Posted) s_Posted.Enqueue((d, state));
+  }
+
+  public class Pump : MonoBehaviour {
+    void Update() {
+      while (true) {
+        (SendOrPostCallback d, object state) next;
+        lock (s_Posted) {
+          if (s_Posted.Count == 0) return;
+          next = s_Posted.Dequeue();
+        }
+        try { next.d(next.state); } catch (Exception e) { Debug.LogException(e); }
+      }
+    }
   }
 }

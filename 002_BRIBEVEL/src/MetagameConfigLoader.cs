@@ -92,8 +92,8 @@ public class MetagameConfigLoader {
 	}
 
 	public void LoadOfflineConfig (string configType) {
-		// A project-relative path, so it resolves against the working directory.
-		string fileName = "Assets/Resources/OfflineConfigs/" + string.Format ("{0}-data", configType);
+		// Under the project's Assets folder (Application.dataPath).
+		string fileName = Path.Combine (Application.dataPath, "Resources/OfflineConfigs/" + string.Format ("{0}-data", configType));
 		JsonObject config;
 		config = SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(fileName)) as JsonObject;
 		_configDatas[configType] = config;

@@ -140,9 +140,8 @@ namespace BRIBEVEL {
         void Update() {
             bool pressingDownOn = false;
 
-            // invisibleButton must be assigned through the InvisibleButton setter before the first
-            // Update.
-            if (invisibleButton.ShouldOpenMenu()) {
+            // invisibleButton is assigned through the InvisibleButton setter; until then no tap opens the menu.
+            if (invisibleButton != null && invisibleButton.ShouldOpenMenu()) {
                 if (!IsOpened) {
                     Show();
                 } else {
