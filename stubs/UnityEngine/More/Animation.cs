@@ -81,8 +81,9 @@ namespace UnityEngine {
     private readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
     private readonly Dictionary<Type, StateMachineBehaviour> _behaviours = new Dictionary<Type, StateMachineBehaviour>();
     private AnimatorStateInfo _current;
+    private RuntimeAnimatorController m_Controller;
 
-    public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+    public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
     public float speed { get; set; } = 1f;
 
     /// <summary>The same FNV-1a hash for the same name, as ids of parameters and states.</summary>

@@ -40,6 +40,7 @@ namespace UnityEngine {
           if (componentType == null) continue;
           Component added = gameObject.AddComponent(componentType);
           Populate(added, component["fields"] as JObject, bundle);
+          FillDefaults(added, 0);
           first = first ?? added;
         }
         gameObject.m_ActiveSelf = true;
@@ -50,6 +51,7 @@ namespace UnityEngine {
         var asset = (ScriptableObject)Activator.CreateInstance(type, true);
         asset.name = name;
         Populate(asset, data["fields"] as JObject, bundle);
+        FillDefaults(asset, 0);
         asset.SendMessageToSelf("Awake");
         asset.SendMessageToSelf("OnEnable");
         return asset;
@@ -72,7 +74,31 @@ namespace UnityEngine {
         result = (Object)Activator.CreateInstance(type, true);
       else result = (Object)RuntimeHelpers.GetUninitializedObject(type);
       result.name = name;
+      if (result is ScriptableObject || result is MonoBehaviour) FillDefaults(result, 0);
       return result;
+    }
+
+    // As the engine's serializer: a serialized field left out is not null but empty: a string
+    // "", an array or list with no element, a [Serializable] class a new instance (filled the
+    // same way, down to a depth limit); references to engine objects stay null.
+    internal static void FillDefaults(object target, int depth) {
+      if (target == null || depth > 7) return;
+      foreach (FieldInfo field in FieldsResolver.Instance.Fields(target.GetType())) {
+        Type type = field.FieldType;
+        object value = field.GetValue(target);
+        if (value == null) {
+          if (type == typeof(string)) value = "";
+          else if (type.IsArray) value = Array.CreateInstance(type.GetElementType(), 0);
+          else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(type);
+          else if (type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false) &&
+                   type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            value = Activator.CreateInstance(type, true);
+          else continue;
+          field.SetValue(target, value);
+        }
+        if (type.IsClass && type != typeof(string) && !type.IsArray && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false))
+          FillDefaults(value, depth + 1);
+      }
     }
 
     // A prefab is an asset, in no scene: its components do not wake (it is built inactive and
@@ -116,6 +142,8 @@ namespace UnityEngine {
     // [NonSerialized], up the class chain; properties are not serialized.
     internal class FieldsResolver : DefaultContractResolver {
       internal static readonly FieldsResolver Instance = new FieldsResolver();
+
+      internal IEnumerable<FieldInfo> Fields(Type objectType) => GetSerializableMembers(objectType).OfType<FieldInfo>();
 
       protected override List<MemberInfo> GetSerializableMembers(Type objectType) {
         var members = new List<MemberInfo>();
