@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -17,6 +18,11 @@ public static class Program {
     { "OnlineScene", typeof(App.OnlineDelegate) },
     { "PracticeScene", typeof(App.PracticeDelegate) },
     { "ReplayScene", typeof(App.ReplayDelegate) },
+  };
+
+  // A developer scene is played with the scenes it needs open beside it: the practice, with its arena.
+  static readonly Dictionary<string, string[]> OpenedWith = new Dictionary<string, string[]> {
+    { "PracticeScene", new[] { "NewYorkArena" } },
   };
 
   public static int Main(string[] arguments) {
@@ -59,14 +65,12 @@ public static class Program {
     Assembly game = Scenes[sceneName].Assembly;
     PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded,
       RuntimeInitializeLoadType.BeforeSplashScreen, RuntimeInitializeLoadType.BeforeSceneLoad);
+    // The scene's root and its delegate's serialized fields come from Data/Scenes/<SceneName>.json (see SceneManager).
     SceneManager.LoadScene(sceneName);
-    // The scene's root as the scene holds it: its delegate's serialized fields come from Data/Scenes/<SceneName>.json.
-    GameObject root;
-    if (File.Exists(Path.Combine(dataPath, "Scenes", sceneName + ".json")))
-      root = (GameObject)UnityEngine.Object.Instantiate(AssetBundle.LoadFromFile(dataPath).LoadAsset<GameObject>("Scenes/" + sceneName));
-    else
-      root = new GameObject(sceneName, Scenes[sceneName]);
-    root.name = sceneName;
+    if (OpenedWith.TryGetValue(sceneName, out string[] others))
+      foreach (string other in others) SceneManager.LoadScene(other, LoadSceneMode.Additive);
+    GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.GetComponent(Scenes[sceneName]) != null)
+      ?? new GameObject(sceneName, Scenes[sceneName]);
     PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);
     return root;
   }

@@ -3,8 +3,8 @@
 // field values, as the engine serializes them (public fields and [SerializeField] ones; of the
 // engine's own classes, their m_ fields):
 //   { "type": "Namespace.TypeName", "fields": { "_speed": 2.5, "_curve": { ... } } }
-// A GameObject (a prefab) names its components instead:
-//   { "type": "UnityEngine.GameObject", "components": [ { "type": "...", "fields": { ... } } ] }
+// A GameObject (a prefab) names its components instead (and may give its tag):
+//   { "type": "UnityEngine.GameObject", "tag": "...", "components": [ { "type": "...", "fields": { ... } } ] }
 // A field holding an engine object takes the name of another asset of the same bundle, or an
 // object of the same form as a data file, or null. JsonUtility writes by the same rules.
 using System;
@@ -31,6 +31,7 @@ namespace UnityEngine {
       Type type = FindType((string)data["type"]) ?? requested;
       if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
         GameObject gameObject = AssetGameObject(name);
+        gameObject.tag = (string)data["tag"] ?? gameObject.tag;
         Component first = null;
         IEnumerable<JObject> components = data["components"]?.Children<JObject>() ?? Enumerable.Empty<JObject>();
         if (type != typeof(GameObject))

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes. Plain: scenes are not
-// written, so loading one makes an empty scene of that name; a scene holds the root GameObjects
+// written, so loading one makes an empty scene of that name, holding the root GameObject of its
+// data file Scenes/<name>.json under Application.dataPath if there is one (a GameObject asset in
+// the form AssetData reads, e.g. a delegate with its serialized fields); a scene holds the root GameObjects
 // made while it was the active one or moved into it. An asynchronous load or unload happens at
 // the next frame of the player loop.
 using System;
@@ -76,6 +78,7 @@ namespace UnityEngine.SceneManagement {
       var data = new SceneData { Name = sceneName };
       _scenes.Add(data);
       if (_active == null || mode == LoadSceneMode.Single) _active = data;
+      LoadRoot(data);
       sceneLoaded?.Invoke(new Scene(data), mode);
     }
 
@@ -105,6 +108,19 @@ namespace UnityEngine.SceneManagement {
     internal static GameObject[] RootsOf(SceneData scene) {
       ClaimAll();
       return GameObject.s_All.ToArray().Where(g => g.transform.parent == null && _owner.TryGetValue(g, out SceneData s) && s == scene).ToArray();
+    }
+
+    // The scene's root from its data file, made in the scene and awoken as the scene loads.
+    private static void LoadRoot(SceneData data) {
+      if (!System.IO.File.Exists(System.IO.Path.Combine(Application.dataPath, "Scenes", data.Name + AssetData.Extension))) return;
+      GameObject asset = AssetBundle.LoadFromFile(Application.dataPath).LoadAsset<GameObject>("Scenes/" + data.Name);
+      SceneData active = _active;
+      ClaimAll();
+      _active = data;
+      var root = (GameObject)Object.Instantiate(asset);
+      root.name = asset.name;
+      ClaimAll();
+      _active = active;
     }
 
     // Objects marked DontDestroyOnLoad outlive their scene.
