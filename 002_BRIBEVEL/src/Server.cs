@@ -81,10 +81,15 @@ namespace BRIBEVEL
         }
 
         /// <summary>
-        /// Null for an id with no live connection.
+        /// A bot's id gives a NullNetworkConnection (what is sent to a bot is dropped); null for
+        /// any other id with no live connection.
         /// </summary>
         public new INetworkConnection FindConnection(int connectionId)
         {
+            if (NetworkConnectionPool.IsBotConnectionId(connectionId))
+            {
+                return new NullNetworkConnection();
+            }
             return base.FindConnection(connectionId) as INetworkConnection;
         }
 
