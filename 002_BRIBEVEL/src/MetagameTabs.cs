@@ -1,8 +1,9 @@
 /// <summary>
-/// The tabs of the main hub, by index: the deck (closet) is added first, then home.
+/// The tutorial hub's tabs by index, as its steps use them: the bag, play and rename steps point
+/// the player to CLOSET, the upgrade step to HOME.
 /// </summary>
 public enum MetagameTabs
 {
-    CLOSET = 0,
-    HOME = 1,
+    HOME = 0,
+    CLOSET = 1,
 }
