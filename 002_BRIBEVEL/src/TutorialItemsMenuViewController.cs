@@ -55,12 +55,12 @@ public class TutorialItemsMenuViewController : ItemsMenuViewController, IMetagam
     }
 
     /// <summary>
-    /// Does nothing outside the UPGRADE_HOPE step, so it can be called after every card
+    /// Does nothing outside the ITEM_WITH_HELP_TOOLTIP step, so it can be called after every card
     /// action.
     /// </summary>
     public void SetupTutorialStep()
     {
-        if (_gameplayTutorial.GetTutorialStep(Tutorials.METAGAME_UPGRADE_TUTORIAL) == (int)MetagameUpgradeTutorialSteps.UPGRADE_HOPE)
+        if (_gameplayTutorial.GetTutorialStep(Tutorials.METAGAME_UPGRADE_TUTORIAL) == (int)MetagameUpgradeTutorialSteps.ITEM_WITH_HELP_TOOLTIP)
         {
             if (_infoButtonShowing)
             {
@@ -88,7 +88,7 @@ public class TutorialItemsMenuViewController : ItemsMenuViewController, IMetagam
         if (type == ItemType.CHARACTER && !_infoButtonShowing)
         {
             _infoButtonShowing = true;
-            if (_gameplayTutorial.GetTutorialStep(Tutorials.METAGAME_UPGRADE_TUTORIAL) == (int)MetagameUpgradeTutorialSteps.UPGRADE_HOPE)
+            if (_gameplayTutorial.GetTutorialStep(Tutorials.METAGAME_UPGRADE_TUTORIAL) == (int)MetagameUpgradeTutorialSteps.ITEM_WITH_HELP_TOOLTIP)
             {
                 HighlightInfoButton();
             }
@@ -204,11 +204,11 @@ public class TutorialItemsMenuViewController : ItemsMenuViewController, IMetagam
    void AttemptToUpgradeItem(UI.ViewController currentVc, PlayerItemInfo playerItem, ItemConfig itemConfig) 
     {
         // Takes the tutorial path only for an affordable character upgrade during the
-        // UPGRADE_HOPE step of the upgrade tutorial; everything else uses the normal
+        // ITEM_WITH_HELP_TOOLTIP step of the upgrade tutorial; everything else uses the normal
         // upgrade flow.
         if (HasEnoughGoldToUpgrade(itemConfig, playerItem) && itemConfig.MetagameInfo.Type == ItemType.CHARACTER &&
             _gameplayTutorial.GetCurrentTutorial() == Tutorials.METAGAME_UPGRADE_TUTORIAL &&
-            _gameplayTutorial.GetTutorialStep(Tutorials.METAGAME_UPGRADE_TUTORIAL) == (int)MetagameUpgradeTutorialSteps.UPGRADE_HOPE)
+            _gameplayTutorial.GetTutorialStep(Tutorials.METAGAME_UPGRADE_TUTORIAL) == (int)MetagameUpgradeTutorialSteps.ITEM_WITH_HELP_TOOLTIP)
         {
             currentVc.DismissViewController();
             currentVc.Destroy();
