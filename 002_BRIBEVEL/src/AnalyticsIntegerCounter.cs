@@ -1,12 +1,6 @@
 /// <summary>
-/// Counts occurrences by name in an integer analytics memory.
+/// Integer analytics counters kept by name in a memory of the given kind. TennisAnalytics makes
+/// one but counts nothing with it yet.
 /// </summary>
 public class AnalyticsIntegerCounter<TMemory> where TMemory : IAnalyticsMemory<int>, new() {
-    private readonly TMemory _memory = new TMemory();
-
-    public int Increment(string counterName) {
-        int value = _memory.Get(counterName) + 1;
-        _memory.Set(counterName, value);
-        return value;
-    }
 }

@@ -1,19 +1,17 @@
 namespace BRIBEVEL.Core
 {
     /// <summary>
-    /// A saved tree of values that ISaveable objects write themselves into and read back from.
+    /// A saved tree that ISaveable objects write themselves into and read back from; nothing in
+    /// the project saves itself yet, so it holds nothing.
     /// </summary>
     public class SaveDocument
     {
-        public SaveValue Root;
     }
 
     /// <summary>
-    /// One value of a SaveDocument; an Object or Array value holds its children.
+    /// One value of a SaveDocument, of a SaveValueType.
     /// </summary>
     public class SaveValue
     {
-        public SaveValueType Type;
-        public object Value;
     }
 }

@@ -17,23 +17,17 @@ namespace BRIBEVEL.Modules
         }
 
         /// <summary>
-        /// The ads settings of the module asset.
+        /// The ads settings of the module asset; with no ad network linked, none is read.
         /// </summary>
         [Serializable]
         public class AdsConfig
         {
-            public bool Enable = true;
         }
 
         private static readonly List<IVideo> _videos = new List<IVideo>();
 
         public static void InitializeProviders()
         {
-            var config = AdsData.Config;
-            if (config != null && !config.Enable)
-            {
-                return;
-            }
             foreach (var video in _videos)
             {
                 video.Initialize();
