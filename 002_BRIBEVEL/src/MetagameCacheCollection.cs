@@ -32,13 +32,12 @@ public struct MetagameCacheCollection {
     public void UpdatePlayerCache(SimpleJson.JsonObject playerJson) {
         this.PlayerCache.UpdateCache(playerJson);
         // Each sub-cache reads its own section of the player JSON under keys defined on
-        // MetagamePlayerCache. The battle-requests cache takes the whole object; the league and
-        // battle-requests caches may be unset in a hand-built collection.
+        // MetagamePlayerCache. The battle-requests cache takes the whole object.
         this.BagCache.UpdateCache(playerJson.Get<SimpleJson.JsonObject>(MetagamePlayerCache.BagsJsonKey));
         this.PlayerInventoryCache.UpdateCache(playerJson.Get<SimpleJson.JsonObject>(MetagamePlayerCache.InventoryJsonKey));
         this.TutorialCache.UpdateCache(playerJson.Get<SimpleJson.JsonObject>(MetagamePlayerCache.TutorialsJsonKey));
-        this.LeagueCache?.UpdateCache(playerJson.Get<SimpleJson.JsonObject>(MetagamePlayerCache.LeagueJsonKey));
-        this.BattleRequestsCache?.UpdateCache(playerJson);
+        this.LeagueCache.UpdateCache(playerJson.Get<SimpleJson.JsonObject>(MetagamePlayerCache.LeagueJsonKey));
+        this.BattleRequestsCache.UpdateCache(playerJson);
     }
 
     public void UpdateShopCache(SimpleJson.JsonObject shopJson) {

@@ -92,6 +92,8 @@ namespace App
                     cacheCollection.BagCache = new MetagameBagCache(configCollection.BagsConfig, null);
                     cacheCollection.TutorialCache = new PlayerTutorialCache();
                     cacheCollection.OneTimeOfferCache = new MetagameOneTimeOfferCache(null);
+                    cacheCollection.LeagueCache = new MetagamePlayerLeagueCache(configCollection.LeaguesConfig, null);
+                    cacheCollection.BattleRequestsCache = new MetagameBattlesRequestCache(cacheCollection.PlayerCache.PublicId);
 
                     // Replaces the placeholder "dev" player with the mock profile's data.
                     cacheCollection.UpdatePlayerCache(fakeTennisMetagameResponse);

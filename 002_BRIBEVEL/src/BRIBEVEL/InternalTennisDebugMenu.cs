@@ -140,8 +140,9 @@ namespace BRIBEVEL {
         void Update() {
             bool pressingDownOn = false;
 
-            // invisibleButton is assigned through the InvisibleButton setter; until then no tap opens the menu.
-            if (invisibleButton != null && invisibleButton.ShouldOpenMenu()) {
+            // invisibleButton must be assigned through the InvisibleButton setter before the first
+            // Update.
+            if (invisibleButton.ShouldOpenMenu()) {
                 if (!IsOpened) {
                     Show();
                 } else {
