@@ -9,42 +9,17 @@ using UnityEngine.Networking;
 public class Loopback
 {
     /// <summary>
-    /// A message received through the loopback and the connection it came from.
+    /// A message received through the loopback, read from the bytes the payload's Serialize wrote,
+    /// and the connection it came from.
     /// </summary>
-    private class Message : INetworkMessage
+    private static INetworkMessage Received(short msgType, INetworkConnection connection, MessageBase payload)
     {
-        private NetworkMessage _message;
-        private INetworkConnection _connection;
-
-        public Message(short msgType, INetworkConnection connection, MessageBase payload)
-        {
-            var writer = new NetworkWriter();
-            writer.Write(payload);
-            _connection = connection;
-            _message = new NetworkMessage();
-            _message.msgType = msgType;
-            _message.reader = new NetworkReader(writer.ToArray());
-        }
-
-        public short msgType { get { return _message.msgType; } }
-        public INetworkConnection conn { get { return _connection; } }
-        public NetworkReader reader { get { return _message.reader; } }
-        public int channelId { get { return _message.channelId; } }
-
-        public string Dump(byte[] payload, int sz)
-        {
-            return NetworkMessage.Dump(payload, sz);
-        }
-
-        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new()
-        {
-            return _message.ReadMessage<TMsg>();
-        }
-
-        public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase
-        {
-            _message.ReadMessage(msg);
-        }
+        var writer = new NetworkWriter();
+        writer.Write(payload);
+        var message = new NetworkMessage();
+        message.msgType = msgType;
+        message.reader = new NetworkReader(writer.ToArray());
+        return new ReceivedNetworkMessage(message, connection);
     }
 
     private LocalGameplayServer _server;
@@ -95,7 +70,7 @@ public class Loopback
         GameNetworkMessageDelegate handler;
         if (_handlers.TryGetValue(msgType, out handler))
         {
-            handler(new Message(msgType, connection, msg));
+            handler(Received(msgType, connection, msg));
         }
     }
 
@@ -107,7 +82,7 @@ public class Loopback
         LocalGameClient client;
         if (_clients.TryGetValue(connection.connectionId, out client))
         {
-            client.Receive(new Message(msgType, connection, msg));
+            client.Receive(Received(msgType, connection, msg));
         }
     }
 }

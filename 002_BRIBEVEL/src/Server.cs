@@ -17,39 +17,6 @@ namespace BRIBEVEL
         {
         }
 
-        /// <summary>
-        /// A received message, read through the UNET message it wraps.
-        /// </summary>
-        private class Message : INetworkMessage
-        {
-            private NetworkMessage _message;
-
-            public Message(NetworkMessage message)
-            {
-                _message = message;
-            }
-
-            public short msgType { get { return _message.msgType; } }
-            public INetworkConnection conn { get { return (INetworkConnection)_message.conn; } }
-            public NetworkReader reader { get { return _message.reader; } }
-            public int channelId { get { return _message.channelId; } }
-
-            public string Dump(byte[] payload, int sz)
-            {
-                return NetworkMessage.Dump(payload, sz);
-            }
-
-            public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new()
-            {
-                return _message.ReadMessage<TMsg>();
-            }
-
-            public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase
-            {
-                _message.ReadMessage(msg);
-            }
-        }
-
         private CoroutineWrapper _coroutineWrapper;
         private INetworkConnectionPool _connectionPool;
         private IDictionary<short, GameNetworkMessageDelegate> _handlers;
@@ -96,7 +63,7 @@ namespace BRIBEVEL
         public void RegisterHandler(short msgType, GameNetworkMessageDelegate handler)
         {
             _handlers[msgType] = handler;
-            RegisterHandler(msgType, (NetworkMessage netMsg) => handler(new Message(netMsg)));
+            RegisterHandler(msgType, (NetworkMessage netMsg) => handler(new ReceivedNetworkMessage(netMsg, (INetworkConnection)netMsg.conn)));
         }
 
         public new void UnregisterHandler(short msgType)
