@@ -6,7 +6,11 @@
 // A GameObject (a prefab) names its components instead (and may give its tag):
 //   { "type": "UnityEngine.GameObject", "tag": "...", "components": [ { "type": "...", "fields": { ... } } ] }
 // A field holding an engine object takes the name of another asset of the same bundle, or an
-// object of the same form as a data file, or null. JsonUtility writes by the same rules.
+// object of the same form as a data file, or null. In a prefab, such an object is a child of the
+// object whose component holds the field, named by its "name" or else the field's name; a prefab
+// may also list children of the same form as itself, with their "name":
+//   { "type": "UnityEngine.GameObject", "name": "Row", "components": [...], "children": [ ... ] }
+// JsonUtility writes by the same rules.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,10 +44,12 @@ namespace UnityEngine {
           Type componentType = FindType((string)component["type"]);
           if (componentType == null) continue;
           Component added = gameObject.AddComponent(componentType);
-          Populate(added, component["fields"] as JObject, bundle);
+          Populate(added, component["fields"] as JObject, bundle, gameObject);
           FillDefaults(added, 0);
           first = first ?? added;
         }
+        foreach (JObject child in data["children"]?.Children<JObject>() ?? Enumerable.Empty<JObject>())
+          AddChild(gameObject, Create(child, typeof(GameObject), (string)child["name"] ?? "GameObject", bundle));
         gameObject.m_ActiveSelf = true;
         return type == typeof(GameObject) ? gameObject : (Object)first;
       }
@@ -112,11 +118,18 @@ namespace UnityEngine {
       return gameObject;
     }
 
-    private static void Populate(object target, JObject fields, AssetBundle bundle) {
+    private static void AddChild(GameObject parent, Object child) {
+      Transform transform = (child as GameObject)?.m_Transform ?? (child as Component)?.m_GameObject?.m_Transform;
+      if (ReferenceEquals(transform, null) || !ReferenceEquals(transform.m_Parent, null)) return;
+      transform.m_Parent = parent.m_Transform;
+      parent.m_Transform.m_Children.Add(transform);
+    }
+
+    private static void Populate(object target, JObject fields, AssetBundle bundle, GameObject holder = null) {
       if (fields == null) return;
       var serializer = JsonSerializer.Create(new JsonSerializerSettings {
         ContractResolver = FieldsResolver.Instance,
-        Converters = { new ObjectReferenceConverter(bundle) },
+        Converters = { new ObjectReferenceConverter(bundle, holder) },
         ObjectCreationHandling = ObjectCreationHandling.Replace,
       });
       using (var reader = fields.CreateReader())
@@ -170,9 +183,11 @@ namespace UnityEngine {
 
     private class ObjectReferenceConverter : JsonConverter {
       private readonly AssetBundle _bundle;
+      private readonly GameObject _holder;
 
-      internal ObjectReferenceConverter(AssetBundle bundle) {
+      internal ObjectReferenceConverter(AssetBundle bundle, GameObject holder) {
         _bundle = bundle;
+        _holder = holder;
       }
 
       public override bool CanConvert(Type objectType) {
@@ -180,13 +195,16 @@ namespace UnityEngine {
       }
 
       public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {
+        string field = reader.Path.Substring(reader.Path.LastIndexOf('.') + 1);
         JToken token = JToken.Load(reader);
         if (token.Type == JTokenType.Null) return null;
         if (token.Type == JTokenType.String) {
           string name = (string)token;
           return _bundle != null ? _bundle.LoadAsset(name, objectType) : Placeholder(objectType, name);
         }
-        return Create((JObject)token, objectType, (string)token["name"] ?? objectType.Name, _bundle);
+        Object created = Create((JObject)token, objectType, (string)token["name"] ?? (_holder != null ? field : objectType.Name), _bundle);
+        if (_holder != null) AddChild(_holder, created);
+        return created;
       }
 
       public override bool CanWrite => false;
