@@ -28,7 +28,7 @@ public static class Defines {
 
     public static string certificateName = "ca_root_addtrust_2020_new.crt";
 
-    public static string remoteAssetsServer = "https://remote-assets-api.example";
+    public static string remoteAssetsServer => "file://" + Application.dataPath + "/RemoteAssets";
 
     public static string socialShareURL = "http://onelink.to/example";
 

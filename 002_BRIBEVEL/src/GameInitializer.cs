@@ -189,6 +189,7 @@ public class GameInitializer {
         // Players without a server account get main menu progress, since they cannot have a match
         // to resume.
         _wireframe.AddLoadProgress(new ZeroLoadProgress(player.HasServerAccount() ? "gameplay_scene_progress" : "main_menu_progress"));
+        _coroutineWrapper.StartCoroutine(LoadLanguage(progress));
     }
 
     #pragma warning disable CS0162
