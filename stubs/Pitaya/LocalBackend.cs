@@ -18,7 +18,7 @@ using UnityEngine;
 
 namespace Pitaya
 {
-    public static class LocalBackend
+    public static partial class LocalBackend
     {
         const string EmptyId = "00000000-0000-0000-0000-000000000000";
         static readonly string[] DeckSlots = { "character", "racquet", "shoe", "grip", "coach", "trainer", "exercise", "string" };
@@ -41,6 +41,21 @@ namespace Pitaya
             { "metagame.metagameHandler.get", GetConfigs },
             // A match server binds its session before it takes matches.
             { "game.gameHandler.bindUnitySession", body => Ok(new JsonObject()) },
+            // Leagues, rankings, battle log, friends, ads, accounts.
+            { "metagame.leagueHandler.getTopnLeague", GetTopnLeague },
+            { "metagame.leagueHandler.changeLeague", ChangeLeague },
+            { "metagame.rankingHandler.getTopnGlobal", GetTopnGlobal },
+            { "metagame.rankingHandler.getPlayersAroundPlayerGlobal", GetPlayersAroundPlayerGlobal },
+            { "metagame.matchHandler.matchHistory", GetMatchHistory },
+            { "metagame.friendsHandler.createFriendMatch", CreateFriendMatch },
+            { "metagame.friendsHandler.cancelFriendMatch", CancelFriendMatch },
+            { "metagame.friendsHandler.friendMatchJoin", FriendMatchJoin },
+            { "metagame.friendsHandler.facebookLeaderboard", FacebookLeaderboard },
+            { "metagame.gameAdsHandler.videoWatched", VideoWatched },
+            { "metagame.accountsHandler.getPlayerCredentialsWithFacebook", PlayerCredentials("facebook") },
+            { "metagame.accountsHandler.getPlayerCredentialsWithGameCenter", PlayerCredentials("gamecenter") },
+            { "metagame.accountsHandler.linkFacebookAccount", LinkAccount("facebook") },
+            { "metagame.accountsHandler.linkGameCenterAccount", LinkAccount("gamecenter") },
         };
 
         /// <summary>The backend's data folder; Backend/ under Application.dataPath unless set.</summary>
