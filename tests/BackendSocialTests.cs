@@ -58,10 +58,11 @@ public class BackendSocialTests : IDisposable {
     ranking.GetGlobalRanking(r => top = r, (m, d) => Assert.Fail(m));
     ranking.GetGlobalRankingAroundPlayer(r => around = r, (m, d) => Assert.Fail(m));
     Assert.True(PlayerLoop.RunUntil(() => top != null && around != null, 0.02f, 10));
-    Assert.Equal(25, top.Count);
+    // The top twenty of the 25 players leave the player out; the ranking around it has it last,
+    // under the five above it.
+    Assert.Equal(20, top.Count);
     Assert.Equal(("Yara", 1015), (top[0].Name, top[0].Trophies));
-    Assert.True(top.Last().IsPlayer);
-    // Five above the player, who is last.
+    Assert.DoesNotContain(top, e => e.IsPlayer);
     Assert.Equal(Enumerable.Range(20, 6), around.Select(e => e.Rank));
     Assert.True(around.Last().IsPlayer);
   }
@@ -96,8 +97,7 @@ public class BackendSocialTests : IDisposable {
     Assert.Equal("gold", _caches.BagCache.PeekNextPendingChestType());
   }
 
-  // The battle log lists the matches kept for the player, newest first, from its own side; with no
-  // player kept the request fails to the caller.
+  // The battle log lists the matches kept for the player, newest first, from its own side.
   [Fact]
   public void BattleLogListsThePlayersMatchesNewestFirst() {
     string publicId = _caches.PlayerCache.PublicId;
@@ -114,13 +114,20 @@ public class BackendSocialTests : IDisposable {
     Assert.Equal(new[] { 50, 0 }, log.Select(e => e.matchCoinsReward));
     Assert.Equal("file:///replays/" + publicId + ".rep", log[0].matchReplayUrl);
     Assert.Equal("character_anna", log[0].playerDeck[0].id);
+  }
 
+  // With no player kept, the battle log, the global ranking and the video's reward fail to the
+  // caller's failure callback.
+  [Fact]
+  public void WithNoPlayerKeptTheRoutesFailToTheirCallers() {
     LocalBackend.Reset();
-    string failure = null;
-    var cache = new MetagameBattleLogCache(_caches.PlayerCache, default(MetagameTourConfig));
-    new MetagameBattleLogClient(_queue, cache).GetBattleLogs(l => Assert.Fail("listed"), (c, d) => failure = c);
-    Assert.True(PlayerLoop.RunUntil(() => failure != null, 0.02f, 10));
-    Assert.Equal("TEN-404", failure);
+    string battleLog = null, ranking = null, video = null;
+    new MetagameBattleLogClient(_queue, _caches.BattleLogCache).GetBattleLogs(l => Assert.Fail("listed"), (c, d) => battleLog = c);
+    new MetagameRankingClient(_queue, _caches.PlayerCache).GetGlobalRanking(r => Assert.Fail("ranked"), (m, d) => ranking = m);
+    new TennisAds(_client, _caches.PlayerCache).GetFreeCoins(p => Assert.Fail("paid"), m => video = m);
+    Assert.True(PlayerLoop.RunUntil(() => battleLog != null && ranking != null && video != null, 0.02f, 10));
+    Assert.Equal(("TEN-404", "player not found"), (battleLog, video));
+    Assert.Equal(100, _caches.PlayerCache.Coins);
   }
 
   // An invitation to another player is kept with the player (a later start still lists it) until
