@@ -35,13 +35,7 @@ namespace Pitaya
             {
                 return;
             }
-            JsonArray history = player.ContainsKey("matchHistory") ? player["matchHistory"] as JsonArray : null;
-            if (history == null)
-            {
-                history = new JsonArray();
-                player["matchHistory"] = history;
-            }
-            history.Add(entry);
+            SocialArray(player, "matchHistory").Add(entry);
             SaveState();
         }
 
@@ -67,7 +61,7 @@ namespace Pitaya
             {
                 return NoPlayer();
             }
-            JsonObject league = player["league"] as JsonObject;
+            JsonObject league = SocialObject(player, "league");
             JsonObject info = LeagueType(leagues, Text(league, "type"));
             if (info == null)
             {
@@ -92,7 +86,7 @@ namespace Pitaya
             {
                 return NoPlayer();
             }
-            JsonObject league = player["league"] as JsonObject;
+            JsonObject league = SocialObject(player, "league");
             JsonObject info = LeagueType(leagues, Text(league, "type"));
             if (info == null)
             {
@@ -108,7 +102,7 @@ namespace Pitaya
             long position = PlayerRank(player, ranking);
             long up = Number(info, "up");
             long down = Number(info, "down");
-            List<JsonObject> order = ((JsonObject)leagues["types"]).Values.OfType<JsonObject>().OrderBy(t => Number(t, "difficulty")).ToList();
+            List<JsonObject> order = SocialObject(leagues, "types").Values.OfType<JsonObject>().OrderBy(t => Number(t, "difficulty")).ToList();
             int index = order.FindIndex(t => Text(t, "type") == Text(info, "type"));
             if (position <= up && index + 1 < order.Count)
             {
@@ -119,15 +113,14 @@ namespace Pitaya
                 index--;
             }
 
-            JsonObject chests = player["chests"] as JsonObject;
-            JsonArray pending = chests["pendingChests"] as JsonArray;
-            foreach (JsonObject reward in (info["rewards"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            JsonArray pending = SocialArray(SocialObject(player, "chests"), "pendingChests");
+            foreach (JsonObject reward in SocialArray(info, "rewards").OfType<JsonObject>())
             {
                 if (Number(reward, "start") > position || position > Number(reward, "end"))
                 {
                     continue;
                 }
-                JsonObject bags = reward["chests"] as JsonObject ?? new JsonObject();
+                JsonObject bags = SocialObject(reward, "chests");
                 foreach (string subType in bags.Keys)
                 {
                     for (long i = 0; i < Number(bags, subType); i++)
@@ -163,8 +156,7 @@ namespace Pitaya
 
         static JsonObject LeagueType(JsonObject leagues, string type)
         {
-            JsonObject types = leagues.ContainsKey("types") ? leagues["types"] as JsonObject : null;
-            return types == null ? null : types.Values.OfType<JsonObject>().FirstOrDefault(t => Text(t, "type") == type);
+            return SocialObject(leagues, "types").Values.OfType<JsonObject>().FirstOrDefault(t => Text(t, "type") == type);
         }
 
         /// <summary>
@@ -177,7 +169,7 @@ namespace Pitaya
             var players = OtherPlayers().Where(p => Text(p, "league") == type)
                 .Select(p => new JsonObject { { "publicId", Text(p, "publicId") }, { "name", Text(p, "name") }, { "earnings", Number(p, "earnings") } })
                 .ToList();
-            if (Text(player["league"] as JsonObject, "type") == type)
+            if (Text(SocialObject(player, "league"), "type") == type)
             {
                 players.Add(new JsonObject { { "publicId", Text(player, "publicId") }, { "name", Text(player, "name") }, { "earnings", LeagueEarnings(player, leagues) } });
             }
@@ -187,7 +179,7 @@ namespace Pitaya
         /// <summary>The coins the player's matches of the running league week gave.</summary>
         static long LeagueEarnings(JsonObject player, JsonObject leagues)
         {
-            JsonObject league = player["league"] as JsonObject;
+            JsonObject league = SocialObject(player, "league");
             DateTime weekStart = ParseDate(Text(league, "validUntil")) - TimeSpan.Parse(Text(leagues, "duration"), CultureInfo.InvariantCulture);
             long earnings = 0;
             foreach (JsonObject match in MatchHistory(player))
@@ -198,11 +190,11 @@ namespace Pitaya
                 }
                 foreach (string team in new[] { "winnerTeam", "loserTeam" })
                 {
-                    foreach (JsonObject member in (match[team] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                    foreach (JsonObject member in SocialArray(match, team).OfType<JsonObject>())
                     {
                         if (Text(member, "publicId") == Text(player, "publicId"))
                         {
-                            earnings += Number(member["reward"] as JsonObject ?? new JsonObject(), "softCurrency");
+                            earnings += Number(SocialObject(member, "reward"), "softCurrency");
                         }
                     }
                 }
@@ -251,11 +243,11 @@ namespace Pitaya
             {
                 return NoPlayer();
             }
-            List<string> ids = (body.ContainsKey("providerUserIds") ? body["providerUserIds"] as JsonArray : null)?.OfType<string>().ToList() ?? new List<string>();
+            List<string> ids = SocialArray(body, "providerUserIds").OfType<string>().ToList();
             long size = Math.Max(1, Number(PlayersData(), "friendsPageSize"));
             var page = new HashSet<string>(ids.Skip((int)(Number(body, "page") * size)).Take((int)size));
             List<JsonObject> friends = OtherPlayers().Where(p => ids.Contains(Text(p, "providerUserId"))).ToList();
-            string facebookId = Text(player["accounts"] as JsonObject, "facebook");
+            string facebookId = Text(SocialObject(player, "accounts"), "facebook");
             var onPage = new HashSet<string>(friends.Where(p => page.Contains(Text(p, "providerUserId"))).Select(p => Text(p, "publicId")));
             if (facebookId != null && page.Contains(facebookId))
             {
@@ -311,7 +303,7 @@ namespace Pitaya
         static IEnumerable<JsonObject> OtherPlayers()
         {
             JsonObject data = PlayersData();
-            return (data.ContainsKey("players") ? data["players"] as JsonArray : null)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>();
+            return SocialArray(data, "players").OfType<JsonObject>();
         }
 
         // Battle log ----------------------------------------------------------------------------
@@ -331,7 +323,7 @@ namespace Pitaya
 
         static IEnumerable<JsonObject> MatchHistory(JsonObject player)
         {
-            return (player.ContainsKey("matchHistory") ? player["matchHistory"] as JsonArray : null)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>();
+            return SocialArray(player, "matchHistory").OfType<JsonObject>();
         }
 
         // Friends -------------------------------------------------------------------------------
@@ -388,13 +380,7 @@ namespace Pitaya
 
         static JsonArray FriendMatches(JsonObject player)
         {
-            JsonArray matches = player.ContainsKey("friendMatches") ? player["friendMatches"] as JsonArray : null;
-            if (matches == null)
-            {
-                matches = new JsonArray();
-                player["friendMatches"] = matches;
-            }
-            return matches;
+            return SocialArray(player, "friendMatches");
         }
 
         static JsonObject HeldFriendMatch(JsonObject player, string matchId)
@@ -413,12 +399,11 @@ namespace Pitaya
                 return NoPlayer();
             }
             JsonObject ads = ReadConfig("ads");
-            JsonObject reward = ads != null && ads.ContainsKey("videoWatched") ? ads["videoWatched"] as JsonObject : null;
-            if (reward == null)
+            if (ads == null)
             {
                 return Fail("TEN-500", "the backend has no ads config");
             }
-            long delta = Number(reward, "softCurrency");
+            long delta = Number(SocialObject(ads, "videoWatched"), "softCurrency");
             player["softCurrency"] = Number(player, "softCurrency") + delta;
             SaveState();
             return Ok(new JsonObject { { "softCurrencyDelta", delta } });
@@ -435,7 +420,7 @@ namespace Pitaya
                     return NoPlayer();
                 }
                 string id = Text(body, "providerUserId");
-                if (string.IsNullOrEmpty(id) || id != Text(player["accounts"] as JsonObject, provider))
+                if (string.IsNullOrEmpty(id) || id != Text(SocialObject(player, "accounts"), provider))
                 {
                     return Fail("TEN-400", "no player is linked to this " + provider + " account");
                 }
@@ -461,16 +446,34 @@ namespace Pitaya
                 {
                     return Fail("TEN-400", "no " + provider + " account given");
                 }
-                JsonObject accounts = player["accounts"] as JsonObject;
-                if (accounts == null)
-                {
-                    accounts = new JsonObject();
-                    player["accounts"] = accounts;
-                }
-                accounts[provider] = id;
+                SocialObject(player, "accounts")[provider] = id;
                 SaveState();
                 return Ok(new JsonObject());
             };
+        }
+
+        /// <summary>The object under key, put there empty if there was none.</summary>
+        static JsonObject SocialObject(JsonObject json, string key)
+        {
+            object value;
+            if (!json.TryGetValue(key, out value) || !(value is JsonObject))
+            {
+                value = new JsonObject();
+                json[key] = value;
+            }
+            return (JsonObject)value;
+        }
+
+        /// <summary>The array under key, put there empty if there was none.</summary>
+        static JsonArray SocialArray(JsonObject json, string key)
+        {
+            object value;
+            if (!json.TryGetValue(key, out value) || !(value is JsonArray))
+            {
+                value = new JsonArray();
+                json[key] = value;
+            }
+            return (JsonArray)value;
         }
 
         static DateTime ParseDate(string text)
