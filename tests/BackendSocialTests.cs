@@ -124,7 +124,7 @@ public class BackendSocialTests : IDisposable {
     string battleLog = null, ranking = null, video = null;
     new MetagameBattleLogClient(_queue, _caches.BattleLogCache).GetBattleLogs(l => Assert.Fail("listed"), (c, d) => battleLog = c);
     new MetagameRankingClient(_queue, _caches.PlayerCache).GetGlobalRanking(r => Assert.Fail("ranked"), (m, d) => ranking = m);
-    new TennisAds(_client, _caches.PlayerCache).GetFreeCoins(p => Assert.Fail("paid"), m => video = m);
+    using (WatchedVideo()) new TennisAds(_client, _caches.PlayerCache).GetFreeCoins(p => Assert.Fail("paid"), m => video = m);
     Assert.True(PlayerLoop.RunUntil(() => battleLog != null && ranking != null && video != null, 0.02f, 10));
     Assert.Equal(("TEN-404", "player not found"), (battleLog, video));
     Assert.Equal(100, _caches.PlayerCache.Coins);
@@ -160,13 +160,15 @@ public class BackendSocialTests : IDisposable {
     Assert.Equal(new[] { ("Dario", 1), ("Ada", 2) }, friends.Select(f => (f.Name, f.Rank)));
   }
 
-  // A watched video's coins come from the ads config. Linking a signed-in Facebook account goes as
+  // No video is watched, so nothing is paid; a watched video's coins come from the ads config. Linking a signed-in Facebook account goes as
   // the game's sync client takes it: the account has no player yet (a 400), so the player is linked
   // to it, and from then on the account gives back the player's credentials.
   [Fact]
   public void VideoGivesTheAdsConfigsCoinsAndASignedInAccountIsLinkedThenRecoversThePlayer() {
     int prize = 0;
     new TennisAds(_client, _caches.PlayerCache).GetFreeCoins(p => prize = p, m => Assert.Fail(m));
+    Assert.False(PlayerLoop.RunUntil(() => prize != 0, 0.02f, 10));
+    using (WatchedVideo()) new TennisAds(_client, _caches.PlayerCache).GetFreeCoins(p => prize = p, m => Assert.Fail(m));
     Assert.True(PlayerLoop.RunUntil(() => prize != 0, 0.02f, 10));
     Assert.Equal((20, 120), (prize, _caches.PlayerCache.Coins));
 
@@ -192,6 +194,20 @@ public class BackendSocialTests : IDisposable {
       current.SetValue(null, null);
     }
   }
+
+  // No ad network is linked: only the test's own video, ready and watched to its end, is shown.
+  sealed class Video : BRIBEVEL.Modules.AdsModule.IVideo, IDisposable {
+    static readonly List<BRIBEVEL.Modules.AdsModule.IVideo> s_Videos = (List<BRIBEVEL.Modules.AdsModule.IVideo>)typeof(BRIBEVEL.Modules.Ads)
+        .GetField("_videos", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    public Video() { s_Videos.Add(this); }
+    public string Id => "test";
+    public void Initialize() { }
+    public bool IsReady() => true;
+    public void Show(string placement, Action<bool> completed) => completed(true);
+    public void Dispose() => s_Videos.Remove(this);
+  }
+
+  static IDisposable WatchedVideo() => new Video();
 
   void Start() {
     var player = new Player(Defines.environment);

@@ -24,9 +24,9 @@ public class TennisAds
 
     public void GetFreeCoins(Action<int> success,Action<string> error)
     {
-        // The server request runs without checking the completed flag.
         Ads.Show(Ads.Ad.Video, FreeCoinsMainMenuPlacement, completed =>
         {
+            if (!completed) return;
             client.Request("metagame.gameAdsHandler.videoWatched", new JsonObject(), successJson =>
             {
                 long softCurrencyDelta = (long)successJson["softCurrencyDelta"];
