@@ -18,7 +18,7 @@ using UnityEngine;
 
 namespace Pitaya
 {
-    public static class LocalBackend
+    public static partial class LocalBackend
     {
         const string EmptyId = "00000000-0000-0000-0000-000000000000";
         static readonly string[] DeckSlots = { "character", "racquet", "shoe", "grip", "coach", "trainer", "exercise", "string" };
@@ -41,6 +41,21 @@ namespace Pitaya
             { "metagame.metagameHandler.get", GetConfigs },
             // A match server binds its session before it takes matches.
             { "game.gameHandler.bindUnitySession", body => Ok(new JsonObject()) },
+            // Player, bags, items, shop.
+            { "metagame.playerHandler.finishTutorialStep", FinishTutorialStep },
+            { "metagame.playerHandler.changeName", ChangeName },
+            { "metagame.chestHandler.startUnlockingMatchChest", StartUnlockingMatchChest },
+            { "metagame.chestHandler.openMatchChest", OpenMatchChest },
+            { "metagame.chestHandler.openFreeChest", OpenFreeChest },
+            { "metagame.chestHandler.openVictoryChest", OpenVictoryChest },
+            { "metagame.chestHandler.openPendingChest", OpenPendingChest },
+            { "metagame.chestHandler.matchChestSeen", MatchChestSeen },
+            { "metagame.itemHandler.upgradeItem", UpgradeItem },
+            { "metagame.itemHandler.equipItem", EquipItem },
+            { "metagame.itemHandler.equipDeck", EquipDeck },
+            { "metagame.itemHandler.itemSeen", ItemSeen },
+            { "metagame.gemStoreHandler.buyPack", BuyPack },
+            { "metagame.gemStoreHandler.buyTemporaryPack", BuyTemporaryPack },
         };
 
         /// <summary>The backend's data folder; Backend/ under Application.dataPath unless set.</summary>
