@@ -295,10 +295,19 @@ namespace Pitaya
                 // Paid with money: the store's receipt would prove it, and the store never gives one.
                 return Fail("TEN-400", "pack " + packId + " needs the store's receipt");
             }
+            // A pack's price rises with each purchase of the day, up to its limit of purchases.
+            JsonObject sold = SoldToday(player);
+            long count = Number(sold, packId);
+            if (Number(pack, "purchaseCountLimit") > 0 && count >= Number(pack, "purchaseCountLimit"))
+            {
+                return Fail("TEN-400", "pack " + packId + " is sold out today");
+            }
+            gems += Number(pack, "priceDeltaPerPurchase") * count;
             if (Number(player, "hardCurrency") < gems || Number(player, "softCurrency") < coins)
             {
                 return Fail("TEN-400", "too few gems or coins for " + packId);
             }
+            sold[packId] = count + 1;
             JsonObject reward = Member(pack, "reward") as JsonObject ?? new JsonObject();
             player["hardCurrency"] = Number(player, "hardCurrency") - gems + Number(reward, "hardCurrency");
             player["softCurrency"] = Number(player, "softCurrency") - coins + Number(reward, "softCurrency");
@@ -322,6 +331,36 @@ namespace Pitaya
             }
             SaveState();
             return Ok(answerPack ? new JsonObject { { "pack", Copy(pack) } } : new JsonObject());
+        }
+
+        /// <summary>The store's item packs as the player finds them today: bought so often, at today's price.</summary>
+        static void PriceItemPacks(JsonObject store, JsonObject player)
+        {
+            JsonObject sold = SoldToday(player);
+            foreach (object value in Member(store, "itemPacks") as JsonArray ?? new JsonArray())
+            {
+                JsonObject info = Member(value as JsonObject, "packInfo") as JsonObject;
+                JsonObject buyInfo = Member(info, "buyInfo") as JsonObject;
+                if (buyInfo != null)
+                {
+                    long count = Number(sold, Text(info, "packId") ?? "");
+                    ((JsonObject)value)["purchaseCount"] = count;
+                    buyInfo["hardCurrency"] = Number(buyInfo, "hardCurrency") + Number(info, "priceDeltaPerPurchase") * count;
+                }
+            }
+        }
+
+        /// <summary>How often each pack was bought today (the store's packs change at midnight UTC).</summary>
+        static JsonObject SoldToday(JsonObject player)
+        {
+            string today = IsoDate(DateTime.UtcNow.Date);
+            JsonObject sold = Member(player, "storePurchases") as JsonObject;
+            if (sold == null || Text(sold, "day") != today)
+            {
+                sold = new JsonObject { { "day", today }, { "packs", new JsonObject() } };
+                player["storePurchases"] = sold;
+            }
+            return (JsonObject)sold["packs"];
         }
 
         static JsonObject StorePack(JsonArray packs, string packId)

@@ -185,11 +185,13 @@ namespace Pitaya
 
         static JsonObject GetPlayerStore(JsonObject body)
         {
-            if (FindPlayer(body) == null)
+            JsonObject player = FindPlayer(body);
+            if (player == null)
             {
                 return Fail("TEN-404", "player not found");
             }
             JsonObject store = ReadData("playerStore.json") ?? new JsonObject();
+            PriceItemPacks(store, player);
             foreach (string packs in new[] { "itemPacks", "goldPacks", "chestPacks", "iapPacks", "consumablePacks" })
             {
                 if (!(store.ContainsKey(packs) && store[packs] is JsonArray))
