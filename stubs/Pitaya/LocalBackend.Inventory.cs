@@ -34,14 +34,14 @@ namespace Pitaya
             long step = Number(body, "step");
             JsonObject tutorials = Member(player, "tutorials") as JsonObject;
             JsonObject done = Member(tutorials, id) as JsonObject;
-            if (done != null && Number(done, "step") >= step)
-            {
-                return Fail("TEN-400", "tutorial " + id + " is already past step " + step);
-            }
-
             // What reaching this step gives or does, from the tutorials config.
             JsonObject steps = ReadConfig(Text(ReadData("newPlayer.json"), "tutorialsConfig")) ?? new JsonObject();
             JsonObject effect = Member(Member(steps, id) as JsonObject, step.ToString(CultureInfo.InvariantCulture)) as JsonObject;
+            if (done != null && Number(done, "step") >= step)
+            {
+                // A step reached before changes nothing; what it gave is not given twice.
+                return effect == null ? Ok(new JsonObject()) : Fail("TEN-400", "tutorial " + id + " is already past step " + step);
+            }
             var answer = new JsonObject();
             if (effect != null)
             {
@@ -99,7 +99,7 @@ namespace Pitaya
             {
                 return Fail("TEN-400", player == null ? "no player signed in" : "no name given");
             }
-            player["name"] = name.Trim();
+            player["name"] = name;
             SaveState();
             return Ok(new JsonObject());
         }
