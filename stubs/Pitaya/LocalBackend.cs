@@ -56,6 +56,21 @@ namespace Pitaya
             { "metagame.accountsHandler.getPlayerCredentialsWithGameCenter", PlayerCredentials("gamecenter") },
             { "metagame.accountsHandler.linkFacebookAccount", LinkAccount("facebook") },
             { "metagame.accountsHandler.linkGameCenterAccount", LinkAccount("gamecenter") },
+            // Player, bags, items, shop.
+            { "metagame.playerHandler.finishTutorialStep", FinishTutorialStep },
+            { "metagame.playerHandler.changeName", ChangeName },
+            { "metagame.chestHandler.startUnlockingMatchChest", StartUnlockingMatchChest },
+            { "metagame.chestHandler.openMatchChest", OpenMatchChest },
+            { "metagame.chestHandler.openFreeChest", OpenFreeChest },
+            { "metagame.chestHandler.openVictoryChest", OpenVictoryChest },
+            { "metagame.chestHandler.openPendingChest", OpenPendingChest },
+            { "metagame.chestHandler.matchChestSeen", MatchChestSeen },
+            { "metagame.itemHandler.upgradeItem", UpgradeItem },
+            { "metagame.itemHandler.equipItem", EquipItem },
+            { "metagame.itemHandler.equipDeck", EquipDeck },
+            { "metagame.itemHandler.itemSeen", ItemSeen },
+            { "metagame.gemStoreHandler.buyPack", BuyPack },
+            { "metagame.gemStoreHandler.buyTemporaryPack", BuyTemporaryPack },
         };
 
         /// <summary>The backend's data folder; Backend/ under Application.dataPath unless set.</summary>
@@ -185,11 +200,13 @@ namespace Pitaya
 
         static JsonObject GetPlayerStore(JsonObject body)
         {
-            if (FindPlayer(body) == null)
+            JsonObject player = FindPlayer(body);
+            if (player == null)
             {
                 return Fail("TEN-404", "player not found");
             }
             JsonObject store = ReadData("playerStore.json") ?? new JsonObject();
+            PriceItemPacks(store, player);
             foreach (string packs in new[] { "itemPacks", "goldPacks", "chestPacks", "iapPacks", "consumablePacks" })
             {
                 if (!(store.ContainsKey(packs) && store[packs] is JsonArray))
