@@ -1,6 +1,8 @@
 // Stands in for the Unity player that loads a scene: it runs the modules' load methods, loads the
-// named scene with its root delegate, and runs the player loop until the game quits.
-// Usage: Host <SceneName> [frames | <seconds>s] [persistentDataPath] [--game-option value]
+// named scene with its root delegate, and runs the player loop until the game quits. With
+// --input, it first plays the user's input commands from the file (or - for standard input; see
+// InputScript), then runs on for the frames or seconds given.
+// Usage: Host <SceneName> [frames | <seconds>s] [persistentDataPath] [--input <file | ->] [--game-option value]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,12 +30,14 @@ public static class Program {
   public static int Main(string[] arguments) {
     // Options for the game (e.g. the server's --pitaya-server-id <id>) are left to it.
     var args = new List<string>();
+    string input = null;
     for (int i = 0; i < arguments.Length; i++) {
-      if (arguments[i].StartsWith("--")) i++;
+      if (arguments[i] == "--input" && i + 1 < arguments.Length) input = arguments[++i];
+      else if (arguments[i].StartsWith("--")) i++;
       else args.Add(arguments[i]);
     }
     if (args.Count == 0 || !Scenes.ContainsKey(args[0])) {
-      Console.Error.WriteLine("usage: Host <" + string.Join("|", Scenes.Keys) + "> [frames | <seconds>s] [persistentDataPath] [--game-option value]");
+      Console.Error.WriteLine("usage: Host <" + string.Join("|", Scenes.Keys) + "> [frames | <seconds>s] [persistentDataPath] [--input <file | ->] [--game-option value]");
       return 2;
     }
     string run = args.Count > 1 ? args[1] : null;
@@ -42,12 +46,11 @@ public static class Program {
     Application.logMessageReceived += (message, stackTrace, type) => {
       if (type == LogType.Exception) Console.Error.WriteLine(stackTrace);
     };
-    // As the player's main thread: async continuations and async void exceptions come back to the loop.
-    var context = new MainThreadContext();
-    SynchronizationContext.SetSynchronizationContext(context);
-    Start(args[0], FindData(), persistent);
-    var pump = new GameObject("MainThreadContext", typeof(MainThreadContext.Pump));
-    UnityEngine.Object.DontDestroyOnLoad(pump);
+    Play(args[0], FindData(), persistent);
+    if (input != null) {
+      using (TextReader commands = input == "-" ? Console.In : File.OpenText(input))
+        new InputScript(commands, Console.Out).Run();
+    }
     if (run == null) PlayerLoop.RunRealtime();
     else if (run.EndsWith("s")) PlayerLoop.RunRealtime(double.Parse(run.TrimEnd('s')));
     else PlayerLoop.RunFrames(int.Parse(run), 1f / 60f);
@@ -56,6 +59,16 @@ public static class Program {
     Console.WriteLine("[Host] " + args[0] + ": " + Time.frameCount + " frames, " + (PlayerLoop.QuitRequested ? "quit with " + exitCode : "still running"));
     PlayerLoop.SendApplicationQuit();
     return exitCode;
+  }
+
+  /// <summary>Starts the scene as the player does (see Start) on this thread as the player's main thread:
+  /// async continuations come back to the loop, and the scripts' OnGUI runs once a frame.</summary>
+  public static GameObject Play(string sceneName, string dataPath, string persistentDataPath) {
+    SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
+    GameObject root = Start(sceneName, dataPath, persistentDataPath);
+    UnityEngine.Object.DontDestroyOnLoad(new GameObject("MainThreadContext", typeof(MainThreadContext.Pump)));
+    UnityEngine.Object.DontDestroyOnLoad(new GameObject("GuiPass", typeof(GuiPass)));
+    return root;
   }
 
   /// <summary>Loads the scene as the player does: load methods, the scene and its root delegate, then the after-load methods.</summary>

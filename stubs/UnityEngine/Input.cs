@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): Input of a desktop player nobody touches: no
-// touches, no keys or buttons down, the mouse still at the origin.
+// Stand-in for the Unity engine (UnityEngine): Input of a player whose screen a host touches: the
+// touches a host gives for the coming frame (SetTouches), and the mouse that the first touch moves
+// and presses, as the player simulates it; no keys.
 using System;
 
 namespace UnityEngine {
@@ -70,14 +71,28 @@ namespace UnityEngine {
   }
 
   public static class Input {
-    public static Touch[] touches => new Touch[0];
-    public static int touchCount => 0;
-    public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+    private static Touch[] _touches = new Touch[0];
+    private static Vector3 _mousePosition;
+
+    /// <summary>For a host: the fingers on the screen in the coming frame, kept until it gives others.</summary>
+    public static void SetTouches(params Touch[] touches) {
+      _touches = touches ?? new Touch[0];
+      if (_touches.Length > 0) _mousePosition = _touches[0].position;
+    }
+
+    public static Touch[] touches => (Touch[])_touches.Clone();
+    public static int touchCount => _touches.Length;
+
+    public static Touch GetTouch(int index) {
+      if (index < 0 || index >= _touches.Length) throw new ArgumentException("Index out of bounds.");
+      return _touches[index];
+    }
+
     public static bool touchSupported => false;
     public static bool multiTouchEnabled { get; set; } = true;
     public static bool mousePresent => true;
     public static bool simulateMouseWithTouches { get; set; } = true;
-    public static Vector3 mousePosition => Vector3.zero;
+    public static Vector3 mousePosition => _mousePosition;
     public static Vector2 mouseScrollDelta => Vector2.zero;
     public static bool anyKey => false;
     public static bool anyKeyDown => false;
@@ -92,9 +107,16 @@ namespace UnityEngine {
     public static bool GetKeyDown(string name) => false;
     public static bool GetKeyUp(KeyCode key) => false;
     public static bool GetKeyUp(string name) => false;
-    public static bool GetMouseButton(int button) => false;
-    public static bool GetMouseButtonDown(int button) => false;
-    public static bool GetMouseButtonUp(int button) => false;
+
+    // The left button is the first finger: down while it touches, pressed in its first frame,
+    // released in its last.
+    public static bool GetMouseButton(int button) => FirstFinger(button, TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary);
+    public static bool GetMouseButtonDown(int button) => FirstFinger(button, TouchPhase.Began);
+    public static bool GetMouseButtonUp(int button) => FirstFinger(button, TouchPhase.Ended, TouchPhase.Canceled);
+
+    private static bool FirstFinger(int button, params TouchPhase[] phases) =>
+      simulateMouseWithTouches && button == 0 && _touches.Length > 0 && Array.IndexOf(phases, _touches[0].phase) >= 0;
+
     public static bool GetButton(string buttonName) => false;
     public static bool GetButtonDown(string buttonName) => false;
     public static bool GetButtonUp(string buttonName) => false;

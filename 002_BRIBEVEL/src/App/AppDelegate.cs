@@ -91,13 +91,13 @@ namespace App
             startupBarrier.DestroyCompletionAfterExecution();
             startupBarrier.AddTask("startup_localization");
 
-            StartCoroutine(LoadStartupLanguage(() => {
-                startupBarrier.TaskDone("startup_localization");
-            }));
-
             startupBarrier.AddCompletion(() => {
                 StartGame();
             });
+
+            StartCoroutine(LoadStartupLanguage(() => {
+                startupBarrier.TaskDone("startup_localization");
+            }));
         }
 
         private void OnDestroy()

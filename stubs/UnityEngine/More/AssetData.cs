@@ -3,7 +3,7 @@
 // field values, as the engine serializes them (public fields and [SerializeField] ones; of the
 // engine's own classes, their m_ fields):
 //   { "type": "Namespace.TypeName", "fields": { "_speed": 2.5, "_curve": { ... } } }
-// A GameObject (a prefab) names its components instead (and may give its tag):
+// A GameObject (a prefab) names its components instead (and may give its tag, and its layer by name):
 //   { "type": "UnityEngine.GameObject", "tag": "...", "components": [ { "type": "...", "fields": { ... } } ] }
 // A field holding an engine object takes the name of another asset of the same bundle, or an
 // object of the same form as a data file, or null. In a prefab, such an object is a child of the
@@ -36,6 +36,7 @@ namespace UnityEngine {
       if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
         GameObject gameObject = AssetGameObject(name);
         gameObject.tag = (string)data["tag"] ?? gameObject.tag;
+        if (data["layer"] != null) gameObject.layer = LayerMask.NameToLayer((string)data["layer"]);
         Component first = null;
         IEnumerable<JObject> components = data["components"]?.Children<JObject>() ?? Enumerable.Empty<JObject>();
         if (type != typeof(GameObject))

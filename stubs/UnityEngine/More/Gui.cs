@@ -1,5 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine): the immediate-mode GUI and gizmos. Plain: nothing
-// is drawn and no control is ever pressed; each control hands back the value it was given.
+// Stand-in for the Unity engine (UnityEngine): the immediate-mode GUI and gizmos. Nothing is drawn.
+// A host runs the GUI pass once a frame (GUI.RunPass: OnGUI of each active, enabled script), which
+// notes the controls each script lays out; a click a host gives by label (GUI.Click) is reported
+// by the button, toggle or selection-grid entry of that label in the next pass. Otherwise each
+// control hands back the value it was given.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine {
   public class GUIStyleState {
     public Texture2D background { get; set; }
@@ -53,7 +59,47 @@ namespace UnityEngine {
     public static Color backgroundColor { get; set; } = Color.white;
 
     public static void Label(Rect position, string text) {
+      Note("label", text);
     }
+
+    private static List<KeyValuePair<MonoBehaviour, List<string>>> _lastPass = new List<KeyValuePair<MonoBehaviour, List<string>>>();
+    private static List<string> _drawing;
+    private static string _click;
+
+    /// <summary>For a host: the frame's GUI pass. Each active, enabled script's OnGUI runs; a click given since the last pass is then spent.</summary>
+    public static void RunPass() {
+      var pass = new List<KeyValuePair<MonoBehaviour, List<string>>>();
+      foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>()) {
+        if (!script.m_OnEnableCalled || !script.m_Started || script.m_Destroyed) continue;
+        _drawing = new List<string>();
+        ScriptMessages.Call(script, "OnGUI");
+        if (_drawing.Count > 0) pass.Add(new KeyValuePair<MonoBehaviour, List<string>>(script, _drawing));
+      }
+      _drawing = null;
+      _click = null;
+      _lastPass = pass;
+    }
+
+    /// <summary>For a host: each script that laid out controls in the last pass, with its controls (kind and text).</summary>
+    public static IReadOnlyList<KeyValuePair<MonoBehaviour, List<string>>> LastPass => _lastPass;
+
+    /// <summary>For a host: a click on the control of that label, reported in the next pass; false if no
+    /// button, toggle or selection-grid entry of that label was laid out in the last pass.</summary>
+    public static bool Click(string label) {
+      if (!_lastPass.Any(p => p.Value.Any(c => c.StartsWith("button") && c.EndsWith(" " + Quote(label))))) return false;
+      _click = label;
+      return true;
+    }
+
+    // Notes a control laid out in the pass; a clickable one reports whether the click is its.
+    internal static bool Note(string kind, string text, bool clickable = false) {
+      _drawing?.Add((clickable ? "button" + (kind == "" ? "" : " (" + kind + ")") : kind) + " " + Quote(text));
+      if (!clickable || _drawing == null || _click == null || _click != text) return false;
+      _click = null;
+      return true;
+    }
+
+    private static string Quote(string text) => "\"" + (text ?? "") + "\"";
   }
 
   public sealed class GUILayoutOption {
@@ -97,23 +143,33 @@ namespace UnityEngine {
     }
 
     public static void Label(string text, params GUILayoutOption[] options) {
+      GUI.Note("label", text);
     }
 
     public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) {
+      GUI.Note("label", text);
     }
 
     public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) {
     }
 
-    public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
+    public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Note("", text, true);
 
-    public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) => value;
+    public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) =>
+      GUI.Note(value ? "toggle on" : "toggle off", text, true) ? !value : value;
 
     public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
 
-    public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) => text;
+    public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) {
+      GUI.Note("text", text);
+      return text;
+    }
 
-    public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) => selected;
+    public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) {
+      for (int i = 0; i < texts.Length; i++)
+        if (GUI.Note(i == selected ? "selected" : "", texts[i], true)) selected = i;
+      return selected;
+    }
   }
 
   public static class Gizmos {

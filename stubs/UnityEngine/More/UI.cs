@@ -1,6 +1,9 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI): the components keep their values and draw
-// nothing. A Button's onClick really invokes its listeners when it is pressed (OnPointerClick),
-// and a ScrollRect's onValueChanged when its position changes.
+// nothing. A Button's onClick really runs its calls set in the data and its listeners when it is
+// pressed (OnPointerClick), and a ScrollRect's onValueChanged when its position changes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -44,19 +47,53 @@ namespace UnityEngine.UI {
   public class Selectable : UIBehaviour {
     public bool interactable { get; set; } = true;
 
-    public virtual bool IsInteractable() => interactable;
+    /// <summary>Interactable, and not inside a canvas group that turns interaction off.</summary>
+    public virtual bool IsInteractable() {
+      if (!interactable) return false;
+      foreach (CanvasGroup group in GetComponentsInParent<CanvasGroup>())
+        if (group.enabled && !group.interactable) return false;
+      return true;
+    }
   }
 
   public class Button : Selectable, IPointerClickHandler {
+    // The calls set on the button in the editor, as its data gives them:
+    //   "m_OnClick": { "m_PersistentCalls": { "m_Calls": [ { "m_TargetAssemblyTypeName": "TutorialDialogView", "m_MethodName": "OnDismiss" } ] } }
+    // Each names a method with no argument, called on the nearest script of that type from the
+    // button up its parents. Code's listeners (AddListener) run after them.
+    [Serializable]
     public class ButtonClickedEvent : UnityEvent {
+      private PersistentCallGroup m_PersistentCalls = new PersistentCallGroup();
+
+      internal void InvokePersistent(Component button) {
+        foreach (PersistentCall call in m_PersistentCalls.m_Calls) {
+          MonoBehaviour target = button.GetComponentsInParent<MonoBehaviour>().FirstOrDefault(c => c.GetType().FullName == call.m_TargetAssemblyTypeName || c.GetType().Name == call.m_TargetAssemblyTypeName);
+          if (target == null) Debug.LogError("Button " + button.name + ": no " + call.m_TargetAssemblyTypeName + " to call " + call.m_MethodName + " on");
+          else ScriptMessages.InvokeByName(target, call.m_MethodName, null);
+        }
+      }
     }
 
-    public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    [Serializable]
+    private class PersistentCallGroup {
+      public List<PersistentCall> m_Calls = new List<PersistentCall>();
+    }
 
-    /// <summary>A press: onClick's listeners run when the button is active and interactable.</summary>
+    [Serializable]
+    private class PersistentCall {
+      public string m_TargetAssemblyTypeName = "";
+      public string m_MethodName = "";
+    }
+
+    private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+    public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+    /// <summary>A press: onClick's calls and listeners run when the button is active and interactable.</summary>
     public virtual void OnPointerClick(PointerEventData eventData) {
       if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
       if (!IsActive() || !IsInteractable()) return;
+      onClick.InvokePersistent(this);
       onClick.Invoke();
     }
   }

@@ -1,0 +1,98 @@
+// The user's part of the player: a script of input commands, one a line, each run in the frame it
+// is reached (README.md):
+//   wait <frames>                                 let that many frames run
+//   tap <name | A/B/C | label>                    click the active object of that name as the event system does, or the IMGUI control of that label
+//   touch <x> <y> [frames]                        a finger held on the screen for that many frames (1), then lifted
+//   swipe <x1> <y1> <x2> <y2> [frames]            a finger moved across the screen over that many frames (10), then lifted
+//   screen                                        print what the screen shows (ScreenPrinter)
+// Blank lines and lines starting with # are skipped.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class InputScript {
+  public const float FrameTime = 1f / 60f;
+
+  readonly TextReader _commands;
+  readonly TextWriter _output;
+
+  public InputScript(TextReader commands, TextWriter output) {
+    _commands = commands;
+    _output = output;
+  }
+
+  /// <summary>Runs the commands in order until the last one, or until the game quits.</summary>
+  public void Run() {
+    string line;
+    while (!PlayerLoop.QuitRequested && (line = _commands.ReadLine()) != null) {
+      line = line.Trim();
+      if (line.Length == 0 || line.StartsWith("#")) continue;
+      string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+      try {
+        switch (words[0]) {
+          case "wait": Frames(Number(words, 1)); break;
+          case "tap": Tap(line.Substring(3).Trim()); break;
+          case "touch": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 1), Number(words, 2)), words.Length > 3 ? (int)Number(words, 3) : 1); break;
+          case "swipe": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)), words.Length > 5 ? (int)Number(words, 5) : 10); break;
+          case "screen": ScreenPrinter.Print(_output); break;
+          default: _output.WriteLine("[Input] unknown command: " + line); break;
+        }
+      } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+        _output.WriteLine("[Input] not understood: " + line);
+      }
+    }
+  }
+
+  static float Number(string[] words, int index) => float.Parse(words[index], CultureInfo.InvariantCulture);
+
+  static void Frames(float count) {
+    for (int i = 0; i < count && !PlayerLoop.QuitRequested; i++) PlayerLoop.Tick(FrameTime);
+  }
+
+  // The first finger: down at from, moved on to reach to in its last frame down, then lifted there.
+  static void Finger(Vector2 from, Vector2 to, int frames) {
+    frames = Math.Max(1, frames);
+    Vector2 last = from;
+    for (int i = 0; i <= frames && !PlayerLoop.QuitRequested; i++) {
+      Vector2 position = i == frames ? to : Vector2.Lerp(from, to, frames == 1 ? 1f : i / (float)(frames - 1));
+      TouchPhase phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : position != last ? TouchPhase.Moved : TouchPhase.Stationary;
+      Input.SetTouches(new Touch {
+        fingerId = 0, position = position, rawPosition = position, deltaPosition = i == 0 ? Vector2.zero : position - last,
+        deltaTime = i == 0 ? 0f : FrameTime, tapCount = 1, phase = phase, pressure = 1f, maximumPossiblePressure = 1f,
+      });
+      PlayerLoop.Tick(FrameTime);
+      last = position;
+    }
+    Input.SetTouches();
+  }
+
+  // As the event system: the pointer hits the named object, and the click goes to the first object
+  // from it up its parents that handles clicks. The latest such object (the one shown last) is taken.
+  void Tap(string name) {
+    GameObject[] named = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ScreenPrinter.Matches(t, name)).Select(t => t.gameObject).Reverse().ToArray();
+    foreach (GameObject hit in named) {
+      if (!ScreenPrinter.Clickable(hit, out GameObject handler)) continue;
+      foreach (Component c in handler.GetComponents<Component>()) {
+        if (c is IPointerClickHandler click) click.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        else if (c is DebugInvisibleButton invisible) invisible.OnClick();
+      }
+      return;
+    }
+    if (named.Length > 0) _output.WriteLine("[Input] tap " + name + ": not clickable");
+    else if (!GUI.Click(name)) _output.WriteLine("[Input] tap " + name + ": nothing active answers to that name");
+  }
+}
+
+// The player's GUI pass: the scripts' OnGUI, once a frame after its LateUpdates.
+public class GuiPass : MonoBehaviour {
+  IEnumerator Start() {
+    while (true) {
+      yield return new WaitForEndOfFrame();
+      GUI.RunPass();
+    }
+  }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("PlayerLoop")]
+public class HostInputTests {
+  // A new player's GameScene, driven by an input script as a user would: the onboarding's first
+  // dialog is on the screen; tapping its button twice (welcome, then the score page) leaves the
+  // dialog for the goal view; a name nothing answers to is reported and the run goes on.
+  [Fact]
+  public void GameSceneOnboardingDialogIsTappedThroughToTheGoalView() {
+    string root = AppContext.BaseDirectory;
+    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    PlayerLoop.Reset();
+    // A player starts once a process: the modules' managers still hold an earlier test's quit.
+    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
+      if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
+        manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    try {
+      Program.Play("GameScene", Path.Combine(root, "002_BRIBEVEL", "Data"), temp);
+      var first = new StringWriter();
+      new InputScript(new StringReader("wait 60\nscreen\n"), first).Run();
+      Assert.Contains("  TutorialDialogView\n    _dialogTitle: \"", first.ToString().Replace("\r", ""));
+
+      // The dialog's prefab gives no button yet: one is put on it that calls the view's OnDismiss,
+      // as the button in the game's prefab does.
+      var view = UnityEngine.Object.FindObjectOfType<TutorialDialogView>();
+      var ok = new GameObject("OkButton", typeof(RectTransform), typeof(Button));
+      ok.transform.SetParent(view.transform, false);
+      ok.GetComponent<Button>().onClick.AddListener(view.OnDismiss);
+
+      var output = new StringWriter();
+      new InputScript(new StringReader("tap TutorialDialogView/OkButton\nwait 2\ntap OkButton\ntap Nobody\nwait 2\nscreen\n"), output).Run();
+      string screen = output.ToString();
+      Assert.Contains("[Input] tap Nobody: nothing active answers to that name", screen);
+      Assert.Contains("  TutorialGoalView", screen);
+      Assert.DoesNotContain("TutorialDialogView", screen);
+      Assert.False(PlayerLoop.CrashRequested);
+    } finally {
+      PlayerLoop.SendApplicationQuit();
+      PlayerLoop.Reset();
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+}
