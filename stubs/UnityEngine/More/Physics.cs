@@ -59,7 +59,8 @@ namespace UnityEngine {
       return nearest < float.PositiveInfinity;
     }
 
-    // The slab test: where the ray enters the box (0 from inside it) and the face it crosses.
+    // The slab test: where the ray enters the box and the face it crosses. As the engine's, a ray
+    // starting inside a collider does not hit it.
     private static bool Enter(Ray ray, Bounds bounds, out float enter, out Vector3 normal) {
       enter = 0f;
       float exit = float.PositiveInfinity;
@@ -80,7 +81,7 @@ namespace UnityEngine {
         exit = Math.Min(exit, far);
         if (enter > exit) return false;
       }
-      return true;
+      return enter > 0f;
     }
   }
 
