@@ -28,6 +28,8 @@ namespace UnityEngine {
     internal static Object Read(string file, Type requested, string name, AssetBundle bundle) {
       JObject data = JObject.Parse(File.ReadAllText(file));
       Object result = Create(data, requested, name, bundle);
+      // A reference of a component's type to a prefab is to that component on the prefab's root.
+      if (result is GameObject root && typeof(Component).IsAssignableFrom(requested)) result = root.GetComponent(requested) ?? result;
       return requested.IsInstanceOfType(result) ? result : Placeholder(requested, name);
     }
 

@@ -79,8 +79,9 @@ namespace UnityEngine.UI {
     }
 
     private Vector2 _normalizedPosition;
+    internal RectTransform m_Content;
 
-    public RectTransform content { get; set; }
+    public RectTransform content { get => m_Content; set => m_Content = value; }
     public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
     public Vector2 normalizedPosition {
