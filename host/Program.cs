@@ -24,11 +24,14 @@ public static class Program {
   static readonly Dictionary<string, string[]> OpenedWith = new Dictionary<string, string[]> {
     { "PracticeScene", new[] { "NewYorkArena" } },
   };
+  // Scenes named with --with <Scene> are opened beside the first, e.g. the match server beside the game.
+  static readonly List<string> With = new List<string>();
 
   public static int Main(string[] arguments) {
     // Options for the game (e.g. the server's --pitaya-server-id <id>) are left to it.
     var args = new List<string>();
     for (int i = 0; i < arguments.Length; i++) {
+      if (arguments[i] == "--with" && i + 1 < arguments.Length) With.Add(arguments[i + 1]);
       if (arguments[i].StartsWith("--")) i++;
       else args.Add(arguments[i]);
     }
@@ -69,6 +72,7 @@ public static class Program {
     SceneManager.LoadScene(sceneName);
     if (OpenedWith.TryGetValue(sceneName, out string[] others))
       foreach (string other in others) SceneManager.LoadScene(other, LoadSceneMode.Additive);
+    foreach (string other in With) SceneManager.LoadScene(other, LoadSceneMode.Additive);
     GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.GetComponent(Scenes[sceneName]) != null)
       ?? new GameObject(sceneName, Scenes[sceneName]);
     PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);

@@ -31,9 +31,9 @@ public static class ServerDefines {
     public static float matchStartTimeout = 5f;
 
     /// <summary>
-    /// Replay storage; empty, so no upload is authorised.
+    /// The storage bucket the match server uploads replays to.
     /// </summary>
-    public static string AWSS3Bucket = "";
+    public static string AWSS3Bucket = "replays";
 
     public static string AWSS3AccessKey = "";
 

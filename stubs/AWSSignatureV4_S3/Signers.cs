@@ -1,8 +1,11 @@
 // Stand-in for the AWS Signature Version 4 S3 sample signers (AWSSignatureV4_S3.Signers): the
-// payload hash is real; the storage service is not reached, so a request is only logged and the
-// authorization it carries names the key and scope without a real signature.
+// payload hash is real; the authorization a request carries names the key and scope without a real
+// signature. The storage service is this machine: a PUT stores its body under S3/<host>/<path> in
+// Application.persistentDataPath, where a later download of the same address finds it (see
+// StoredPath, which the UnityWebRequest stand-in asks).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -49,7 +52,31 @@ namespace AWSSignatureV4_S3.Signers
     {
         public static void InvokeHttpRequest(Uri endpointUri, string httpMethod, IDictionary<string, string> headers, byte[] requestBody)
         {
-            Console.WriteLine("AWSSignatureV4_S3 stand-in: {0} {1} ({2} bytes) not sent", httpMethod, endpointUri, requestBody == null ? 0 : requestBody.Length);
+            string path = StoredPath(endpointUri.OriginalString);
+            if (httpMethod != "PUT" || path == null)
+            {
+                Console.WriteLine("AWSSignatureV4_S3 stand-in: {0} {1} not served", httpMethod, endpointUri);
+                return;
+            }
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, requestBody ?? new byte[0]);
+            Console.WriteLine("AWSSignatureV4_S3 stand-in: {0} {1} ({2} bytes) stored in {3}", httpMethod, endpointUri, requestBody == null ? 0 : requestBody.Length, path);
+        }
+
+        /// <summary>The file that holds the object of a storage address (https://[bucket.]s3.amazonaws.com/...), else null.</summary>
+        internal static string StoredPath(string url)
+        {
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !(uri.Host == "s3.amazonaws.com" || uri.Host.EndsWith(".s3.amazonaws.com")))
+            {
+                return null;
+            }
+            string key = Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/');
+            if (key.Length == 0 || Array.Exists(key.Split('/'), part => part == ".." || part == "."))
+            {
+                return null;
+            }
+            return Path.Combine(UnityEngine.Application.persistentDataPath, "S3", uri.Host.TrimStart('.'), key);
         }
     }
 }

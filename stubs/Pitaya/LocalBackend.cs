@@ -18,7 +18,7 @@ using UnityEngine;
 
 namespace Pitaya
 {
-    public static class LocalBackend
+    public static partial class LocalBackend
     {
         const string EmptyId = "00000000-0000-0000-0000-000000000000";
         static readonly string[] DeckSlots = { "character", "racquet", "shoe", "grip", "coach", "trainer", "exercise", "string" };
@@ -40,7 +40,16 @@ namespace Pitaya
             { "metagame.gemStoreHandler.getPlayerStore", GetPlayerStore },
             { "metagame.metagameHandler.get", GetConfigs },
             // A match server binds its session before it takes matches.
-            { "game.gameHandler.bindUnitySession", body => Ok(new JsonObject()) },
+            { "game.gameHandler.bindUnitySession", BindUnitySession },
+            // Matchmaking and match servers.
+            { "metagame.matchmakingHandler.findMatch", FindMatch },
+            { "metagame.matchmakingHandler.rematch", Rematch },
+            { "metagame.matchmakingHandler.cancelMatchmaking", CancelMatchmaking },
+            { "metagame.matchmakingHandler.cancelRematch", CancelMatchmaking },
+            { "game.gameHandler.matchCreated", MatchCreated },
+            { "game.gameHandler.matchEnded", MatchEnded },
+            { "game.gameHandler.friendMatchEnded", FriendMatchEnded },
+            { "game.gameHandler.matchCancelled", MatchCancelled },
         };
 
         /// <summary>The backend's data folder; Backend/ under Application.dataPath unless set.</summary>
@@ -132,6 +141,7 @@ namespace Pitaya
                 error = new PitayaError("PIT-400", "the request is not a JSON object");
                 return null;
             }
+            s_Caller = client;
             return handler(body).ToString();
         }
 

@@ -108,6 +108,7 @@ namespace UnityEngine {
       s_Invokes.Clear();
       s_DestroyQueue.Clear();
       s_Operations.Clear();
+      Networking.NetworkServerSimple.ForgetListening();
       Time.ResetAll();
       Random.InitState(0);
       Application.s_QuitRequested = false;

@@ -56,6 +56,11 @@ namespace UnityEngine.Networking {
       return true;
     }
 
+    // The player loop's reset forgets the world that listened: its ports are free again.
+    internal static void ForgetListening() {
+      lock (s_Listening) s_Listening.Clear();
+    }
+
     internal static NetworkServerSimple FindListening(int port) {
       lock (s_Listening) {
         NetworkServerSimple server;

@@ -44,6 +44,8 @@ namespace UnityEngine.Networking {
     }
 
     async Task Run() {
+      // An address of the storage service stand-in (AWSSignatureV4_S3) is read from where it stored it.
+      string url = AWSSignatureV4_S3.Signers.HttpHelpers.StoredPath(this.url) ?? this.url;
       byte[] data = null;
       try {
         Uri uri;

@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using Pitaya;
+using SimpleJson;
+using UnityEngine;
+using Xunit;
+
+// An online match in one process, as the game plays it: the match server (ServerScene) binds to
+// the backend stand-in; the game's MatchmakingClient asks for a match; the backend has the server
+// create a bot match, and the server's matchCreated brings the client matchFound with the server's
+// address; the client joins over the networking stand-in, the match starts, and the player leaves
+// it, so the match ends as the code ends it, with the player's forfeit (a player who stays idle
+// plays an endless deuce: neither side puts a serve in). The backend applies the loss as the tours
+// config says, answers the server as its end handler reads it (a bad answer crashes the server),
+// and keeps the match for the battle log with the replay the server stored through the storage
+// stand-in, which the battle log's download finds.
+[Collection("PlayerLoop")]
+public class OnlineMatchTests {
+  [Fact]
+  public void FoundBotMatchEndsOnTheServerAndTheBackendAppliesTheResult() {
+    string root = AppContext.BaseDirectory;
+    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    PlayerLoop.Reset();
+    GameObject scene = null;
+    try {
+      scene = Program.Start("ServerScene", Path.Combine(root, "002_BRIBEVEL", "Data"), temp);
+      LocalBackend.StatePath = Path.Combine(temp, "backend", "player.json");
+      LocalBackend.Reset();
+
+      var metagame = new MetagameClient("localhost", ServerDefines.gamePort, new PitayaClient());
+      bool connected = false;
+      metagame.ConnectedCallback = c => connected = true;
+      metagame.Connect();
+      JsonObject player = null;
+      MetagameConfigCollection? loaded = null;
+      Run(() => connected);
+      metagame.Request("metagame.playerHandler.create", new JsonObject { { "name", "Tester" } }, p => player = (JsonObject)p["player"], (m, c, b) => Assert.Fail(m));
+      new MetagameConfigClient(metagame, Resources.Load<DownloadableConfigs>("DownloadableConfigs"))
+        .GetMetagameConfigs(c => loaded = c, (m, b) => Assert.Fail(m));
+      Run(() => player != null && loaded != null);
+      MetagameConfigCollection configs = loaded.Value;
+      string publicId = (string)player["publicId"];
+      // The player has trophies in the first tour, which a loss takes from.
+      JsonObject kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
+      ((JsonObject)((JsonObject)kept["player"])["tours"])["tour_1"] = 100L;
+      ((JsonObject)kept["player"])["trophies"] = 100L;
+      File.WriteAllText(LocalBackend.StatePath, kept.ToString());
+      LocalBackend.StatePath = LocalBackend.StatePath;
+
+      var queue = new MetagameClientQueue(metagame);
+      var matchFactory = new LocalGameplayMatchFactory(configs.ItemsConfig, null);
+      var clientFactory = new MetagameClientFactory(metagame, queue, null, new MetagameCacheCollection(), configs, matchFactory, null, null);
+      clientFactory.SetRuntimeConfig(new NullRuntimeConfigurator());
+      MatchmakingData found = null;
+      IGameplayClient gameplay = null;
+      new MatchmakingClient(metagame, queue, clientFactory, matchFactory).RequestMatch((data, client) => {
+        found = data;
+        gameplay = client;
+      }, null, (code, message) => Assert.Fail(code + " " + message), "tour_1", false);
+      Run(() => found != null);
+      Assert.Equal(publicId, found.GetPlayerProfile(publicId).PlayerId);
+
+      // The player joins and leaves once the match has started: the match goes on without the
+      // player, who forfeits when the server's abort timeout passes, and the bot wins.
+      bool started = false;
+      gameplay.OnMatchStarted(m => started = true);
+      gameplay.Connect((string)player["accessToken"], null, prepared => gameplay.SendReadyForMatch(), e => Assert.Fail(e.Message));
+      Run(() => started);
+      gameplay.Disconnect();
+      Run(() => Time.frameCount % 60 == 0 && File.ReadAllText(LocalBackend.StatePath).Contains("matchHistory"), 60 * 60);
+
+      kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
+      JsonObject after = (JsonObject)kept["player"];
+      Assert.Equal(1L, after["numberOfLosses"]);
+      Assert.Equal(80L, ((JsonObject)after["tours"])["tour_1"]);
+      Assert.Equal(80L, after["trophies"]);
+      JsonObject entry = (JsonObject)Assert.Single((JsonArray)after["matchHistory"]);
+      Assert.Equal(found.MatchId, entry["matchId"]);
+      Assert.Equal(publicId, ((JsonObject)((JsonArray)entry["loserTeam"])[0])["publicId"]);
+      Replay replay = ReplaySerializer.Parse(Download((string)entry["replayUrl"]), configs.LocalHash);
+      Assert.Equal(found.MatchId, replay.MatchData.matchId);
+      Assert.Equal(publicId, Assert.Single((JsonArray)entry["forfeiters"]));
+      Assert.False(PlayerLoop.CrashRequested);
+    } finally {
+      // The server goes without the application quitting: the game's managers stay usable for the
+      // tests that follow in this process.
+      if (scene != null) UnityEngine.Object.DestroyImmediate(scene);
+      PlayerLoop.Reset();
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
+  static void Run(Func<bool> done, int frames = 600) {
+    for (int i = 0; i < frames && !done(); i++) PlayerLoop.Tick(1f / 60f);
+    Assert.True(done());
+  }
+
+  // The battle log's download of a replay, through the engine's web request.
+  static byte[] Download(string url) {
+    var request = UnityEngine.Networking.UnityWebRequest.Get(url);
+    request.SendWebRequest();
+    Run(() => request.isDone);
+    Assert.Null(request.error);
+    return request.downloadHandler.data;
+  }
+}
