@@ -100,7 +100,8 @@ public class OnlineMatchTests {
   static byte[] Download(string url) {
     var request = UnityEngine.Networking.UnityWebRequest.Get(url);
     request.SendWebRequest();
-    Run(() => request.isDone);
+    // The request runs on a worker, in real time.
+    for (int i = 0; i < 500 && !request.isDone; i++) System.Threading.Thread.Sleep(10);
     Assert.Null(request.error);
     return request.downloadHandler.data;
   }
