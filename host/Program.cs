@@ -26,6 +26,8 @@ public static class Program {
   static readonly Dictionary<string, string[]> OpenedWith = new Dictionary<string, string[]> {
     { "PracticeScene", new[] { "NewYorkArena" } },
   };
+  // Scenes named with --with <Scene> are opened beside the first, e.g. the match server beside the game.
+  static readonly List<string> With = new List<string>();
 
   public static int Main(string[] arguments) {
     // Options for the game (e.g. the server's --pitaya-server-id <id>) are left to it.
@@ -33,7 +35,10 @@ public static class Program {
     string input = null;
     for (int i = 0; i < arguments.Length; i++) {
       if (arguments[i] == "--input" && i + 1 < arguments.Length) input = arguments[++i];
-      else if (arguments[i].StartsWith("--")) i++;
+      else if (arguments[i].StartsWith("--")) {
+        if (arguments[i] == "--with" && i + 1 < arguments.Length) With.Add(arguments[i + 1]);
+        i++;
+      }
       else args.Add(arguments[i]);
     }
     if (args.Count == 0 || !Scenes.ContainsKey(args[0])) {
@@ -82,6 +87,7 @@ public static class Program {
     SceneManager.LoadScene(sceneName);
     if (OpenedWith.TryGetValue(sceneName, out string[] others))
       foreach (string other in others) SceneManager.LoadScene(other, LoadSceneMode.Additive);
+    foreach (string other in With) SceneManager.LoadScene(other, LoadSceneMode.Additive);
     GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.GetComponent(Scenes[sceneName]) != null)
       ?? new GameObject(sceneName, Scenes[sceneName]);
     PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);

@@ -40,7 +40,7 @@ namespace Pitaya
             { "metagame.gemStoreHandler.getPlayerStore", GetPlayerStore },
             { "metagame.metagameHandler.get", GetConfigs },
             // A match server binds its session before it takes matches.
-            { "game.gameHandler.bindUnitySession", body => Ok(new JsonObject()) },
+            { "game.gameHandler.bindUnitySession", BindUnitySession },
             // Leagues, rankings, battle log, friends, ads, accounts.
             { "metagame.leagueHandler.getTopnLeague", GetTopnLeague },
             { "metagame.leagueHandler.changeLeague", ChangeLeague },
@@ -71,6 +71,15 @@ namespace Pitaya
             { "metagame.itemHandler.itemSeen", ItemSeen },
             { "metagame.gemStoreHandler.buyPack", BuyPack },
             { "metagame.gemStoreHandler.buyTemporaryPack", BuyTemporaryPack },
+            // Matchmaking and match servers.
+            { "metagame.matchmakingHandler.findMatch", FindMatch },
+            { "metagame.matchmakingHandler.rematch", Rematch },
+            { "metagame.matchmakingHandler.cancelMatchmaking", CancelMatchmaking },
+            { "metagame.matchmakingHandler.cancelRematch", CancelMatchmaking },
+            { "game.gameHandler.matchCreated", MatchCreated },
+            { "game.gameHandler.matchEnded", MatchEnded },
+            { "game.gameHandler.friendMatchEnded", FriendMatchEnded },
+            { "game.gameHandler.matchCancelled", MatchCancelled },
         };
 
         /// <summary>The backend's data folder; Backend/ under Application.dataPath unless set.</summary>
@@ -162,6 +171,7 @@ namespace Pitaya
                 error = new PitayaError("PIT-400", "the request is not a JSON object");
                 return null;
             }
+            s_Caller = client;
             return handler(body).ToString();
         }
 
