@@ -40,4 +40,28 @@ public class DevSceneTests {
       if (Directory.Exists(temp)) Directory.Delete(temp, true);
     }
   }
+
+  // The PracticeScene's time trial: the ball machine feeds balls while the trial counts its minute
+  // of play, then the trial ends and its end screen is shown with the score the trial counted
+  // (no stroke reaches a ball here, so 0).
+  [Fact]
+  public void PracticeSceneTimeTrialEndsAfterItsMinuteWithItsScoreOnTheEndScreen() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    PlayerLoop.Reset();
+    try {
+      Program.Start("PracticeScene", Data(), temp);
+      PracticeEndView end = null;
+      bool ended = PlayerLoop.RunUntil(() => (end = UnityEngine.Object.FindObjectOfType<PracticeEndView>()) != null
+        && Label(end, "_textScore") != "", 1f / 60f, 6000);
+
+      Assert.True(ended);
+      Assert.True(end.gameObject.activeSelf);
+      Assert.InRange(Time.time, 60f, 70f);
+      Assert.Equal("0", Label(end, "_textScore"));
+    } finally {
+      PlayerLoop.SendApplicationQuit();
+      PlayerLoop.Reset();
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
 }
