@@ -77,7 +77,7 @@ namespace App
 
             // Mock identity: publicId is passed when the online scene match is created, and
             // accessToken is sent on connect.
-            var publicId = "00000000-0000-0000-0000-000000000001";
+            var publicId = "26833054-04cf-4c1d-8d8d-673fcf285eaa";
             var accessToken = "ACCESS_TOKEN_PLACEHOLDER";
 
             var analytics = new NullTennisAnalytics();
