@@ -67,6 +67,7 @@ namespace App
             var debugMenuObject = new GameObject("DebugMenu");
 
             var tennisDebugMenu = debugMenuObject.AddComponent<InternalTennisDebugMenu>();
+            tennisDebugMenu.InvisibleButton = debugMenuObject.AddComponent<DebugInvisibleButton>();
 
             var debugMenu = new TennisDebugMenu( tennisDebugMenu, debugConfiguration, _coroutineWrapper);
 

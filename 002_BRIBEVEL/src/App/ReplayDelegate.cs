@@ -50,6 +50,7 @@ namespace App
             
             var debugmenu = new GameObject("DebugMenu");
             var internalTennisDebugMenu = debugmenu.AddComponent<InternalTennisDebugMenu>();
+            internalTennisDebugMenu.InvisibleButton = debugmenu.AddComponent<DebugInvisibleButton>();
             var tennisDebugMenu = new TennisDebugMenu(internalTennisDebugMenu, configuration, _coroutineWrapper);
             tennisDebugMenu.Initialize();
 #endif
