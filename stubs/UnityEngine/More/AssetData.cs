@@ -10,6 +10,9 @@
 // object whose component holds the field, named by its "name" or else the field's name; a prefab
 // may also list children of the same form as itself, with their "name":
 //   { "type": "UnityEngine.GameObject", "name": "Row", "components": [...], "children": [ ... ] }
+// An inline object may name its "parent", a path of names under the holder ("Balloon/Bubble"):
+// it goes there; the objects on the way that are not there yet (from fields read before it) are
+// made blank, with a RectTransform under one.
 // JsonUtility writes by the same rules.
 using System;
 using System.Collections.Generic;
@@ -203,8 +206,22 @@ namespace UnityEngine {
           return _bundle != null ? _bundle.LoadAsset(name, objectType) : Placeholder(objectType, name);
         }
         Object created = Create((JObject)token, objectType, (string)token["name"] ?? (_holder != null ? field : objectType.Name), _bundle);
-        if (_holder != null) AddChild(_holder, created);
+        if (_holder != null) AddChild(Descendant(_holder, (string)token["parent"]), created);
         return created;
+      }
+
+      private static GameObject Descendant(GameObject holder, string path) {
+        foreach (string name in (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries)) {
+          GameObject child = holder.m_Transform.Find(name)?.gameObject;
+          if (child == null) {
+            child = AssetGameObject(name);
+            if (holder.m_Transform is RectTransform) child.AddComponent(typeof(RectTransform));
+            child.m_ActiveSelf = true;
+            AddChild(holder, child);
+          }
+          holder = child;
+        }
+        return holder;
       }
 
       public override bool CanWrite => false;
