@@ -95,7 +95,7 @@ namespace UnityEngine {
       }
     }
 
-    /// <summary>Forgets every object, coroutine and timer and resets Time, Random and the quit flag (for tests).</summary>
+    /// <summary>Forgets every object, coroutine, timer and listening server and resets Time, Random and the quit flag (for tests).</summary>
     public static void Reset() {
       foreach (var go in GameObject.s_All.ToArray()) {
         foreach (var c in go.m_Components) c.m_Destroyed = true;
@@ -113,6 +113,7 @@ namespace UnityEngine {
       Application.s_QuitRequested = false;
       Application.s_CrashRequested = false;
       Application.s_ExitCode = 0;
+      Networking.NetworkServerSimple.ForgetListening();
     }
 
     /// <summary>Sends OnApplicationPause(paused) to the scripts.</summary>

@@ -56,6 +56,11 @@ namespace UnityEngine.Networking {
       return true;
     }
 
+    // A new player: no server of an earlier one listens.
+    internal static void ForgetListening() {
+      lock (s_Listening) s_Listening.Clear();
+    }
+
     internal static NetworkServerSimple FindListening(int port) {
       lock (s_Listening) {
         NetworkServerSimple server;
