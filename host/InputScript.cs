@@ -4,6 +4,7 @@
 //   tap <name | A/B/C | label>                    click the active object of that name as the event system does, or the IMGUI control of that label
 //   touch <x> <y> [frames]                        a finger held on the screen for that many frames (1), then lifted
 //   swipe <x1> <y1> <x2> <y2> [frames]            a finger moved across the screen over that many frames (10), then lifted
+//   type <label> <text>                           type the text into the IMGUI text field laid out after that label
 //   screen                                        print what the screen shows (ScreenPrinter)
 // Blank lines and lines starting with # are skipped.
 using System;
@@ -38,6 +39,7 @@ public class InputScript {
           case "tap": Tap(line.Substring(3).Trim()); break;
           case "touch": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 1), Number(words, 2)), words.Length > 3 ? (int)Number(words, 3) : 1); break;
           case "swipe": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)), words.Length > 5 ? (int)Number(words, 5) : 10); break;
+          case "type": Type(line.Substring(4).Trim()); break;
           case "screen": ScreenPrinter.Print(_output); break;
           default: _output.WriteLine("[Input] unknown command: " + line); break;
         }
@@ -84,6 +86,17 @@ public class InputScript {
     }
     if (named.Length > 0) _output.WriteLine("[Input] tap " + name + ": not clickable");
     else if (!GUI.Click(name)) _output.WriteLine("[Input] tap " + name + ": nothing active answers to that name");
+  }
+
+  // The label is the shortest start of the words that names a text field's label; the rest is the text.
+  void Type(string labelAndText) {
+    for (int i = labelAndText.IndexOf(' '); ; i = labelAndText.IndexOf(' ', i + 1)) {
+      if (i < 0) {
+        if (!GUI.Type(labelAndText, "")) _output.WriteLine("[Input] type " + labelAndText + ": no text field after that label");
+        return;
+      }
+      if (GUI.Type(labelAndText.Substring(0, i), labelAndText.Substring(i + 1))) return;
+    }
   }
 }
 

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): the immediate-mode GUI and gizmos. Nothing is drawn.
 // A host runs the GUI pass once a frame (GUI.RunPass: OnGUI of each active, enabled script), which
 // notes the controls each script lays out; a click a host gives by label (GUI.Click) is reported
-// by the button, toggle or selection-grid entry of that label in the next pass. Otherwise each
-// control hands back the value it was given.
+// by the button, toggle or selection-grid entry of that label in the next pass, and text a host
+// types into the text field after a label (GUI.Type) is handed back by that field in the next pass.
+// Otherwise each control hands back the value it was given.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -65,8 +66,10 @@ namespace UnityEngine {
     private static List<KeyValuePair<MonoBehaviour, List<string>>> _lastPass = new List<KeyValuePair<MonoBehaviour, List<string>>>();
     private static List<string> _drawing;
     private static string _click;
+    private static KeyValuePair<string, string>? _typed;
 
-    /// <summary>For a host: the frame's GUI pass. Each active, enabled script's OnGUI runs; a click given since the last pass is then spent.</summary>
+    /// <summary>For a host: the frame's GUI pass. Each active, enabled script's OnGUI runs; a click or
+    /// typed text given since the last pass is then spent.</summary>
     public static void RunPass() {
       var pass = new List<KeyValuePair<MonoBehaviour, List<string>>>();
       foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>()) {
@@ -77,6 +80,7 @@ namespace UnityEngine {
       }
       _drawing = null;
       _click = null;
+      _typed = null;
       _lastPass = pass;
     }
 
@@ -91,12 +95,35 @@ namespace UnityEngine {
       return true;
     }
 
+    /// <summary>For a host: text typed into the text field laid out right after the label of that text,
+    /// handed back by the field in the next pass; false if the last pass had no such field.</summary>
+    public static bool Type(string label, string text) {
+      if (!_lastPass.Any(p => p.Value.Where((c, i) => i > 0 && c.StartsWith("text field ") && p.Value[i - 1] == "label " + Quote(label)).Any())) return false;
+      _typed = new KeyValuePair<string, string>(label, text);
+      return true;
+    }
+
     // Notes a control laid out in the pass; a clickable one reports whether the click is its.
     internal static bool Note(string kind, string text, bool clickable = false) {
       _drawing?.Add((clickable ? "button" + (kind == "" ? "" : " (" + kind + ")") : kind) + " " + Quote(text));
-      if (!clickable || _drawing == null || _click == null || _click != text) return false;
+      return clickable && Clicked(text);
+    }
+
+    // Whether the click given is on the control of that label; it is spent on the first one.
+    internal static bool Clicked(string text) {
+      if (_drawing == null || _click == null || _click != text) return false;
       _click = null;
       return true;
+    }
+
+    // A text field laid out in the pass: the text typed into it if it follows the label typed at, else its text.
+    internal static string NoteTextField(string text) {
+      if (_drawing != null && _typed != null && _drawing.Count > 0 && _drawing[_drawing.Count - 1] == "label " + Quote(_typed.Value.Key)) {
+        text = _typed.Value.Value;
+        _typed = null;
+      }
+      Note("text field", text);
+      return text;
     }
 
     private static string Quote(string text) => "\"" + (text ?? "") + "\"";
@@ -158,7 +185,7 @@ namespace UnityEngine {
     public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) =>
       GUI.Note(value ? "toggle on" : "toggle off", text, true) ? !value : value;
 
-    public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
+    public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.NoteTextField(text);
 
     public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) {
       GUI.Note("text", text);
@@ -167,7 +194,8 @@ namespace UnityEngine {
 
     public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) {
       for (int i = 0; i < texts.Length; i++)
-        if (GUI.Note(i == selected ? "selected" : "", texts[i], true)) selected = i;
+        if (GUI.Clicked(texts[i])) selected = i;
+      for (int i = 0; i < texts.Length; i++) GUI.Note(i == selected ? "selected" : "", texts[i], true);
       return selected;
     }
   }
