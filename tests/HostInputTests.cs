@@ -24,8 +24,11 @@ public class HostInputTests {
         manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
     try {
       Program.Play("GameScene", Path.Combine(root, "002_BRIBEVEL", "Data"), temp);
+      // The startup waits on the backend and the strings' download, on threads of their own.
+      for (int i = 0; i < 100 && UnityEngine.Object.FindObjectOfType<TutorialDialogView>() == null; i++)
+        new InputScript(new StringReader("wait 6\n"), TextWriter.Null).Run();
       var first = new StringWriter();
-      new InputScript(new StringReader("wait 60\nscreen\n"), first).Run();
+      new InputScript(new StringReader("screen\n"), first).Run();
       Assert.Contains("  TutorialDialogView\n    _dialogTitle: \"", first.ToString().Replace("\r", ""));
 
       // The dialog's prefab gives no button yet: one is put on it that calls the view's OnDismiss,
