@@ -292,7 +292,7 @@ public class MockMetagamePlayerCache : MetagamePlayerCache, IMetagamePlayerCache
 
 	public new string PublicId
 	{
-		get { return ""; }
+		get { return base.PublicId; }
 	}
 
 	public new string Name { get; }

@@ -102,7 +102,9 @@ namespace App
                 localMetagameConfigClient.GetMetagameConfigs((configCollection) => {
 
                     // Load cache for gameplay
-                    cacheCollection.MockCaches(configCollection, new Player("dev"), new SafeClock(0));
+                    var player = new Player("dev");
+                    player.Save(accessToken, publicId);
+                    cacheCollection.MockCaches(configCollection, player, new SafeClock(0));
 
                     // Asset Factories
                     ItemAssetsFactory itemAssetsFactory = new ItemAssetsFactory(_assetBundleLibrary.BundleItemAssets, _itemAssetsCollection, configCollection.ItemsConfig);
@@ -148,7 +150,7 @@ namespace App
                     // From here on, the per-frame Update call drives this real server instead of
                     // the null one.
                     _server.Initialize(ServerDefines.listenPort);
-                    IServerMatchEndHandlerFactory matchEndHandlerFactory = new NullMatchEndHandlerFactory();
+                    IServerMatchEndHandlerFactory matchEndHandlerFactory = new OnboardMatchEndHandlerFactory(cacheCollection.PlayerCache);
                     LocalGameplayMatchHandlerClient gameplayHandlerClient = new LocalGameplayMatchHandlerClient(new ServerMatchmakingDataFactory(configCollection.ItemsConfig, characterCurveParameters));
 
                     _mapState = new GameplayMatchMapState();
