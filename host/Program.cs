@@ -84,10 +84,18 @@ public static class Program {
     PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded,
       RuntimeInitializeLoadType.BeforeSplashScreen, RuntimeInitializeLoadType.BeforeSceneLoad);
     // The scene's root and its delegate's serialized fields come from Data/Scenes/<SceneName>.json (see SceneManager).
-    SceneManager.LoadScene(sceneName);
+    // The scenes named with --with (the match server) would be players of their own: here they
+    // share the game's statics, and two scenes loading the essential bundles at once collide in the
+    // one AssetBundleLibrary. They are opened first and load theirs before the first scene starts.
+    if (With.Count > 0) {
+      foreach (string other in With) SceneManager.LoadScene(other, other == With[0] ? LoadSceneMode.Single : LoadSceneMode.Additive);
+      PlayerLoop.RunFrames(10, 1f / 60f);
+      SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
+      SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneName));
+    }
+    else SceneManager.LoadScene(sceneName);
     if (OpenedWith.TryGetValue(sceneName, out string[] others))
       foreach (string other in others) SceneManager.LoadScene(other, LoadSceneMode.Additive);
-    foreach (string other in With) SceneManager.LoadScene(other, LoadSceneMode.Additive);
     GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.GetComponent(Scenes[sceneName]) != null)
       ?? new GameObject(sceneName, Scenes[sceneName]);
     PlayerLoop.RunRuntimeInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);
