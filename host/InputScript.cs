@@ -2,6 +2,7 @@
 // is reached (README.md):
 //   wait <frames>                                 let that many frames run
 //   tap <name | A/B/C | label>                    click the active object of that name as the event system does, or the IMGUI control of that label
+//   tap <name | A/B/C>#<n>                        the same, the n-th active object of that name (from 1, in order of creation)
 //   touch <x> <y> [frames]                        a finger held on the screen for that many frames (1), then lifted
 //   swipe <x1> <y1> <x2> <y2> [frames]            a finger moved across the screen over that many frames (10), then lifted
 //   screen                                        print what the screen shows (ScreenPrinter)
@@ -73,7 +74,10 @@ public class InputScript {
   // As the event system: the pointer hits the named object, and the click goes to the first object
   // from it up its parents that handles clicks. The latest such object (the one shown last) is taken.
   void Tap(string name) {
+    int nth = 0, mark = name.LastIndexOf('#');
+    if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth)) name = name.Substring(0, mark);
     GameObject[] named = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ScreenPrinter.Matches(t, name)).Select(t => t.gameObject).Reverse().ToArray();
+    if (nth > 0) named = named.Reverse().Skip(nth - 1).Take(1).ToArray();
     foreach (GameObject hit in named) {
       if (!ScreenPrinter.Clickable(hit, out GameObject handler)) continue;
       foreach (Component c in handler.GetComponents<Component>()) {
