@@ -348,7 +348,9 @@ namespace DG.Tweening
                     }
                     continue;
                 }
-                float local = Math.Min(to - item.At, item.Tween.FullDuration);
+                // At the sequence's end each item is at its own end (its start plus its length
+                // may round to just past the sequence's length).
+                float local = to >= duration ? item.Tween.FullDuration : Math.Min(to - item.At, item.Tween.FullDuration);
                 item.Tween.Goto(local, withCallbacks);
                 item.Done = local >= item.Tween.FullDuration;
             }
