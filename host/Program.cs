@@ -27,7 +27,7 @@ public static class Program {
     { "PracticeScene", new[] { "NewYorkArena" } },
   };
   // Scenes named with --with <Scene> are opened beside the first, e.g. the match server beside the game.
-  static readonly List<string> With = new List<string>();
+  public static readonly List<string> With = new List<string>();
 
   public static int Main(string[] arguments) {
     // Options for the game (e.g. the server's --pitaya-server-id <id>) are left to it.

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using Pitaya;
 using SimpleJson;
 using UnityEngine;
@@ -89,6 +91,81 @@ public class OnlineMatchTests {
       PlayerLoop.Reset();
       if (Directory.Exists(temp)) Directory.Delete(temp, true);
     }
+  }
+
+  // The game's own match, as a user plays it: a player past onboarding (tutorials finished, the
+  // second tour unlocked) taps to play in GameScene with the match server opened beside it (the
+  // host's --with), is matched against a bot and stays idle; the bot's points end the match by
+  // play, the end screen shows the result and, once its coins have moved, the rematch button; the
+  // backend has applied the loss and keeps the match for the battle log.
+  [Fact]
+  public void GameSceneMatchIsPlayedToItsEndScreenAgainstTheServerBeside() {
+    string root = AppContext.BaseDirectory;
+    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
+    string data = Path.Combine(root, "002_BRIBEVEL", "Data");
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      // A first start makes the player; it is then set past onboarding.
+      StartGame(() => Program.Play("GameScene", data, temp));
+      LocalBackend.StatePath = Path.Combine(temp, "backend", "player.json");
+      new InputScript(new StringReader("wait 120\n"), new StringWriter()).Run();
+      Quit();
+      JsonObject kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
+      JsonObject player = (JsonObject)kept["player"];
+      player["tutorials"] = SimpleJson.SimpleJson.DeserializeObject("{\"gameplay_startup_tutorial\":{\"step\":3},\"metagame_upgrade_tutorial\":{\"step\":2},\"gameplay_match_tutorial\":{\"step\":1},\"metagame_wrapup_tutorial\":{\"step\":2}}");
+      player["trophies"] = 450L;
+      player["tours"] = new JsonObject { { "tour_1", 450L }, { "tour_2", 0L } };
+      File.WriteAllText(LocalBackend.StatePath, kept.ToString());
+      LocalBackend.StatePath = LocalBackend.StatePath;
+
+      // The server beside, started with no server id here, would quit: it stays, as one started
+      // with its id (the host's --pitaya-server-id) does.
+      Application.wantsToQuit += StayOpen;
+      Program.With.Add("ServerScene");
+      StartGame(() => Program.Play("GameScene", data, temp));
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 400\ntap PlayButton\nwait 60\ntap TourPlayButton\nwait 6900\nscreen\n"), output).Run();
+      string screen = output.ToString().Replace("\r", "");
+      Assert.Contains("    EndMatchView\n      labelTitle: \"DEFEAT\"", screen);
+      Assert.Contains("      lblOpponentScore: \"7\"", screen);
+      Assert.Contains("[RematchButton]", screen);
+      Assert.False(PlayerLoop.CrashRequested);
+
+      JsonObject after = (JsonObject)((JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath)))["player"];
+      Assert.Equal(1L, after["numberOfLosses"]);
+      Assert.Equal(50L, after["softCurrency"]);
+      JsonObject entry = (JsonObject)Assert.Single((JsonArray)after["matchHistory"]);
+      Assert.Empty((JsonArray)entry["forfeiters"]);
+    } finally {
+      Application.wantsToQuit -= StayOpen;
+      Program.With.Clear();
+      Quit();
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
+  static void StartGame(Action start) {
+    PlayerLoop.Reset();
+    ResetManagers();
+    start();
+  }
+
+  static bool StayOpen() => false;
+
+  static void Quit() {
+    PlayerLoop.SendApplicationQuit();
+    PlayerLoop.Reset();
+    ResetManagers();
+  }
+
+  // A player starts once a process: after a quit the modules' managers are made usable again, for
+  // the next start and for the tests that follow.
+  static void ResetManagers() {
+    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
+      if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
+        manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
   }
 
   static void Run(Func<bool> done, int frames = 600) {
