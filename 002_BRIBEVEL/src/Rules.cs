@@ -205,16 +205,16 @@ public class Rules
     }
 
     /// <summary>
-    /// Classifies by sign of z only: z of exactly 0 counts as Positive, so a point on the net line
-    /// is treated as the positive half.
+    /// Classifies by sign of z only and gives the other half: z of exactly 0 counts as Positive, so
+    /// a point on the net line gets the negative half.
     /// </summary>
     public HalfCourtSide GetOpposingHalfCourtSide(Vector3 position)
     {
-        HalfCourtSide positionSide = HalfCourtSide.Positive;
+        HalfCourtSide positionSide = HalfCourtSide.Negative;
 
         if (position.z < 0)
         {
-            positionSide = HalfCourtSide.Negative;
+            positionSide = HalfCourtSide.Positive;
         }
 
         return positionSide;

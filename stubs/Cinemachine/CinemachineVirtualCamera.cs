@@ -1,6 +1,7 @@
 // Stand-in for Cinemachine (Cinemachine): virtual cameras, their pipeline components (tracked
-// dolly, composer) and paths. Plain: priorities, targets and settings are kept; no camera is
-// driven and nothing is drawn.
+// dolly, composer) and paths. Plain: priorities, targets and settings are kept; the brain
+// (CinemachineBrain) puts its camera at the live one's pose; no pipeline runs, nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Cinemachine {
@@ -16,6 +17,18 @@ namespace Cinemachine {
     public int Priority {
       get { return m_Priority; }
       set { m_Priority = value; }
+    }
+
+    // The enabled virtual cameras, the last enabled last.
+    internal static readonly List<CinemachineVirtualCameraBase> s_Enabled = new List<CinemachineVirtualCameraBase>();
+
+    private void OnEnable() {
+      s_Enabled.Remove(this);
+      s_Enabled.Add(this);
+    }
+
+    private void OnDisable() {
+      s_Enabled.Remove(this);
     }
   }
 

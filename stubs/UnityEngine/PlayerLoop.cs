@@ -2,7 +2,10 @@
 // (Tick / RunFrames); it calls the scripts' messages (Awake, OnEnable, Start, FixedUpdate,
 // Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause/Focus/Quit), found by reflection
 // by name as Unity does, runs coroutines and Invoke timers, destroys objects at the end of the
-// frame and advances Time.
+// frame and advances Time. Scripts run in the project's script execution order (Unity keeps it in
+// its project settings): read from <dataPath>/ProjectSettings/ScriptExecutionOrder.json, a script
+// type's full name to its order ({ "GestureRecognizer": -100 }); lower runs first, a script not
+// named is 0, scripts of one order run in the order they woke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +14,7 @@ using System.Reflection;
 
 namespace UnityEngine {
   public static class PlayerLoop {
-    // Awoken, not yet destroyed scripts, in order of Awake.
+    // Awoken, not yet destroyed scripts, in execution order, then in order of Awake.
     static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
     static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
     static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
@@ -179,7 +182,9 @@ namespace UnityEngine {
       if (!(c is MonoBehaviour mb) || mb.m_Destroyed) return;
       if (!mb.m_Awoken) {
         mb.m_Awoken = true;
-        s_Behaviours.Add(mb);
+        int order = ExecutionOrder(mb.GetType());
+        int at = s_Behaviours.FindIndex(other => ExecutionOrder(other.GetType()) > order);
+        s_Behaviours.Insert(at < 0 ? s_Behaviours.Count : at, mb);
         ScriptMessages.Call(mb, "Awake");
         if (mb.m_Destroyed || !mb.m_GameObject.activeInHierarchy) return;
       }
@@ -208,6 +213,20 @@ namespace UnityEngine {
         ScriptMessages.Call(mb, "OnDestroy");
         s_Behaviours.Remove(mb);
       }
+    }
+
+    static string s_OrderPath;
+    static Dictionary<string, int> s_Order = new Dictionary<string, int>();
+
+    static int ExecutionOrder(Type type) {
+      string path = System.IO.Path.Combine(Application.dataPath, "ProjectSettings", "ScriptExecutionOrder.json");
+      if (path != s_OrderPath) {
+        s_OrderPath = path;
+        s_Order = System.IO.File.Exists(path)
+          ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, int>>(System.IO.File.ReadAllText(path))
+          : new Dictionary<string, int>();
+      }
+      return s_Order.TryGetValue(type.FullName, out int order) ? order : 0;
     }
 
     internal static void QueueDestroy(Object obj, float delay) {

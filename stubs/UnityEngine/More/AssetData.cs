@@ -12,7 +12,12 @@
 //   { "type": "UnityEngine.GameObject", "name": "Row", "components": [...], "children": [ ... ] }
 // An inline object may name its "parent", a path of names under the holder ("Balloon/Bubble"):
 // it goes there; the objects on the way that are not there yet (from fields read before it) are
-// made blank, with a RectTransform under one.
+// made blank, with a RectTransform under one. An inline object of GameObject type given for a
+// component field is that component on it (so it may list its components in the order their
+// fields need). A field may also refer to an object already read, by its path of names under the
+// holder ("." the holder itself): { "ref": "Camera/Lens" }, the component of the field's type on it.
+// A GameObject may give its transform's local pose (position, rotation as a quaternion, scale):
+//   "transform": { "m_LocalPosition": { "x": 0, "y": 4, "z": -6 }, "m_LocalRotation": { "x": 0, "y": 0, "z": 0, "w": 1 }, "m_LocalScale": { ... } }
 // JsonUtility writes by the same rules.
 using System;
 using System.Collections.Generic;
@@ -53,6 +58,13 @@ namespace UnityEngine {
           Populate(added, component["fields"] as JObject, bundle, gameObject);
           FillDefaults(added, 0);
           first = first ?? added;
+        }
+        if (data["transform"] is JObject pose) {
+          var values = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = FieldsResolver.Instance });
+          Transform t = gameObject.m_Transform;
+          t.m_LocalPosition = pose["m_LocalPosition"]?.ToObject<Vector3>(values) ?? t.m_LocalPosition;
+          t.m_LocalRotation = pose["m_LocalRotation"]?.ToObject<Quaternion>(values) ?? t.m_LocalRotation;
+          t.m_LocalScale = pose["m_LocalScale"]?.ToObject<Vector3>(values) ?? t.m_LocalScale;
         }
         foreach (JObject child in data["children"]?.Children<JObject>() ?? Enumerable.Empty<JObject>())
           AddChild(gameObject, Create(child, typeof(GameObject), (string)child["name"] ?? "GameObject", bundle));
@@ -208,9 +220,13 @@ namespace UnityEngine {
           string name = (string)token;
           return _bundle != null ? _bundle.LoadAsset(name, objectType) : Placeholder(objectType, name);
         }
+        if (token["ref"] != null && _holder != null) {
+          GameObject target = (string)token["ref"] == "." ? _holder : _holder.m_Transform.Find((string)token["ref"])?.gameObject;
+          return target == null || objectType.IsInstanceOfType(target) ? target : target.GetComponent(objectType);
+        }
         Object created = Create((JObject)token, objectType, (string)token["name"] ?? (_holder != null ? field : objectType.Name), _bundle);
         if (_holder != null) AddChild(Descendant(_holder, (string)token["parent"]), created);
-        return created;
+        return created is GameObject gameObject && typeof(Component).IsAssignableFrom(objectType) ? gameObject.GetComponent(objectType) : created;
       }
 
       private static GameObject Descendant(GameObject holder, string path) {

@@ -12,12 +12,14 @@ namespace UnityEngine {
       _cameras.Add(this);
     }
 
-    /// <summary>The camera tagged MainCamera, else the first camera still alive.</summary>
+    /// <summary>The enabled camera in the scene tagged MainCamera, else the first enabled one in the scene
+    /// (not one of a prefab asset).</summary>
     public static Camera main {
       get {
         _cameras.RemoveAll(c => c == null);
         Camera first = null;
         foreach (Camera camera in _cameras) {
+          if (!camera.isActiveAndEnabled || !GameObject.s_All.Contains(camera.gameObject)) continue;
           if (camera.gameObject != null && camera.gameObject.CompareTag("MainCamera")) return camera;
           first = first ?? camera;
         }
