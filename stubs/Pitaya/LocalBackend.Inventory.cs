@@ -513,7 +513,8 @@ namespace Pitaya
                 long rarity = 0;
                 foreach (string key in odds.Keys)
                 {
-                    rarity = long.Parse(key, CultureInfo.InvariantCulture);
+                    // The odds are named by the rarity's id, as the client reads them; an item's rarity is its number.
+                    rarity = Array.IndexOf(new[] { "common", "rare", "epic", "semipro", "pro" }, key);
                     draw -= Convert.ToDouble(odds[key], CultureInfo.InvariantCulture);
                     if (draw < 0)
                     {
