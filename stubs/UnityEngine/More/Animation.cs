@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the animator and animation assets. Plain: an
-// Animator keeps its parameters and the state last played, and nothing moves; clips and their
-// events are values read from asset data.
+// Animator keeps its parameters and the state last played, and nothing moves (a triggered state
+// ends in the next frame); clips and their events are values read from asset data.
 using System;
 using System.Collections.Generic;
 
@@ -96,7 +96,11 @@ namespace UnityEngine {
     }
 
     public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-    public void SetTrigger(int id) => _parameters[id] = true;
+    /// <summary>The state the trigger leads to plays through at once: its behaviours see it end in the next frame.</summary>
+    public void SetTrigger(int id) {
+      _parameters[id] = true;
+      new AsyncOperation().CompleteLater(() => { foreach (StateMachineBehaviour b in new List<StateMachineBehaviour>(_behaviours.Values)) b.OnStateExit(this, _current, 0); });
+    }
     public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
     public void SetBool(int id, bool value) => _parameters[id] = value;
     public bool GetBool(string name) => GetBool(StringToHash(name));
