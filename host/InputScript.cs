@@ -3,6 +3,7 @@
 //   wait <frames>                                 let that many frames run
 //   tap <name | A/B/C | label>                    click the active object of that name as the event system does, or the IMGUI control of that label
 //   tap <name | A/B/C>#<n>                        the same, the n-th active object of that name (from 1, in order of creation)
+//   type <name | A/B/C> <text>                    put the text in the active input field of that name, as the user's typing does
 //   touch <x> <y> [frames]                        a finger held on the screen for that many frames (1), then lifted
 //   swipe <x1> <y1> <x2> <y2> [frames]            a finger moved across the screen over that many frames (10), then lifted
 //   screen                                        print what the screen shows (ScreenPrinter)
@@ -37,6 +38,7 @@ public class InputScript {
         switch (words[0]) {
           case "wait": Frames(Number(words, 1)); break;
           case "tap": Tap(line.Substring(3).Trim()); break;
+          case "type": Type(words[1], line.Substring(line.IndexOf(words[1], 4) + words[1].Length).Trim()); break;
           case "touch": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 1), Number(words, 2)), words.Length > 3 ? (int)Number(words, 3) : 1); break;
           case "swipe": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)), words.Length > 5 ? (int)Number(words, 5) : 10); break;
           case "screen": ScreenPrinter.Print(_output); break;
@@ -69,6 +71,12 @@ public class InputScript {
       last = position;
     }
     Input.SetTouches();
+  }
+
+  void Type(string name, string text) {
+    var field = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>().LastOrDefault(f => ScreenPrinter.Matches(f.transform, name));
+    if (field != null) field.text = text;
+    else _output.WriteLine("[Input] type " + name + ": no active input field of that name");
   }
 
   // As the event system: the pointer hits the named object, and the click goes to the first object
