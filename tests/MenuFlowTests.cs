@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("PlayerLoop")]
+public class MenuFlowTests {
+  // A player past the onboarding (its tutorial steps finished in the backend's player.json, as
+  // README "The menus" says) taps the main menu's free bag: the bag's cards are on the screen and
+  // the wallet holds the bag's coins.
+  [Fact]
+  public void TheFreeBagOpensFromTheMainMenuAndTheWalletGetsItsCoins() {
+    string root = AppContext.BaseDirectory;
+    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
+    string data = Path.Combine(root, "002_BRIBEVEL", "Data");
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    string file = Path.Combine(temp, "backend", "player.json");
+    try {
+      Pitaya.LocalBackend.StatePath = file;
+      Start(data, temp);
+      // The startup's threads take real time: the player is made once they are done.
+      for (int i = 0; i < 600 && !File.Exists(file); i++) {
+        new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
+        Thread.Sleep(20);
+      }
+      new InputScript(new StringReader("wait 60\n"), TextWriter.Null).Run();
+      PlayerLoop.SendApplicationQuit();
+      JObject state = JObject.Parse(File.ReadAllText(file));
+      state["player"]["tutorials"] = JObject.Parse("{\"gameplay_startup_tutorial\": {\"step\": 3}, \"metagame_upgrade_tutorial\": {\"step\": 2}, \"gameplay_match_tutorial\": {\"step\": 1}, \"metagame_wrapup_tutorial\": {\"step\": 2}}");
+      File.WriteAllText(file, state.ToString());
+      Pitaya.LocalBackend.StatePath = file;
+
+      Start(data, temp);
+      var output = new StringWriter();
+      for (int i = 0; i < 600 && UnityEngine.Object.FindObjectOfType<MainMenuView>() == null; i++) {
+        new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
+        Thread.Sleep(20);
+      }
+      new InputScript(new StringReader("wait 60\nscreen\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run();
+      string screen = output.ToString().Replace("\r", "");
+      int bag = screen.IndexOf("  BagOpenView\n");
+      Assert.True(bag > 0, screen);
+      Assert.Contains("labelCoins: \"100\"", screen.Substring(0, bag));
+      long coins = (long)JObject.Parse(File.ReadAllText(file))["player"]["softCurrency"];
+      Assert.True(coins > 100);
+      Assert.Contains("labelCoins: \"" + coins + "\"", screen.Substring(screen.LastIndexOf("[Screen]")));
+      Assert.Contains("labelQuantity:", screen.Substring(bag));
+    } finally {
+      Pitaya.LocalBackend.StatePath = null;
+      PlayerLoop.SendApplicationQuit();
+      PlayerLoop.Reset();
+      foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
+        if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
+          manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
+  // A player starts once a process: the modules' managers still hold an earlier run's quit.
+  static void Start(string data, string persistent) {
+    PlayerLoop.Reset();
+    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
+      if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
+        manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    Program.Play("GameScene", data, persistent);
+  }
+}
