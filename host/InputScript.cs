@@ -3,6 +3,7 @@
 //   wait <frames>                                 let that many frames run
 //   tap <name | A/B/C | label>                    click the active object of that name as the event system does, or the IMGUI control of that label
 //   tap <name | A/B/C>#<n>                        the same, the n-th active object of that name (from 1, in order of creation)
+//   type <name | A/B/C> <text>                    put the text in the active input field of that name, as the user's typing does
 //   touch <x> <y> [frames]                        a finger held on the screen for that many frames (1), then lifted
 //   swipe <x1> <y1> <x2> <y2> [frames]            a finger moved across the screen over that many frames (10), then lifted
 //   type <label> <text>                           type the text into the IMGUI text field laid out after that label
@@ -92,8 +93,16 @@ public class InputScript {
     else if (!GUI.Click(name)) _output.WriteLine("[Input] tap " + name + ": nothing active answers to that name");
   }
 
-  // The label is the shortest start of the words that names a text field's label; the rest is the text.
+  // An input field named by the first word (A/B/C as for tap) takes the rest as its text. Else, on
+  // an IMGUI screen, the label is the shortest start of the words that names a text field's label.
   void Type(string labelAndText) {
+    int space = labelAndText.IndexOf(' ');
+    string name = space < 0 ? labelAndText : labelAndText.Substring(0, space);
+    var field = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>().LastOrDefault(f => ScreenPrinter.Matches(f.transform, name));
+    if (field != null) {
+      field.text = space < 0 ? "" : labelAndText.Substring(space + 1).Trim();
+      return;
+    }
     for (int i = labelAndText.IndexOf(' '); ; i = labelAndText.IndexOf(' ', i + 1)) {
       if (i < 0) {
         if (!GUI.Type(labelAndText, "")) _output.WriteLine("[Input] type " + labelAndText + ": no text field after that label");
