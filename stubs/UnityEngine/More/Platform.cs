@@ -28,7 +28,9 @@ namespace UnityEngine {
       return method != null && method.GetParameters().Length == args.Length ? method.Invoke(null, args) : null;
     }
 
-    public FieldType Get<FieldType>(string fieldName) => Answer<FieldType>();
+    // An android.util.DisplayMetrics gives the stand-in screen's density (Screen.dpi) as xdpi and ydpi.
+    public FieldType Get<FieldType>(string fieldName) =>
+      ClassName == "android.util.DisplayMetrics" && (fieldName == "xdpi" || fieldName == "ydpi") && Screen.dpi is FieldType dpi ? dpi : Answer<FieldType>();
 
     public FieldType GetStatic<FieldType>(string fieldName) => Answer<FieldType>();
 
