@@ -28,13 +28,6 @@ public class HostInputTests {
       new InputScript(new StringReader("wait 60\nscreen\n"), first).Run();
       Assert.Contains("  TutorialDialogView\n    _dialogTitle: \"", first.ToString().Replace("\r", ""));
 
-      // The dialog's prefab gives no button yet: one is put on it that calls the view's OnDismiss,
-      // as the button in the game's prefab does.
-      var view = UnityEngine.Object.FindObjectOfType<TutorialDialogView>();
-      var ok = new GameObject("OkButton", typeof(RectTransform), typeof(Button));
-      ok.transform.SetParent(view.transform, false);
-      ok.GetComponent<Button>().onClick.AddListener(view.OnDismiss);
-
       var output = new StringWriter();
       new InputScript(new StringReader("tap TutorialDialogView/OkButton\nwait 2\ntap OkButton\ntap Nobody\nwait 2\nscreen\n"), output).Run();
       string screen = output.ToString();
