@@ -116,7 +116,8 @@ namespace App
                     LocalGameplayMatchFactory localGameplayMatchFactory = new LocalGameplayMatchFactory(configCollection.ItemsConfig,characterCurveParameters);
 
                     // Create Metagame client for gameplay
-                    MetagameClientFactory metagameClientFactory = new MetagameClientFactory(null, null, null, cacheCollection, configCollection, localGameplayMatchFactory, _coroutineWrapper, null);
+                    MetagameClient metagameClient = new MetagameClient(Defines.metagameUrl, Defines.metagamePort, new Pitaya.PitayaClient());
+                    MetagameClientFactory metagameClientFactory = new MetagameClientFactory(metagameClient, new MetagameClientQueue(metagameClient), null, cacheCollection, configCollection, localGameplayMatchFactory, _coroutineWrapper, null);
 
                     // View controller factory
                     ViewControllerFactory vcFactory = new ViewControllerFactory( new NullAppDelegate(), _asyncLoader, _coroutineWrapper, null, _assetBundleLibrary, _assetBundleLibrary.BundleViewPrefabs, basicVcFactory, wireframe, cacheCollection, configCollection,
@@ -140,7 +141,7 @@ namespace App
 
                     // Create gameplay factory with both vcFactory, metagame client and cache
                     MatchFactory matchFactory = new MatchFactory(_asyncLoader, null, vcFactory, itemAssetsFactory, _gameplayAssetsFactory, _gameplayParametersFactory,
-                        analytics,    cacheCollection.PlayerCache, cacheCollection.TutorialCache,cacheCollection.OneTimeOfferCache,cacheCollection.BagCache ,configCollection,_tourAssetsCollection, runtimeConfigurator, cacheCollection.PlayerShopCache, _coroutineWrapper, null,null,null,null, emojiAssetsFactory, _emojiAssetsCollection
+                        analytics,    cacheCollection.PlayerCache, cacheCollection.TutorialCache,cacheCollection.OneTimeOfferCache,cacheCollection.BagCache ,configCollection,_tourAssetsCollection, runtimeConfigurator, cacheCollection.PlayerShopCache, _coroutineWrapper, new Rating(cacheCollection.PlayerCache, vcFactory, analytics),null,metagameClientFactory.CreateMetagameShopClient(),metagameClientFactory.CreateMetagameLeaguesClient(), emojiAssetsFactory, _emojiAssetsCollection
                     );
 
                     // The local server is created inside the callback because its match router
