@@ -18,6 +18,7 @@
 // holder ("." the holder itself): { "ref": "Camera/Lens" }, the component of the field's type on it.
 // A GameObject may give its transform's local pose (position, rotation as a quaternion, scale):
 //   "transform": { "m_LocalPosition": { "x": 0, "y": 4, "z": -6 }, "m_LocalRotation": { "x": 0, "y": 0, "z": 0, "w": 1 }, "m_LocalScale": { ... } }
+// and a RectTransform its size ("m_SizeDelta": { "x": 700, "y": 500 }) in the same object.
 // JsonUtility writes by the same rules.
 using System;
 using System.Collections.Generic;
@@ -65,6 +66,7 @@ namespace UnityEngine {
           t.m_LocalPosition = pose["m_LocalPosition"]?.ToObject<Vector3>(values) ?? t.m_LocalPosition;
           t.m_LocalRotation = pose["m_LocalRotation"]?.ToObject<Quaternion>(values) ?? t.m_LocalRotation;
           t.m_LocalScale = pose["m_LocalScale"]?.ToObject<Vector3>(values) ?? t.m_LocalScale;
+          if (t is RectTransform rt) rt.m_SizeDelta = pose["m_SizeDelta"]?.ToObject<Vector2>(values) ?? rt.m_SizeDelta;
         }
         foreach (JObject child in data["children"]?.Children<JObject>() ?? Enumerable.Empty<JObject>())
           AddChild(gameObject, Create(child, typeof(GameObject), (string)child["name"] ?? "GameObject", bundle));
