@@ -8,11 +8,12 @@ using Xunit;
 
 [Collection("PlayerLoop")]
 public class MenuFlowTests {
-  // A player past the onboarding (its tutorial steps finished in the backend's player.json, as
-  // README "The menus" says) taps the main menu's free bag: the bag's cards are on the screen and
-  // the wallet holds the bag's coins.
+  // A player past the onboarding, set up as README "The menus" says (tutorials finished, 10
+  // coins, Anna's two copies), upgrades Anna on the Team tab, the rest of its 20 coins paid in
+  // gems, then taps the main menu's free bag: the bag's cards are on the screen and the wallet
+  // holds the bag's coins.
   [Fact]
-  public void TheFreeBagOpensFromTheMainMenuAndTheWalletGetsItsCoins() {
+  public void AnUpgradeShortOfCoinsIsPaidInGemsAndTheFreeBagOpensFromTheMainMenu() {
     string root = AppContext.BaseDirectory;
     while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
     string data = Path.Combine(root, "002_BRIBEVEL", "Data");
@@ -31,6 +32,8 @@ public class MenuFlowTests {
       PlayerLoop.SendApplicationQuit();
       JObject state = JObject.Parse(File.ReadAllText(file));
       state["player"]["tutorials"] = JObject.Parse("{\"gameplay_startup_tutorial\": {\"step\": 3}, \"metagame_upgrade_tutorial\": {\"step\": 2}, \"gameplay_match_tutorial\": {\"step\": 1}, \"metagame_wrapup_tutorial\": {\"step\": 2}}");
+      state["player"]["softCurrency"] = 10;
+      state["player"]["inventory"]["items"]["character_anna"]["quantity"] = 2;
       File.WriteAllText(file, state.ToString());
       Pitaya.LocalBackend.StatePath = file;
 
@@ -40,13 +43,18 @@ public class MenuFlowTests {
         new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
         Thread.Sleep(20);
       }
-      new InputScript(new StringReader("wait 60\nscreen\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run();
+      new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\ntap ItemViewCell/buttonInfo#1\nwait 30\n" +
+        "tap _cardView/_upgradeButton\nwait 10\ntap _singleButton\nwait 90\nscreen\ntap _buttonQuit\ntap _buttonQuit\nwait 30\n" +
+        "tap MainMenuTabBarItemView/buttonClick#2\nwait 30\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run();
       string screen = output.ToString().Replace("\r", "");
       int bag = screen.IndexOf("  BagOpenView\n");
       Assert.True(bag > 0, screen);
-      Assert.Contains("labelCoins: \"100\"", screen.Substring(0, bag));
-      long coins = (long)JObject.Parse(File.ReadAllText(file))["player"]["softCurrency"];
-      Assert.True(coins > 100);
+      Assert.Contains("_textLevel: \"Level 2\"", screen.Substring(0, bag));
+      Assert.Contains("labelGems: \"29\"", screen.Substring(0, bag));
+      JObject player = (JObject)JObject.Parse(File.ReadAllText(file))["player"];
+      Assert.Equal(1, (long)player["inventory"]["items"]["character_anna"]["level"]);
+      long coins = (long)player["softCurrency"];
+      Assert.True(coins > 0);
       Assert.Contains("labelCoins: \"" + coins + "\"", screen.Substring(screen.LastIndexOf("[Screen]")));
       Assert.Contains("labelQuantity:", screen.Substring(bag));
     } finally {
