@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turns the first finger's touch into gesture events each frame: began, moved, held and ended
-/// (with the start position and the time since the touch began), and a tap or double tap when the
+/// (with the start position and the time since the touch's last frame), and a tap or double tap when the
 /// touch ends soon after it began and close to where it began.
 /// </summary>
 public class GestureRecognizer : MonoBehaviour
@@ -39,14 +39,14 @@ public class GestureRecognizer : MonoBehaviour
                 InputBegan?.Invoke(touch.position);
                 break;
             case TouchPhase.Moved:
-                InputMoved?.Invoke(_startPosition, touch.position, duration);
+                InputMoved?.Invoke(_startPosition, touch.position, touch.deltaTime);
                 break;
             case TouchPhase.Stationary:
-                InputHold?.Invoke(_startPosition, touch.position, duration);
+                InputHold?.Invoke(_startPosition, touch.position, touch.deltaTime);
                 break;
             case TouchPhase.Ended:
             case TouchPhase.Canceled:
-                InputEnded?.Invoke(_startPosition, touch.position, duration);
+                InputEnded?.Invoke(_startPosition, touch.position, touch.deltaTime);
                 if (touch.phase == TouchPhase.Ended && duration <= MaxTapDuration &&
                     (touch.position - _startPosition).magnitude <= MaxTapDistance)
                 {
