@@ -345,11 +345,11 @@ public class LocalMatchFactory
 	ServerItem[] BotItems()
 	{
 		return new ServerItem[]{
-				new ServerItem("c1e511a1-adc8-4270-a002-14806582c9e5", 0),
-				new ServerItem("37f7510d-42fc-473c-b90d-60f4cf59480b", 0),
-           		new ServerItem("291dfd81-73e7-4a1a-964a-3c664fb196da", 0),
-				new ServerItem("1d15278b-5da0-4a3c-b7a2-9cf44a65af43", 0),
-				new ServerItem("33cdfa58-11a7-472b-a409-c3ce53375b6b", 0)
+				new ServerItem("character_anna", 0),
+				new ServerItem("grip_basic", 0),
+           		new ServerItem("shoe_runner", 0),
+				new ServerItem("racquet_classic", 0),
+				new ServerItem("string_nylon", 0)
        };
 	}
 
