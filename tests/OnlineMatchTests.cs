@@ -98,6 +98,10 @@ public class OnlineMatchTests {
   // host's --with), is matched against a bot and stays idle; the bot's points end the match by
   // play, the end screen shows the result and, once its coins have moved, the rematch button; the
   // backend has applied the loss and keeps the match for the battle log.
+  static void WaitFor(Func<bool> condition, int frames) {
+    for (int i = 0; i < frames && !condition(); i += 6) new InputScript(new StringReader("wait 6\n"), TextWriter.Null).Run();
+  }
+
   [Fact]
   public void GameSceneMatchIsPlayedToItsEndScreenAgainstTheServerBeside() {
     string root = AppContext.BaseDirectory;
@@ -109,7 +113,7 @@ public class OnlineMatchTests {
       // A first start makes the player; it is then set past onboarding.
       StartGame(() => Program.Play("GameScene", data, temp));
       LocalBackend.StatePath = Path.Combine(temp, "backend", "player.json");
-      new InputScript(new StringReader("wait 120\n"), new StringWriter()).Run();
+      WaitFor(() => File.Exists(LocalBackend.StatePath), 600);
       Quit();
       JsonObject kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
       JsonObject player = (JsonObject)kept["player"];
@@ -124,8 +128,12 @@ public class OnlineMatchTests {
       Application.wantsToQuit += StayOpen;
       Program.With.Add("ServerScene");
       StartGame(() => Program.Play("GameScene", data, temp));
+      // The startup and the match wait on the backend's and the server's answers, on the loop.
+      WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
+      new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
+      WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 9000);
       var output = new StringWriter();
-      new InputScript(new StringReader("wait 400\ntap PlayButton\nwait 60\ntap TourPlayButton\nwait 6900\nscreen\n"), output).Run();
+      new InputScript(new StringReader("wait 600\nscreen\n"), output).Run();
       string screen = output.ToString().Replace("\r", "");
       Assert.Contains("    EndMatchView\n      labelTitle: \"DEFEAT\"", screen);
       Assert.Contains("      lblOpponentScore: \"7\"", screen);
