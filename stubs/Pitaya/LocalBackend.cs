@@ -210,7 +210,8 @@ namespace Pitaya
 
         static JsonObject GetPlayerStore(JsonObject body)
         {
-            JsonObject player = FindPlayer(body);
+            // Asked with no token (the shop's refresh), the store is the signed-in session's player's.
+            JsonObject player = body.ContainsKey("AccessToken") ? FindPlayer(body) : KeptPlayer();
             if (player == null)
             {
                 return Fail("TEN-404", "player not found");
