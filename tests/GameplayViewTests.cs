@@ -25,10 +25,7 @@ public class GameplayViewTests {
       if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
     };
     PlayerLoop.Reset();
-    // A new player: the self-made managers of an earlier start (quit by it) are not quitting.
-    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType &&
-                                                                             t.BaseType.GetGenericTypeDefinition() == typeof(AutoCreateManager<>)))
-      type.BaseType.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    Managers.Reset();
     Application.logMessageReceived += log;
     try {
       GameObject root = Program.Start(scene, Data(), temp);

@@ -18,10 +18,7 @@ public class HostInputTests {
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
     PlayerLoop.Reset();
-    // A player starts once a process: the modules' managers still hold an earlier test's quit.
-    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
-      if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
-        manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    Managers.Reset();
     try {
       Program.Play("GameScene", Path.Combine(root, "002_BRIBEVEL", "Data"), temp);
       // The startup waits on the backend and the strings' download, on threads of their own.

@@ -15,10 +15,7 @@ public class MatchInputTests {
     while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     PlayerLoop.Reset();
-    // A new player: the self-made managers of an earlier test's quit are not quitting.
-    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
-      if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
-        manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    Managers.Reset();
     Program.Start("PracticeScene", Path.Combine(root, "002_BRIBEVEL", "Data"), temp);
     new InputScript(new StringReader(input), new StringWriter()).Run();
     return temp;

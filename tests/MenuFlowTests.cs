@@ -61,20 +61,15 @@ public class MenuFlowTests {
       Pitaya.LocalBackend.StatePath = null;
       PlayerLoop.SendApplicationQuit();
       PlayerLoop.Reset();
-      foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
-        if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
-          manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+      Managers.Reset();
       SynchronizationContext.SetSynchronizationContext(context);
       if (Directory.Exists(temp)) Directory.Delete(temp, true);
     }
   }
 
-  // A player starts once a process: the modules' managers still hold an earlier run's quit.
   static void Start(string data, string persistent) {
     PlayerLoop.Reset();
-    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
-      if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
-        manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    Managers.Reset();
     Program.Play("GameScene", data, persistent);
   }
 }

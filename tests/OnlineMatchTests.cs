@@ -156,7 +156,7 @@ public class OnlineMatchTests {
 
   static void StartGame(Action start) {
     PlayerLoop.Reset();
-    ResetManagers();
+    Managers.Reset();
     start();
   }
 
@@ -165,15 +165,7 @@ public class OnlineMatchTests {
   static void Quit() {
     PlayerLoop.SendApplicationQuit();
     PlayerLoop.Reset();
-    ResetManagers();
-  }
-
-  // A player starts once a process: after a quit the modules' managers are made usable again, for
-  // the next start and for the tests that follow.
-  static void ResetManagers() {
-    foreach (Type type in typeof(App.AppDelegate).Assembly.GetTypes())
-      if (type.BaseType is Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
-        manager.GetField("_quitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    Managers.Reset();
   }
 
   static void Run(Func<bool> done, int frames = 600) {

@@ -2,3 +2,13 @@ using Xunit;
 
 // The engine stand-in's objects, time and player loop are static: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Managers {
+  // The game's self-made module managers stay "quitting" once a test's player has quit: a new
+  // player in the same process starts them afresh.
+  public static void Reset() {
+    foreach (System.Type type in typeof(App.AppDelegate).Assembly.GetTypes())
+      if (type.BaseType is System.Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
+        manager.GetField("_quitting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+  }
+}
