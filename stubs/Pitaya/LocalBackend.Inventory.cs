@@ -10,6 +10,8 @@
 //                           give, or the bag to open, or the equipped item to upgrade
 //   configs/<items>.json    each item's type, rarity, tour and upgrades (copies and coins a level)
 //   playerStore.json        the packs on sale, and temporaryPacks: the one-time offers
+// Bags' coins, gems and random cards are drawn with a fixed seed, so a run played the same way
+// gets the same bags.
 // A request the player's state can't meet answers TEN-400 with what was missing.
 using System;
 using System.Collections.Generic;
@@ -20,7 +22,7 @@ namespace Pitaya
 {
     public static partial class LocalBackend
     {
-        static readonly Random s_ChestRandom = new Random();
+        static readonly Random s_ChestRandom = new Random(1);
         static readonly DateTime NotUnlocking = DateTime.MinValue;
 
         static JsonObject FinishTutorialStep(JsonObject body)
