@@ -235,7 +235,8 @@ namespace Pitaya
             }
             JsonObject playerTours = (JsonObject)player["tours"];
             long before = Number(playerTours, tour);
-            long after = Math.Max(0, before + Number((JsonObject)info[won ? "winner" : "loser"], "trophy"));
+            // A tour gives its winner's trophies and takes its loser's (as the tour cell shows them).
+            long after = Math.Max(0, before + (won ? 1 : -1) * Number((JsonObject)info[won ? "winner" : "loser"], "trophy"));
             if (Number(info, "maxTrophies") > 0)
             {
                 after = Math.Min(after, Number(info, "maxTrophies"));
