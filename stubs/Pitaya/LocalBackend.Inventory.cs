@@ -714,12 +714,7 @@ namespace Pitaya
 
         static JsonArray Chests(JsonObject player, string kind)
         {
-            JsonObject chests = (JsonObject)player["chests"];
-            if (!(chests.ContainsKey(kind) && Member(chests, kind) is JsonArray))
-            {
-                chests[kind] = new JsonArray();
-            }
-            return (JsonArray)chests[kind];
+            return SocialArray((JsonObject)player["chests"], kind);
         }
 
         static JsonObject ChestsConfig()
@@ -772,13 +767,13 @@ namespace Pitaya
                 DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out date) ? date : NotUnlocking;
         }
 
-        /// <summary>The player the client signed in as: the one kept player, once created.</summary>
         static object Member(JsonObject json, string key)
         {
             object value;
             return json != null && key != null && json.TryGetValue(key, out value) ? value : null;
         }
 
+        /// <summary>The player the client signed in as: the backend keeps one, so it is every connected client's.</summary>
         static JsonObject KeptPlayer()
         {
             ReadState();

@@ -30,20 +30,13 @@ namespace Pitaya
         /// </summary>
         internal static void RecordMatch(JsonObject entry)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             if (player == null)
             {
                 return;
             }
             SocialArray(player, "matchHistory").Add(entry);
             SaveState();
-        }
-
-        /// <summary>The kept player: the backend keeps one, so it is every connected client's.</summary>
-        static JsonObject SocialPlayer()
-        {
-            ReadState();
-            return s_State != null ? s_State["player"] as JsonObject : null;
         }
 
         static JsonObject NoPlayer()
@@ -55,7 +48,7 @@ namespace Pitaya
 
         static JsonObject GetTopnLeague(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             JsonObject leagues = LeaguesConfig();
             if (player == null)
             {
@@ -80,7 +73,7 @@ namespace Pitaya
         /// </summary>
         static JsonObject ChangeLeague(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             JsonObject leagues = LeaguesConfig();
             if (player == null)
             {
@@ -206,7 +199,7 @@ namespace Pitaya
 
         static JsonObject GetTopnGlobal(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             if (player == null)
             {
                 return NoPlayer();
@@ -217,7 +210,7 @@ namespace Pitaya
         /// <summary>The "aroundPlayer" players above and below the player in the global ranking.</summary>
         static JsonObject GetPlayersAroundPlayerGlobal(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             if (player == null)
             {
                 return NoPlayer();
@@ -238,7 +231,7 @@ namespace Pitaya
         /// </summary>
         static JsonObject FacebookLeaderboard(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             if (player == null)
             {
                 return NoPlayer();
@@ -311,7 +304,7 @@ namespace Pitaya
         /// <summary>The player's past matches, newest first.</summary>
         static JsonObject GetMatchHistory(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             if (player == null)
             {
                 return NoPlayer();
@@ -331,7 +324,7 @@ namespace Pitaya
         /// <summary>An invitation from the player (team A) to another player (team B), kept in player.friendMatches.</summary>
         static JsonObject CreateFriendMatch(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             if (player == null)
             {
                 return NoPlayer();
@@ -355,7 +348,7 @@ namespace Pitaya
 
         static JsonObject CancelFriendMatch(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             JsonObject match = player == null ? null : HeldFriendMatch(player, Text(body, "matchId"));
             if (match == null)
             {
@@ -369,7 +362,7 @@ namespace Pitaya
         /// <summary>Joins a held invitation; it waits for its other side, which this backend never has online.</summary>
         static JsonObject FriendMatchJoin(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             JsonObject match = player == null ? null : HeldFriendMatch(player, Text(body, "matchId"));
             if (match == null)
             {
@@ -393,7 +386,7 @@ namespace Pitaya
         /// <summary>A watched video gives the coins of the ads config.</summary>
         static JsonObject VideoWatched(JsonObject body)
         {
-            JsonObject player = SocialPlayer();
+            JsonObject player = KeptPlayer();
             if (player == null)
             {
                 return NoPlayer();
@@ -414,7 +407,7 @@ namespace Pitaya
         {
             return body =>
             {
-                JsonObject player = SocialPlayer();
+                JsonObject player = KeptPlayer();
                 if (player == null)
                 {
                     return NoPlayer();
@@ -436,7 +429,7 @@ namespace Pitaya
         {
             return body =>
             {
-                JsonObject player = SocialPlayer();
+                JsonObject player = KeptPlayer();
                 if (player == null)
                 {
                     return NoPlayer();
