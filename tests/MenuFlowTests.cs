@@ -14,35 +14,12 @@ public class MenuFlowTests {
   // holds the bag's coins.
   [Fact]
   public void AnUpgradeShortOfCoinsIsPaidInGemsAndTheFreeBagOpensFromTheMainMenu() {
-    string root = AppContext.BaseDirectory;
-    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
-    string data = Path.Combine(root, "002_BRIBEVEL", "Data");
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
     string file = Path.Combine(temp, "backend", "player.json");
     try {
-      Pitaya.LocalBackend.StatePath = file;
-      Start(data, temp);
-      // The startup's threads take real time: the player is made once they are done.
-      for (int i = 0; i < 600 && !File.Exists(file); i++) {
-        new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
-        Thread.Sleep(20);
-      }
-      new InputScript(new StringReader("wait 60\n"), TextWriter.Null).Run();
-      PlayerLoop.SendApplicationQuit();
-      JObject state = JObject.Parse(File.ReadAllText(file));
-      state["player"]["tutorials"] = JObject.Parse("{\"gameplay_startup_tutorial\": {\"step\": 3}, \"metagame_upgrade_tutorial\": {\"step\": 2}, \"gameplay_match_tutorial\": {\"step\": 1}, \"metagame_wrapup_tutorial\": {\"step\": 2}}");
-      state["player"]["softCurrency"] = 10;
-      state["player"]["inventory"]["items"]["character_anna"]["quantity"] = 2;
-      File.WriteAllText(file, state.ToString());
-      Pitaya.LocalBackend.StatePath = file;
-
-      Start(data, temp);
+      StartPastOnboarding(temp, player => player["inventory"]["items"]["character_anna"]["quantity"] = 2);
       var output = new StringWriter();
-      for (int i = 0; i < 600 && UnityEngine.Object.FindObjectOfType<MainMenuView>() == null; i++) {
-        new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
-        Thread.Sleep(20);
-      }
       new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\ntap ItemViewCell/buttonInfo#1\nwait 30\n" +
         "tap _cardView/_upgradeButton\nwait 10\ntap _singleButton\nwait 90\nscreen\ntap _buttonQuit\ntap _buttonQuit\nwait 30\n" +
         "tap MainMenuTabBarItemView/buttonClick#2\nwait 30\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run();
@@ -58,13 +35,102 @@ public class MenuFlowTests {
       Assert.Contains("labelCoins: \"" + coins + "\"", screen.Substring(screen.LastIndexOf("[Screen]")));
       Assert.Contains("labelQuantity:", screen.Substring(bag));
     } finally {
-      Pitaya.LocalBackend.StatePath = null;
-      PlayerLoop.SendApplicationQuit();
-      PlayerLoop.Reset();
-      Managers.Reset();
-      SynchronizationContext.SetSynchronizationContext(context);
-      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+      Quit(temp, context);
     }
+  }
+
+  // Settings, language: Portuguese chosen and confirmed restarts the game in the same run, its
+  // main menu in Portuguese.
+  [Fact]
+  public void AChosenLanguageRestartsTheGameInThatLanguage() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartPastOnboarding(temp, player => { });
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\ntap SettingsButton\nwait 30\ntap SettingButtonView/Button#4\nwait 30\n" +
+        "tap LanguageOptionCell/Button#2\nwait 10\ntap _changeLanguageButton\nwait 10\n"), TextWriter.Null).Run();
+      WaitFor<MainMenuView>();
+      new InputScript(new StringReader("wait 60\nscreen\n"), output).Run();
+      string screen = output.ToString();
+      Assert.Contains("labelName: \"Time\"", screen);
+      Assert.Contains("labelName: \"Início\"", screen);
+      Assert.DoesNotContain("SettingsView", screen);
+    } finally {
+      Quit(temp, context);
+    }
+  }
+
+  // Team tab: a coach, whose type has nothing equipped in the deck, is equipped into its empty
+  // slot; the deck's power counts it.
+  [Fact]
+  public void ACardIsEquippedIntoAnEmptyDeckSlot() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    string file = Path.Combine(temp, "backend", "player.json");
+    try {
+      StartPastOnboarding(temp, player => player["inventory"]["items"]["coach_rookie"] =
+        JObject.Parse("{\"id\": \"coach_rookie\", \"quantity\": 1, \"level\": 0, \"equipped\": false, \"new\": false}"));
+      var before = new StringWriter();
+      var after = new StringWriter();
+      new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\nscreen\n"), before).Run();
+      new InputScript(new StringReader("tap Active/buttonCard#33\nwait 30\ntap _equipButton\nwait 60\nscreen\n"), after).Run();
+      JObject player = (JObject)JObject.Parse(File.ReadAllText(file))["player"];
+      Assert.True((bool)player["inventory"]["items"]["coach_rookie"]["equipped"]);
+      Assert.NotEqual(DeckPower(before.ToString()), DeckPower(after.ToString()));
+      Assert.DoesNotContain("Exception", after.ToString());
+    } finally {
+      Quit(temp, context);
+    }
+  }
+
+  static string DeckPower(string screen) {
+    int at = screen.LastIndexOf("labelDeckPower: ");
+    Assert.True(at > 0, screen);
+    return screen.Substring(at, screen.IndexOf('\n', at) - at);
+  }
+
+  // A player made by a first start, set up as README "The menus" says (tutorials finished, 10
+  // coins) and by the test, then the game started again to its main menu.
+  static void StartPastOnboarding(string temp, Action<JObject> setup) {
+    string root = AppContext.BaseDirectory;
+    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
+    string data = Path.Combine(root, "002_BRIBEVEL", "Data");
+    string file = Path.Combine(temp, "backend", "player.json");
+    Pitaya.LocalBackend.StatePath = file;
+    Start(data, temp);
+    // The startup's threads take real time: the player is made once they are done.
+    for (int i = 0; i < 600 && !File.Exists(file); i++) {
+      new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
+      Thread.Sleep(20);
+    }
+    new InputScript(new StringReader("wait 60\n"), TextWriter.Null).Run();
+    PlayerLoop.SendApplicationQuit();
+    JObject state = JObject.Parse(File.ReadAllText(file));
+    state["player"]["tutorials"] = JObject.Parse("{\"gameplay_startup_tutorial\": {\"step\": 3}, \"metagame_upgrade_tutorial\": {\"step\": 2}, \"gameplay_match_tutorial\": {\"step\": 1}, \"metagame_wrapup_tutorial\": {\"step\": 2}}");
+    state["player"]["softCurrency"] = 10;
+    setup((JObject)state["player"]);
+    File.WriteAllText(file, state.ToString());
+    Pitaya.LocalBackend.StatePath = file;
+
+    Start(data, temp);
+    WaitFor<MainMenuView>();
+  }
+
+  static void WaitFor<T>() where T : UnityEngine.Object {
+    for (int i = 0; i < 600 && UnityEngine.Object.FindObjectOfType<T>() == null; i++) {
+      new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
+      Thread.Sleep(20);
+    }
+  }
+
+  static void Quit(string temp, SynchronizationContext context) {
+    Pitaya.LocalBackend.StatePath = null;
+    PlayerLoop.SendApplicationQuit();
+    PlayerLoop.Reset();
+    Managers.Reset();
+    SynchronizationContext.SetSynchronizationContext(context);
+    if (Directory.Exists(temp)) Directory.Delete(temp, true);
   }
 
   static void Start(string data, string persistent) {

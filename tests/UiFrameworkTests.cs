@@ -133,4 +133,31 @@ public class UiFrameworkTests {
     Object.Destroy(localization.gameObject);
     PlayerLoop.Tick(0.02f);
   }
+
+  // The end screen presents the rematch screen over itself, the gameplay screen having presented
+  // the end screen: the next screen that the wireframe presents takes all three away.
+  [Fact]
+  public void ControllersPresentedOverAScreenGoWithIt() {
+    var factory = new BasicViewControllerFactory(null, PopupPrefab().gameObject, null,
+      Prefab<FriendInviteNotificationView>("FriendNotification").gameObject, null);
+    var wireframe = new SceneWireframe(factory);
+    var screen = new TutorialOverlayViewController(OverlayPrefab());
+    wireframe.PresentViewController(screen);
+    var endScreen = new LeagueModalViewController(Prefab<CanvasView>("EndMatch"));
+    screen.PresentViewController(endScreen);
+    var rematch = new GenericPopupViewController(PopupPrefab());
+    endScreen.PresentViewController(rematch);
+    Assert.True(rematch.View().gameObject.activeInHierarchy);
+
+    var next = new TutorialOverlayViewController(OverlayPrefab());
+    wireframe.PresentViewController(next);
+    PlayerLoop.Tick(0.02f);
+    Assert.True(screen.View() == null);
+    Assert.True(endScreen.View() == null);
+    Assert.True(rematch.View() == null);
+    Assert.True(next.View().gameObject.activeInHierarchy);
+
+    wireframe.Destroy();
+    PlayerLoop.Tick(0.02f);
+  }
 }

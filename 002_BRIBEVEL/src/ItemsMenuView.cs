@@ -464,6 +464,8 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
             // Each item type needs a cell from SetupDeckCells, or
             // this lookup throws.
             var currentCell = _deckItems[type];
+            // A slot filled or emptied since the cells were made needs the other kind of cell.
+            if (_deck[_activeDeckId].ContainsKey(type) == (currentCell is EmptyItemViewCell)) { SetupDeckCells(_deck[_activeDeckId]); return; }
             // if to check equipped after closing previous deck
             if (_deck[_activeDeckId].ContainsKey(type))
             {

@@ -194,7 +194,7 @@ public class ItemsMenuViewController : TabBarItemViewController<ItemsMenuView>, 
         var itemConfig = _itemsConfig.GetItemConfig(itemId);
         // The previously equipped id is captured before the request, so analytics can report the
         // swap after the cache has changed.
-        var oldItemId = _inventoryCache.GetEquippedItem(itemConfig.MetagameInfo.Type).ItemId;
+        var oldItemId = _inventoryCache.GetEquippedItem(itemConfig.MetagameInfo.Type)?.ItemId ?? string.Empty;
         _client.EquipItem(itemId, deckId, () => 
         {
             success();

@@ -204,9 +204,9 @@ namespace App
             initProgress.taskBarrier.DestroyCompletionAfterExecution();
             initProgress.progressMap = new LoadProgressMap();
 
+            _initializer.Destroy();
             _initializer = new GameInitializer(this,_configuration,_basicVcFactory,_gameplayAssetsFactory,_gameplayParametersFactory,_assetBundleLibrary,_tourAssetsCollection, _bagAssetsFactory,_shopCoinsFactory,_shopBagsFactory, _shopGemsFactory,  _shopConsumablesFactory,_gemsPromotionFactory, _itemAssetsCollection, _emojiAssetsCollection,_downloadableConfigs,_coroutineWrapper,_externalRequestHandler,_asyncLoader,_debugMenu);
 
-            _initializer.Destroy();
             _initializer.Initialize(initProgress);
 
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -7,11 +8,12 @@ namespace UI {
     /// can run before it is presented. Subclasses fill Present and Dismiss; the Implementation
     /// methods show or hide the view around them. Child controllers are presented over this one
     /// or attached inside its view, and remember who presented them so they can dismiss
-    /// themselves.
+    /// themselves; those still presented over it go with it when it is destroyed.
     /// </summary>
     public abstract class ViewController : IViewController {
         private readonly View _viewInstance;
         private ViewController _presenter;
+        private readonly List<ViewController> _presented = new List<ViewController>();
 
         protected ViewController(View viewPrefab) {
             _viewInstance = Object.Instantiate(viewPrefab);
@@ -33,6 +35,7 @@ namespace UI {
         /// left alone.
         /// </summary>
         public virtual void DismissImplementation() {
+            _presenter?._presented.Remove(this);
             Dismiss();
             if (_viewInstance)
                 _viewInstance.gameObject.SetActive(false);
@@ -43,10 +46,14 @@ namespace UI {
         }
 
         /// <summary>
-        /// Releases the view, with the subviews attached inside it. Dismiss first: this does not
-        /// run the Dismiss hook.
+        /// Releases the view, with the subviews attached inside it, and dismisses and releases the
+        /// controllers still presented over it. Dismiss first: this does not run its own Dismiss hook.
         /// </summary>
         public virtual void Destroy() {
+            foreach (var child in _presented.ToArray()) {
+                child.DismissImplementation();
+                child.Destroy();
+            }
             _presenter = null;
             if (_viewInstance)
                 Object.Destroy(_viewInstance.gameObject);
@@ -58,6 +65,8 @@ namespace UI {
         /// </summary>
         public void PresentViewController(IViewController viewController) {
             Adopt(viewController);
+            if (viewController is ViewController child && !_presented.Contains(child))
+                _presented.Add(child);
             viewController.PresentImplementation();
         }
 
@@ -74,6 +83,7 @@ namespace UI {
             var child = viewController as ViewController;
             if (child != null && child._presenter == this)
                 child._presenter = null;
+            _presented.Remove(child);
             viewController.DismissImplementation();
         }
 
