@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): the animator and animation assets. Plain: an
 // Animator keeps its parameters and the state last played, and nothing moves (a triggered state
-// ends in the next frame); clips and their events are values read from asset data.
+// ends in the next frame); clips and their events are values read from asset data. A trigger plays
+// its controller's clip of the same name through at once: of its curves, the objects' active
+// states ("m_IsActive" of the object at the path under the animator) take their last key's value.
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +24,16 @@ namespace UnityEngine {
 
   public class AnimationClip : Object {
     private AnimationEvent[] m_Events = new AnimationEvent[0];
+    internal FloatCurve[] m_FloatCurves = new FloatCurve[0];
+
+    // One animated value of the clip, as the engine keeps it:
+    //   { "path": "Panel", "attribute": "m_IsActive", "curve": { "m_Keys": [ { "m_Time": 0, "m_Value": 1 } ] } }
+    [Serializable]
+    internal class FloatCurve {
+      public string path = "";
+      public string attribute = "";
+      public AnimationCurve curve = new AnimationCurve();
+    }
 
     public AnimationEvent[] events {
       get => (AnimationEvent[])m_Events.Clone();
@@ -99,6 +111,12 @@ namespace UnityEngine {
     /// <summary>The state the trigger leads to plays through at once: its behaviours see it end in the next frame.</summary>
     public void SetTrigger(int id) {
       _parameters[id] = true;
+      if (isActiveAndEnabled)
+        foreach (AnimationClip clip in m_Controller?.animationClips ?? new AnimationClip[0])
+          if (clip != null && StringToHash(clip.name) == id)
+            foreach (AnimationClip.FloatCurve curve in clip.m_FloatCurves)
+              if (curve.attribute == "m_IsActive" && curve.curve.length > 0)
+                transform.Find(curve.path)?.gameObject.SetActive(curve.curve[curve.curve.length - 1].value != 0f);
       new AsyncOperation().CompleteLater(() => { foreach (StateMachineBehaviour b in new List<StateMachineBehaviour>(_behaviours.Values)) b.OnStateExit(this, _current, 0); });
     }
     public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);

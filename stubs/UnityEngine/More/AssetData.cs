@@ -3,7 +3,8 @@
 // field values, as the engine serializes them (public fields and [SerializeField] ones; of the
 // engine's own classes, their m_ fields):
 //   { "type": "Namespace.TypeName", "fields": { "_speed": 2.5, "_curve": { ... } } }
-// A GameObject (a prefab) names its components instead (and may give its tag, and its layer by name):
+// A GameObject (a prefab) names its components instead (and may give its tag, its layer by name, and
+// "active": false for one saved inactive):
 //   { "type": "UnityEngine.GameObject", "tag": "...", "components": [ { "type": "...", "fields": { ... } } ] }
 // A field holding an engine object takes the name of another asset of the same bundle, or an
 // object of the same form as a data file, or null. In a prefab, such an object is a child of the
@@ -70,7 +71,7 @@ namespace UnityEngine {
         }
         foreach (JObject child in data["children"]?.Children<JObject>() ?? Enumerable.Empty<JObject>())
           AddChild(gameObject, Create(child, typeof(GameObject), (string)child["name"] ?? "GameObject", bundle));
-        gameObject.m_ActiveSelf = true;
+        gameObject.m_ActiveSelf = (bool?)data["active"] ?? true;
         return type == typeof(GameObject) ? gameObject : (Object)first;
       }
       if (typeof(ScriptableObject).IsAssignableFrom(type)) {
