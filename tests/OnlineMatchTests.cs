@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Pitaya;
@@ -104,33 +106,10 @@ public class OnlineMatchTests {
 
   [Fact]
   public void GameSceneMatchIsPlayedToItsEndScreenAgainstTheServerBeside() {
-    string root = AppContext.BaseDirectory;
-    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
-    string data = Path.Combine(root, "002_BRIBEVEL", "Data");
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
     try {
-      // A first start makes the player; it is then set past onboarding.
-      StartGame(() => Program.Play("GameScene", data, temp));
-      LocalBackend.StatePath = Path.Combine(temp, "backend", "player.json");
-      WaitFor(() => File.Exists(LocalBackend.StatePath), 600);
-      Quit();
-      JsonObject kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
-      JsonObject player = (JsonObject)kept["player"];
-      player["tutorials"] = SimpleJson.SimpleJson.DeserializeObject("{\"gameplay_startup_tutorial\":{\"step\":3},\"metagame_upgrade_tutorial\":{\"step\":2},\"gameplay_match_tutorial\":{\"step\":1},\"metagame_wrapup_tutorial\":{\"step\":2}}");
-      player["trophies"] = 450L;
-      player["tours"] = new JsonObject { { "tour_1", 450L }, { "tour_2", 0L } };
-      File.WriteAllText(LocalBackend.StatePath, kept.ToString());
-      LocalBackend.StatePath = LocalBackend.StatePath;
-
-      // The server beside, started with no server id here, would quit: it stays, as one started
-      // with its id (the host's --pitaya-server-id) does.
-      Application.wantsToQuit += StayOpen;
-      Program.With.Add("ServerScene");
-      StartGame(() => Program.Play("GameScene", data, temp));
-      // The startup and the match wait on the backend's and the server's answers, on the loop.
-      WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
-      new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
+      StartMatchAgainstTheServerBeside(temp);
       WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 9000);
       var output = new StringWriter();
       new InputScript(new StringReader("wait 600\nscreen\n"), output).Run();
@@ -153,6 +132,94 @@ public class OnlineMatchTests {
       if (Directory.Exists(temp)) Directory.Delete(temp, true);
     }
   }
+
+  // A player past onboarding (tutorials finished, the second tour unlocked) in GameScene with the
+  // match server beside it taps to play and is matched against a bot.
+  static void StartMatchAgainstTheServerBeside(string temp) {
+    string root = AppContext.BaseDirectory;
+    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
+    string data = Path.Combine(root, "002_BRIBEVEL", "Data");
+    // A first start makes the player; it is then set past onboarding.
+    StartGame(() => Program.Play("GameScene", data, temp));
+    LocalBackend.StatePath = Path.Combine(temp, "backend", "player.json");
+    WaitFor(() => File.Exists(LocalBackend.StatePath), 600);
+    Quit();
+    JsonObject kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
+    JsonObject player = (JsonObject)kept["player"];
+    player["tutorials"] = SimpleJson.SimpleJson.DeserializeObject("{\"gameplay_startup_tutorial\":{\"step\":3},\"metagame_upgrade_tutorial\":{\"step\":2},\"gameplay_match_tutorial\":{\"step\":1},\"metagame_wrapup_tutorial\":{\"step\":2}}");
+    player["trophies"] = 450L;
+    player["tours"] = new JsonObject { { "tour_1", 450L }, { "tour_2", 0L } };
+    File.WriteAllText(LocalBackend.StatePath, kept.ToString());
+    LocalBackend.StatePath = LocalBackend.StatePath;
+
+    // The server beside, started with no server id here, would quit: it stays, as one started
+    // with its id (the host's --pitaya-server-id) does.
+    Application.wantsToQuit += StayOpen;
+    Program.With.Add("ServerScene");
+    StartGame(() => Program.Play("GameScene", data, temp));
+    // The startup and the match wait on the backend's and the server's answers, on the loop.
+    WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
+    new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
+  }
+
+  // The in-match emoji panel, as a user plays it: the open button shows the panel; an emoji cell,
+  // then a speech bubble cell, sends its id as the player's input, and the client shows it over
+  // the player. The match server takes the input into the player's state and sends that state to
+  // the match's clients (the bot is sent nothing): so what the other player sends reaches a client,
+  // here the opponent's input as the server gets it from the opponent's client, shown over the
+  // opponent beside the player's own bubble.
+  [Fact]
+  public void EmojiPanelSendsAnEmojiAndASpeechBubbleShownOverEachPlayer() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    var exceptions = new List<string>();
+    Application.LogCallback log = (message, stackTrace, type) => {
+      if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
+    };
+    Application.logMessageReceived += log;
+    try {
+      StartMatchAgainstTheServerBeside(temp);
+      // The panel is there once the match is built; the match starts when the server starts it.
+      WaitFor(() => UnityEngine.Object.FindObjectsOfType<GameLoop>().Length == 2, 3000);
+      Assert.Null(GameObject.Find("_emojiPrefab(Clone)"));
+      new InputScript(new StringReader("tap _openButton\nwait 5\ntap _emojiPrefab#1\nwait 30\n"), TextWriter.Null).Run();
+      Assert.Equal(new[] { "emoji_thumbs_up" }, ShownEmoji());
+      Assert.Null(GameObject.Find("_emojiPrefab(Clone)"));
+      new InputScript(new StringReader("tap _openButton\nwait 5\ntap _speechBubblePrefab#2\nwait 30\n"), TextWriter.Null).Run();
+      Assert.Empty(ShownEmoji());
+      Assert.Equal(new[] { "Nice shot!" }, ShownSpeech());
+
+      // The match on the server beside, as its router keeps it, and the bot in it.
+      const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+      var router = typeof(App.ServerDelegate).GetField("_router", hidden).GetValue(UnityEngine.Object.FindObjectOfType<App.ServerDelegate>());
+      var server = Assert.Single(((IDictionary<string, GameplayMatchServer>)typeof(GameplayMatchRouter).GetField("_matches", hidden).GetValue(router)).Values);
+      var gameplay = (Gameplay)typeof(GameplayMatchServer).GetField("_gameplay", hidden).GetValue(server);
+      GameEntity opponent = gameplay.Contexts.game.GetEntities().Single(e => e.hasBot);
+      foreach (string id in new[] { "laugh", "bubble_good_game" }) {
+        server.ReceivedInputs(new InputMessage { Inputs = { new KeyValuePair<InputMessageType, UnityEngine.Networking.MessageBase>(InputMessageType.EmojiInput,
+          new EmojiInputComponent { SimulationTick = opponent.clock.Tick + 1, OwnerId = opponent.player.Id, EmojiId = id }) } });
+        new InputScript(new StringReader("wait 30\n"), TextWriter.Null).Run();
+        if (id == "laugh") Assert.Equal(new[] { "emoji_laugh" }, ShownEmoji());
+      }
+      Assert.Empty(ShownEmoji());
+      Assert.Equal(new[] { "Good game!", "Nice shot!" }, ShownSpeech().OrderBy(t => t));
+      Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+      Assert.False(PlayerLoop.CrashRequested);
+    } finally {
+      Application.logMessageReceived -= log;
+      Application.wantsToQuit -= StayOpen;
+      Program.With.Clear();
+      Quit();
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
+  static string[] ShownEmoji() => UnityEngine.Object.FindObjectsOfType<EmojiBubble>()
+    .Select(b => b.transform.Find("_emoji").GetComponent<UnityEngine.UI.Image>().sprite.texture.name).ToArray();
+
+  static string[] ShownSpeech() => UnityEngine.Object.FindObjectsOfType<SpeechBubble>()
+    .Select(b => b.transform.Find("_message").GetComponent<UnityEngine.UI.Text>().text).ToArray();
 
   static void StartGame(Action start) {
     PlayerLoop.Reset();
