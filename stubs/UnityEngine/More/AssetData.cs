@@ -19,6 +19,7 @@
 // A GameObject may give its transform's local pose (position, rotation as a quaternion, scale):
 //   "transform": { "m_LocalPosition": { "x": 0, "y": 4, "z": -6 }, "m_LocalRotation": { "x": 0, "y": 0, "z": 0, "w": 1 }, "m_LocalScale": { ... } }
 // and a RectTransform its size ("m_SizeDelta": { "x": 700, "y": 500 }) in the same object.
+// A GameObject saved inactive, as the editor's unticked box leaves it, gives "m_IsActive": false.
 // JsonUtility writes by the same rules.
 using System;
 using System.Collections.Generic;
@@ -70,7 +71,7 @@ namespace UnityEngine {
         }
         foreach (JObject child in data["children"]?.Children<JObject>() ?? Enumerable.Empty<JObject>())
           AddChild(gameObject, Create(child, typeof(GameObject), (string)child["name"] ?? "GameObject", bundle));
-        gameObject.m_ActiveSelf = true;
+        gameObject.m_ActiveSelf = (bool?)data["m_IsActive"] ?? true;
         return type == typeof(GameObject) ? gameObject : (Object)first;
       }
       if (typeof(ScriptableObject).IsAssignableFrom(type)) {
