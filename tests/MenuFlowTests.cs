@@ -9,9 +9,11 @@ using Xunit;
 [Collection("PlayerLoop")]
 public class MenuFlowTests {
   // A player past the onboarding, set up as README "The menus" says (tutorials finished, 10
-  // coins, Anna's two copies), upgrades Anna on the Team tab, the rest of its 20 coins paid in
-  // gems, then taps the main menu's free bag: the bag's cards are on the screen and the wallet
-  // holds the bag's coins.
+  // coins, Anna's two copies), with a silver bag and a played match, upgrades Anna on the Team tab,
+  // the rest of its 20 coins paid in gems (Anna's card shows no buy button outside the shop, an
+  // empty deck slot takes no tap); on the main menu the silver bag opened now, short of gems,
+  // offers the gems promotion; the battle log lists the match; then the free bag: the bag's cards
+  // are on the screen and the wallet holds the bag's coins. No exception is logged.
   [Fact]
   public void AnUpgradeShortOfCoinsIsPaidInGemsAndTheFreeBagOpensFromTheMainMenu() {
     string root = AppContext.BaseDirectory;
@@ -20,6 +22,10 @@ public class MenuFlowTests {
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
     string file = Path.Combine(temp, "backend", "player.json");
+    var exceptions = new StringWriter();
+    Application.LogCallback onLog = (condition, stackTrace, type) => {
+      if (type == LogType.Exception) exceptions.WriteLine(condition + "\n" + stackTrace);
+    };
     try {
       Pitaya.LocalBackend.StatePath = file;
       Start(data, temp);
@@ -34,21 +40,32 @@ public class MenuFlowTests {
       state["player"]["tutorials"] = JObject.Parse("{\"gameplay_startup_tutorial\": {\"step\": 3}, \"metagame_upgrade_tutorial\": {\"step\": 2}, \"gameplay_match_tutorial\": {\"step\": 1}, \"metagame_wrapup_tutorial\": {\"step\": 2}}");
       state["player"]["softCurrency"] = 10;
       state["player"]["inventory"]["items"]["character_anna"]["quantity"] = 2;
+      state["player"]["chests"]["matchChests"][0] = JObject.Parse("{\"occupied\": true, \"tour\": \"tour_1\", \"subType\": \"silver\", \"lockedUntil\": \"0001-01-01T00:00:00Z\", \"isNew\": false}");
+      string team = "\"tourId\": \"tour_1\", \"trophies\": 0, \"items\": [{\"id\": \"character_anna\", \"level\": 0}, {\"id\": \"racquet_classic\", \"level\": 0}], \"reward\": {\"softCurrency\": 0, \"trophies\": 0}";
+      state["player"]["matchHistory"] = JArray.Parse("[{\"createdAt\": \"" + DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-ddTHH:mm:ssZ") + "\", \"replayUrl\": \"\", \"gameplayVersion\": \"\", \"validReplay\": false, \"winnerPoints\": 5, \"loserPoints\": 2, \"forfeiters\": [], " +
+        "\"winnerTeam\": [{\"publicId\": \"" + state["player"]["publicId"] + "\", \"name\": \"Player\", " + team + "}], \"loserTeam\": [{\"publicId\": \"bot\", \"name\": \"Bot\", " + team + "}]}]");
       File.WriteAllText(file, state.ToString());
       Pitaya.LocalBackend.StatePath = file;
 
+      Application.logMessageReceived += onLog;
       Start(data, temp);
       var output = new StringWriter();
       for (int i = 0; i < 600 && UnityEngine.Object.FindObjectOfType<MainMenuView>() == null; i++) {
         new InputScript(new StringReader("wait 10\n"), TextWriter.Null).Run();
         Thread.Sleep(20);
       }
-      new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\ntap ItemViewCell/buttonInfo#1\nwait 30\n" +
-        "tap _cardView/_upgradeButton\nwait 10\ntap _singleButton\nwait 90\nscreen\ntap _buttonQuit\ntap _buttonQuit\nwait 30\n" +
-        "tap MainMenuTabBarItemView/buttonClick#2\nwait 30\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run();
+      new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\ntap ItemViewCell/buttonInfo#1\nwait 30\ntap _buyButton\n" +
+        "tap _cardView/_upgradeButton\nwait 10\ntap _singleButton\nwait 90\nscreen\ntap _buttonQuit\ntap _buttonQuit\nwait 30\ntap EmptyItemViewCell#1\n" +
+        "tap MainMenuTabBarItemView/buttonClick#2\nwait 30\ntap BagCell0/BagButton\nwait 30\ntap OpenNowButton\nwait 30\nscreen\ntap GemsPromotionView/CloseButton\n" +
+        "tap BattleLogButton\nwait 60\nscreen\ntap BattleLogView/CloseButton\nwait 30\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run();
       string screen = output.ToString().Replace("\r", "");
       int bag = screen.IndexOf("  BagOpenView\n");
       Assert.True(bag > 0, screen);
+      Assert.Equal("", exceptions.ToString());
+      int promotion = screen.IndexOf("  GemsPromotionView\n"), battleLog = screen.IndexOf("  BattleLogView\n");
+      Assert.True(promotion > 0 && battleLog > promotion, screen);
+      Assert.Contains("_labelGemPackName: \"Bag of Gems: Special Offer\"", screen.Substring(promotion, battleLog - promotion));
+      Assert.Contains("_labelScore: \"5 - 2\"", screen.Substring(battleLog, bag - battleLog));
       Assert.Contains("_textLevel: \"Level 2\"", screen.Substring(0, bag));
       Assert.Contains("labelGems: \"29\"", screen.Substring(0, bag));
       JObject player = (JObject)JObject.Parse(File.ReadAllText(file))["player"];
@@ -58,6 +75,7 @@ public class MenuFlowTests {
       Assert.Contains("labelCoins: \"" + coins + "\"", screen.Substring(screen.LastIndexOf("[Screen]")));
       Assert.Contains("labelQuantity:", screen.Substring(bag));
     } finally {
+      Application.logMessageReceived -= onLog;
       Pitaya.LocalBackend.StatePath = null;
       PlayerLoop.SendApplicationQuit();
       PlayerLoop.Reset();
