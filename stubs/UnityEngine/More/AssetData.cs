@@ -3,8 +3,7 @@
 // field values, as the engine serializes them (public fields and [SerializeField] ones; of the
 // engine's own classes, their m_ fields):
 //   { "type": "Namespace.TypeName", "fields": { "_speed": 2.5, "_curve": { ... } } }
-// A GameObject (a prefab) names its components instead (and may give its tag, its layer by name, and
-// "active": false for one saved inactive):
+// A GameObject (a prefab) names its components instead (and may give its tag, and its layer by name):
 //   { "type": "UnityEngine.GameObject", "tag": "...", "components": [ { "type": "...", "fields": { ... } } ] }
 // A field holding an engine object takes the name of another asset of the same bundle, or an
 // object of the same form as a data file, or null. In a prefab, such an object is a child of the
@@ -20,6 +19,7 @@
 // A GameObject may give its transform's local pose (position, rotation as a quaternion, scale):
 //   "transform": { "m_LocalPosition": { "x": 0, "y": 4, "z": -6 }, "m_LocalRotation": { "x": 0, "y": 0, "z": 0, "w": 1 }, "m_LocalScale": { ... } }
 // and a RectTransform its size ("m_SizeDelta": { "x": 700, "y": 500 }) in the same object.
+// A GameObject saved inactive, as the editor's unticked box leaves it, gives "m_IsActive": false.
 // JsonUtility writes by the same rules.
 using System;
 using System.Collections.Generic;
@@ -71,7 +71,7 @@ namespace UnityEngine {
         }
         foreach (JObject child in data["children"]?.Children<JObject>() ?? Enumerable.Empty<JObject>())
           AddChild(gameObject, Create(child, typeof(GameObject), (string)child["name"] ?? "GameObject", bundle));
-        gameObject.m_ActiveSelf = (bool?)data["active"] ?? true;
+        gameObject.m_ActiveSelf = (bool?)data["m_IsActive"] ?? true;
         return type == typeof(GameObject) ? gameObject : (Object)first;
       }
       if (typeof(ScriptableObject).IsAssignableFrom(type)) {
