@@ -83,9 +83,14 @@ public class InputScript {
     if (nth > 0) named = named.Reverse().Skip(nth - 1).Take(1).ToArray();
     foreach (GameObject hit in named) {
       if (!ScreenPrinter.Clickable(hit, out GameObject handler)) continue;
+      // As the event system, an exception of a click handler is logged and the input goes on.
       foreach (Component c in handler.GetComponents<Component>()) {
-        if (c is IPointerClickHandler click) click.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
-        else if (c is DebugInvisibleButton invisible) invisible.OnClick();
+        try {
+          if (c is IPointerClickHandler click) click.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+          else if (c is DebugInvisibleButton invisible) invisible.OnClick();
+        } catch (Exception e) {
+          Debug.LogException(e);
+        }
       }
       return;
     }

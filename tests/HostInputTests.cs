@@ -10,7 +10,8 @@ using Xunit;
 public class HostInputTests {
   // A new player's GameScene, driven by an input script as a user would: the onboarding's first
   // dialog is on the screen; tapping its button twice (welcome, then the score page) leaves the
-  // dialog for the goal view; a name nothing answers to is reported and the run goes on.
+  // dialog for the goal view; a name nothing answers to is reported and the run goes on, and so
+  // does it after a click whose listener throws: the exception is logged, as the event system does.
   [Fact]
   public void GameSceneOnboardingDialogIsTappedThroughToTheGoalView() {
     string root = AppContext.BaseDirectory;
@@ -29,7 +30,13 @@ public class HostInputTests {
       Assert.Contains("  TutorialDialogView\n    _dialogTitle: \"", first.ToString().Replace("\r", ""));
 
       var output = new StringWriter();
-      new InputScript(new StringReader("tap TutorialDialogView/OkButton\nwait 2\ntap OkButton\ntap Nobody\nwait 2\nscreen\n"), output).Run();
+      new GameObject("Thrower").AddComponent<Button>().onClick.AddListener(() => throw new InvalidOperationException("listener"));
+      string logged = null;
+      Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Exception) logged = condition; };
+      Application.logMessageReceived += onLog;
+      new InputScript(new StringReader("tap Thrower\ntap TutorialDialogView/OkButton\nwait 2\ntap OkButton\ntap Nobody\nwait 2\nscreen\n"), output).Run();
+      Application.logMessageReceived -= onLog;
+      Assert.Equal("InvalidOperationException: listener", logged);
       string screen = output.ToString();
       Assert.Contains("[Input] tap Nobody: nothing active answers to that name", screen);
       Assert.Contains("  TutorialGoalView", screen);
