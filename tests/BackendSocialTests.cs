@@ -37,7 +37,7 @@ public class BackendSocialTests : IDisposable {
     if (Directory.Exists(_temp)) Directory.Delete(_temp, true);
   }
 
-  // The new player (no coins earned yet, no trophies) is last of the eight bronze players in its
+  // The new player (no coins earned yet, no trophies) is last of the eight beginner players in its
   // league, which ranks by earnings, and last of all in the global ranking, which ranks by trophies.
   [Fact]
   public void LeagueAndGlobalRankingsPlaceThePlayerAmongTheOtherPlayers() {
@@ -76,7 +76,7 @@ public class BackendSocialTests : IDisposable {
     leagues.ChangeLeague((c, r, l) => Assert.Fail("changed"), () => failed = true);
     Assert.True(PlayerLoop.RunUntil(() => failed, 0.02f, 10));
 
-    // The week ended yesterday; the player's win in it earned more coins than any bronze player.
+    // The week ended yesterday; the player's win in it earned more coins than any beginner player.
     string publicId = _caches.PlayerCache.PublicId;
     EditPlayer(player => {
       ((JsonObject)player["league"])["validUntil"] = DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-ddTHH:mm:ssZ");
@@ -90,8 +90,8 @@ public class BackendSocialTests : IDisposable {
 
     Assert.True(lastWeek.Entries[0].IsPlayer);
     Assert.Equal(300, lastWeek.Entries[0].Earnings);
-    Assert.Equal("silver", info.Type);
-    Assert.Equal("silver", _caches.LeagueCache.Type);
+    Assert.Equal("rookie", info.Type);
+    Assert.Equal("rookie", _caches.LeagueCache.Type);
     Assert.False(_caches.LeagueCache.LeagueExpired());
     Assert.Equal(new[] { ("gold", "tour_1") }, bags.Select(b => (b.Type, b.TourId)));
     Assert.Equal("gold", _caches.BagCache.PeekNextPendingChestType());

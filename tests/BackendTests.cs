@@ -39,7 +39,7 @@ public class BackendTests {
       Assert.Equal(ItemType.CHARACTER, collection.ItemsConfig.GetItemConfig("character_anna").MetagameInfo.Type);
       Assert.All(collection.ItemsConfig.GetItemsByType().Values, items => Assert.NotEmpty(items));
       Assert.Equal(1, caches.BagCache.AvailableFreeChests());
-      Assert.Equal("league_bronze_name", caches.LeagueCache.NameKey);
+      Assert.Equal("league_beginner_name", caches.LeagueCache.NameKey);
       Assert.True(caches.TutorialCache.NeedGameplayStartupTutorial());
       string publicId = player.PublicId;
       string hash = collection.LocalHash;
