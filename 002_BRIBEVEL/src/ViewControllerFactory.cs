@@ -331,6 +331,7 @@ public class ViewControllerFactory
             vc.AddTab(friendsRankingVc, () => { });
 
             var globalRankingVc = CreateRankingViewController();
+            globalRankingVc.Setup(() => vc.View().CloseCallback());
             vc.AddTab(globalRankingVc, () => { });
 
             return vc;
