@@ -84,6 +84,40 @@ public class MenuFlowTests {
     }
   }
 
+  // League (RankingButton): only the promotion zone's three places show their reward bag, the
+  // first one's opens its content; the divisions list the leagues config's leagues from the top
+  // one, "master", down to the player's; Global's own close closes the hub; Friends offers the
+  // Facebook sign-in. No tap logs an exception.
+  [Fact]
+  public void TheLeagueHubsTabsAndDivisionsShowWithNoException() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    var exceptions = new StringWriter();
+    Application.LogCallback onLog = (condition, stackTrace, type) => {
+      if (type == LogType.Exception) exceptions.WriteLine(condition + "\n" + stackTrace);
+    };
+    try {
+      StartPastOnboarding(temp, player => { });
+      Application.logMessageReceived += onLog;
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\ntap RankingButton\nwait 60\nscreen\ntap LeagueRankingViewCell/BagButton#1\nwait 30\nscreen\n" +
+        "tap BagContentView/CloseButton\nwait 30\ntap DivisionsButton\nwait 60\nscreen\ntap LeagueDivisionsView/BackButton\nwait 30\n" +
+        "tap LeagueMenuTabBarItemView/buttonClick#3\nwait 60\ntap RankingView/CloseButton\nwait 30\nscreen\n" +
+        "tap RankingButton\nwait 60\ntap LeagueMenuTabBarItemView/buttonClick#2\nwait 60\nscreen\n"), output).Run();
+      Assert.True(exceptions.ToString() == "", exceptions.ToString());
+      string[] screens = output.ToString().Replace("\r", "").Split("[Screen]");
+      string ranking = screens[1].Substring(screens[1].IndexOf("  LeagueRankingView\n"));
+      Assert.Equal(3, ranking.Split("[BagButton]").Length - 1);
+      Assert.Contains("\n  BagContentView\n", screens[2]);
+      Assert.Matches("_divisionName: \"Master League\"(.|\n)*_divisionName: \"Beginner League\"", screens[3]);
+      Assert.DoesNotContain("LeagueHubView", screens[4]);
+      Assert.Contains("_providerName: \"Facebook\"", screens[5]);
+    } finally {
+      Application.logMessageReceived -= onLog;
+      Quit(temp, context);
+    }
+  }
+
   static string DeckPower(string screen) {
     int at = screen.LastIndexOf("labelDeckPower: ");
     Assert.True(at > 0, screen);
