@@ -18,6 +18,11 @@ public class GameplayConfig
     /// Whether perfect timed strokes are scheduled; off unless the match's setup turns it on.
     /// </summary>
     public bool HasTimedStrokes { get; set; }
+    /// <summary>
+    /// Whether the match is one against a bot (MatchData.IsBotMatch), set by the server's match
+    /// setup: a replay's recorded bot plays from its inputs, with no bot entity on the server.
+    /// </summary>
+    public bool IsBotMatch { get; set; }
 
     public GameplayConfig(
         BallVisualParameters ballVisualParameters,

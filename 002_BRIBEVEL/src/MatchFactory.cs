@@ -1029,6 +1029,7 @@ public class MatchFactory {
     private MatchObjects CreateServerMatch(MatchData matchData, IGameplayMatchServer server,
         Action<Contexts, TennisCourtProperties, TourCourtProperties> createGameState) {
         var matchObjects = CreateServerMatchObjects(matchData.TimeScale);
+        matchObjects.Config.IsBotMatch = matchData.IsBotMatch();
 
         // Create court
         var courtProperties = _gameplayAssetsFactory.CreateSinglesCourtProperties();

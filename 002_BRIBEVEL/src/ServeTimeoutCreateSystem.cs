@@ -39,8 +39,9 @@ public class ServeTimeoutCreateSystem : IExecuteSystem
 
     float GetServeTimeout()
     {
-        // If any bot is present, the bot-match serve timeout is used.
-        if (_botGroup.count > 0) return _config.Parameters.BotMatchServeTimeout;
+        // If any bot is present, or the match is one against a bot (a replay's bot has no bot
+        // entity), the bot-match serve timeout is used.
+        if (_botGroup.count > 0 || _config.IsBotMatch) return _config.Parameters.BotMatchServeTimeout;
         return _config.Parameters.ServeTimeout;       
     }
 }
