@@ -8,6 +8,7 @@
 //   swipe <x1> <y1> <x2> <y2> [frames]            a finger moved across the screen over that many frames (10), then lifted
 //   type <label> <text>                           type the text into the IMGUI text field laid out after that label
 //   screen                                        print what the screen shows (ScreenPrinter)
+//   link <url>                                    hand a link to the game as the platform's deep-link receiver does (LaunchReplayFromUrl on the app's object)
 // Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections;
@@ -43,6 +44,7 @@ public class InputScript {
           case "swipe": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)), words.Length > 5 ? (int)Number(words, 5) : 10); break;
           case "type": Type(line.Substring(4).Trim()); break;
           case "screen": ScreenPrinter.Print(_output); break;
+          case "link": Link(line.Substring(4).Trim()); break;
           default: _output.WriteLine("[Input] unknown command: " + line); break;
         }
       } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
@@ -91,6 +93,13 @@ public class InputScript {
     }
     if (named.Length > 0) _output.WriteLine("[Input] tap " + name + ": not clickable");
     else if (!GUI.Click(name)) _output.WriteLine("[Input] tap " + name + ": nothing active answers to that name");
+  }
+
+  // As the platform's deep-link receiver: the link opened goes to the app's object by message.
+  void Link(string url) {
+    var app = UnityEngine.Object.FindObjectOfType<App.AppDelegate>();
+    if (app != null) app.gameObject.SendMessage("LaunchReplayFromUrl", url);
+    else _output.WriteLine("[Input] link " + url + ": no app to open it");
   }
 
   // An input field named by the first word (A/B/C as for tap) takes the rest as its text. Else, on

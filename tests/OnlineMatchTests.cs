@@ -95,9 +95,13 @@ public class OnlineMatchTests {
 
   // The game's own match, as a user plays it: a player past onboarding (tutorials finished, the
   // second tour unlocked) taps to play in GameScene with the match server opened beside it (the
-  // host's --with), is matched against a bot and stays idle; the bot's points end the match by
-  // play, the end screen shows the result and, once its coins have moved, the rematch button; the
-  // backend has applied the loss and keeps the match for the battle log.
+  // host's --with), is matched against a bot, swipes once a second for 15 seconds (README's online
+  // match swipes for 30), then stays idle; the bot's points end the match by play, the end screen
+  // shows the result and, once its coins have moved, the rematch button; the backend has applied
+  // the loss and keeps the match for the battle log. The match's replay, opened by its shared link
+  // as the platform hands a link to the game, by the player with its match counts set to 0 (the
+  // main hub with the locked shop), plays the server's recording of the player's and the bot's
+  // inputs to the match's own score, then goes back to the menu.
   static void WaitFor(Func<bool> condition, int frames) {
     for (int i = 0; i < frames && !condition(); i += 6) new InputScript(new StringReader("wait 6\n"), TextWriter.Null).Run();
   }
@@ -130,21 +134,41 @@ public class OnlineMatchTests {
       StartGame(() => Program.Play("GameScene", data, temp));
       // The startup and the match wait on the backend's and the server's answers, on the loop.
       WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
-      new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
+      string swipes = "wait 540\n" + string.Concat(System.Linq.Enumerable.Repeat("swipe 960 200 960 400 8\nwait 52\n", 15));
+      new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n" + swipes), TextWriter.Null).Run();
       WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 9000);
       var output = new StringWriter();
       new InputScript(new StringReader("wait 600\nscreen\n"), output).Run();
       string screen = output.ToString().Replace("\r", "");
       Assert.Contains("    EndMatchView\n      labelTitle: \"DEFEAT\"", screen);
-      Assert.Contains("      lblOpponentScore: \"7\"", screen);
+      string score = System.Text.RegularExpressions.Regex.Match(screen, "lblYouScore: .*\n *lblOpponentScore: .*").Value;
+      Assert.EndsWith("lblOpponentScore: \"7\"", score);
       Assert.Contains("[RematchButton]", screen);
       Assert.False(PlayerLoop.CrashRequested);
 
-      JsonObject after = (JsonObject)((JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath)))["player"];
+      kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
+      JsonObject after = (JsonObject)kept["player"];
       Assert.Equal(1L, after["numberOfLosses"]);
       Assert.Equal(50L, after["softCurrency"]);
       JsonObject entry = (JsonObject)Assert.Single((JsonArray)after["matchHistory"]);
       Assert.Empty((JsonArray)entry["forfeiters"]);
+
+      // The replay, by the shared link the battle log makes: tennisclash://replay/<file>/<player>.
+      Quit();
+      Program.With.Clear();
+      after["numberOfLosses"] = 0L;
+      File.WriteAllText(LocalBackend.StatePath, kept.ToString());
+      LocalBackend.StatePath = LocalBackend.StatePath;
+      StartGame(() => Program.Play("GameScene", data, temp));
+      WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
+      new InputScript(new StringReader("link tennisclash://replay/" + entry["matchId"] + "/" + after["publicId"] + "\n"), TextWriter.Null).Run();
+      WaitFor(() => UnityEngine.Object.FindObjectOfType<EndReplayMatchView>() != null, 9000);
+      output = new StringWriter();
+      new InputScript(new StringReader("wait 60\nscreen\ntap TapToContinue\n"), output).Run();
+      Assert.Contains(score, output.ToString().Replace("\r", ""));
+      WaitFor(() => GameObject.Find("PlayButton") != null, 600);
+      Assert.Null(UnityEngine.Object.FindObjectOfType<EndReplayMatchView>());
+      Assert.False(PlayerLoop.CrashRequested);
     } finally {
       Application.wantsToQuit -= StayOpen;
       Program.With.Clear();

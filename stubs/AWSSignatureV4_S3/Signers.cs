@@ -2,7 +2,8 @@
 // payload hash is real; the authorization a request carries names the key and scope without a real
 // signature. The storage service is this machine: a PUT stores its body under S3/<host>/<path> in
 // Application.persistentDataPath, where a later download of the same address finds it (see
-// StoredPath, which the UnityWebRequest stand-in asks).
+// StoredPath, which the UnityWebRequest stand-in asks), as does a download of the storage's public
+// address in front of that bucket (PublicAddresses).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,11 +64,21 @@ namespace AWSSignatureV4_S3.Signers
             Console.WriteLine("AWSSignatureV4_S3 stand-in: {0} {1} ({2} bytes) stored in {3}", httpMethod, endpointUri, requestBody == null ? 0 : requestBody.Length, path);
         }
 
-        /// <summary>The file that holds the object of a storage address (https://[bucket.]s3.amazonaws.com/...), else null.</summary>
+        /// <summary>The storage's public addresses (host), each in front of a bucket's address: the
+        /// replays that the match server uploads to its bucket are read by the game (ReplayPlayer) from
+        /// the replay storage's public address.</summary>
+        internal static readonly Dictionary<string, string> PublicAddresses = new Dictionary<string, string>
+        {
+            { "replay-storage.example", "replays.s3.amazonaws.com" },
+        };
+
+        /// <summary>The file that holds the object of a storage address (https://[bucket.]s3.amazonaws.com/...,
+        /// or a public address in front of a bucket), else null.</summary>
         internal static string StoredPath(string url)
         {
             Uri uri;
-            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !(uri.Host == "s3.amazonaws.com" || uri.Host.EndsWith(".s3.amazonaws.com")))
+            string bucketHost = null;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !(uri.Host == "s3.amazonaws.com" || uri.Host.EndsWith(".s3.amazonaws.com") || PublicAddresses.TryGetValue(uri.Host, out bucketHost)))
             {
                 return null;
             }
@@ -76,7 +87,7 @@ namespace AWSSignatureV4_S3.Signers
             {
                 return null;
             }
-            return Path.Combine(UnityEngine.Application.persistentDataPath, "S3", uri.Host.TrimStart('.'), key);
+            return Path.Combine(UnityEngine.Application.persistentDataPath, "S3", bucketHost ?? uri.Host.TrimStart('.'), key);
         }
     }
 }
