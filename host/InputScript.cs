@@ -1,6 +1,8 @@
 // The user's part of the player: a script of input commands, one a line, each run in the frame it
 // is reached (README.md):
 //   wait <frames>                                 let that many frames run
+//   waitfor <name | A/B/C>[#<n>] [max frames]     let frames run until an object of that name is active (clickable, if it takes clicks), at most max frames (3600)
+//   repeat until <name | A/B/C>[#<n>] [max frames]  the commands up to the line "end", played over and over until such an object is there (as for waitfor)
 //   tap <name | A/B/C | label>                    click the active object of that name as the event system does, or the IMGUI control of that label
 //   tap <name | A/B/C>#<n>                        the same, the n-th active object of that name (from 1, in order of creation)
 //   type <name | A/B/C> <text>                    put the text in the active input field of that name, as the user's typing does
@@ -11,6 +13,7 @@
 // Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -38,6 +41,8 @@ public class InputScript {
       try {
         switch (words[0]) {
           case "wait": Frames(Number(words, 1)); break;
+          case "waitfor": WaitFor(words[1], words.Length > 2 ? (int)Number(words, 2) : 3600); break;
+          case "repeat" when words[1] == "until": RepeatUntil(words[2], words.Length > 3 ? (int)Number(words, 3) : 3600); break;
           case "tap": Tap(line.Substring(3).Trim()); break;
           case "touch": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 1), Number(words, 2)), words.Length > 3 ? (int)Number(words, 3) : 1); break;
           case "swipe": Finger(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)), words.Length > 5 ? (int)Number(words, 5) : 10); break;
@@ -55,6 +60,40 @@ public class InputScript {
 
   static void Frames(float count) {
     for (int i = 0; i < count && !PlayerLoop.QuitRequested; i++) PlayerLoop.Tick(FrameTime);
+  }
+
+  // Frames run until an active object of that name (A/B/C and #n as for tap) is there and, if it or a
+  // parent takes clicks, clickable: the step after it need not guess how long the game's threads
+  // (the backend, the strings' download) or its play take.
+  void WaitFor(string name, int maxFrames) {
+    if (!PlayerLoop.RunUntil(() => Shown(name), FrameTime, maxFrames) && !PlayerLoop.QuitRequested)
+      _output.WriteLine("[Input] waitfor " + name + ": not there after " + maxFrames + " frames");
+  }
+
+  // The commands up to "end", played over and over until the named object is shown (checked before
+  // each command), at most maxFrames: a match played until its end screen, however the bot plays.
+  void RepeatUntil(string name, int maxFrames) {
+    var block = new List<string>();
+    for (string line; (line = _commands.ReadLine()) != null && line.Trim() != "end"; ) block.Add(line);
+    int start = Time.frameCount, round = -1;
+    while (!PlayerLoop.QuitRequested && Time.frameCount - start < maxFrames && Time.frameCount != round) {
+      round = Time.frameCount;
+      foreach (string command in block) {
+        if (Shown(name) || PlayerLoop.QuitRequested || Time.frameCount - start >= maxFrames) break;
+        new InputScript(new StringReader(command), _output).Run();
+      }
+      if (Shown(name)) return;
+    }
+    if (!PlayerLoop.QuitRequested) _output.WriteLine("[Input] repeat until " + name + ": not there after " + (Time.frameCount - start) + " frames");
+  }
+
+  // An active object of that name (A/B/C, #n: the n-th of them) that, if it or a parent takes clicks, is clickable.
+  static bool Shown(string name) {
+    int nth = 0, mark = name.LastIndexOf('#');
+    string path = mark > 0 && int.TryParse(name.Substring(mark + 1), out nth) ? name.Substring(0, mark) : name;
+    GameObject[] named = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ScreenPrinter.Matches(t, path)).Select(t => t.gameObject).ToArray();
+    if (nth > 0) named = named.Skip(nth - 1).Take(1).ToArray();
+    return named.Any(hit => ScreenPrinter.Clickable(hit, out GameObject handler) || handler == null);
   }
 
   // The first finger: down at from, moved on to reach to in its last frame down, then lifted there.

@@ -9,7 +9,7 @@ using Xunit;
 [Collection("PlayerLoop")]
 public class HostInputTests {
   // A new player's GameScene, driven by an input script as a user would: the onboarding's first
-  // dialog is on the screen; tapping its button twice (welcome, then the score page) leaves the
+  // dialog is waited for; tapping its button twice (welcome, then the score page) leaves the
   // dialog for the goal view; a name nothing answers to is reported and the run goes on.
   [Fact]
   public void GameSceneOnboardingDialogIsTappedThroughToTheGoalView() {
@@ -21,11 +21,10 @@ public class HostInputTests {
     Managers.Reset();
     try {
       Program.Play("GameScene", Path.Combine(root, "002_BRIBEVEL", "Data"), temp);
-      // The startup waits on the backend and the strings' download, on threads of their own.
-      for (int i = 0; i < 100 && UnityEngine.Object.FindObjectOfType<TutorialDialogView>() == null; i++)
-        new InputScript(new StringReader("wait 6\n"), TextWriter.Null).Run();
+      // The startup waits on the backend and the strings' download, on threads of their own: the
+      // dialog's button is waited for, as host/examples/onboarding.txt does.
       var first = new StringWriter();
-      new InputScript(new StringReader("screen\n"), first).Run();
+      new InputScript(new StringReader("waitfor TutorialDialogView/OkButton 600\nscreen\n"), first).Run();
       Assert.Contains("  TutorialDialogView\n    _dialogTitle: \"", first.ToString().Replace("\r", ""));
 
       var output = new StringWriter();
