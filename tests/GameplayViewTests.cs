@@ -104,4 +104,34 @@ public class GameplayViewTests {
       PlayerLoop.Reset();
     }
   }
+
+  // The end screen left while its coins still fly (a tap to continue before they land): its coins'
+  // animation goes with it, with no exception logged.
+  [Fact]
+  public void EndScreenLeftWhileItsCoinsFlyLogsNoException() {
+    var exceptions = new List<string>();
+    Application.LogCallback log = (message, stackTrace, type) => {
+      if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
+    };
+    PlayerLoop.Reset();
+    Application.logMessageReceived += log;
+    try {
+      AssetBundle bundle = AssetBundle.LoadFromFile(Path.Combine(Data(), "StreamingAssets", "viewsassetbundle"));
+      // As the match factory places it: inside the gameplay view.
+      GameObject gameplay = UnityEngine.Object.Instantiate(bundle.LoadAsset<GameObject>("GameplayView"));
+      var view = UnityEngine.Object.Instantiate(bundle.LoadAsset<GameObject>("EndMatchView")).GetComponent<EndMatchView>();
+      view.transform.SetParent(gameplay.transform, false);
+      PlayerLoop.Tick(1f / 60f);
+      view.SetupResults(new EndMatchPlayerResult("1", "Player", 30, 100, 30, 200, 7, "tour_1", null, null, null, false),
+        new EndMatchPlayerResult("2", "Bot", 0, -100, 0, 0, 2, "tour_1", null, null, null, false), null, false);
+      view.Present();
+      PlayerLoop.Tick(1f / 60f);
+      UnityEngine.Object.Destroy(gameplay);
+      PlayerLoop.Tick(1f / 60f);
+    } finally {
+      Application.logMessageReceived -= log;
+      PlayerLoop.Reset();
+    }
+    Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+  }
 }

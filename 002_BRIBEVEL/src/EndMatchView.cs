@@ -85,8 +85,8 @@ public class EndMatchView : RegularView
 	{
 		if (null != currencyAnimator)
 		{
-			currencyAnimator.Cleanup();
 			Destroy(currencyAnimator.gameObject);
+			currencyAnimator.Cleanup();
 		}
 	}
 
