@@ -90,12 +90,16 @@ public class InputScript {
   }
 
   // An active object of that name (A/B/C, #n: the n-th of them) that, if it or a parent takes clicks, is clickable.
-  static bool Shown(string name) {
+  static bool Shown(string name) =>
+    Named(name, out _).Any(hit => ScreenPrinter.Clickable(hit, out GameObject handler) || handler == null);
+
+  // The active objects of that name (A/B/C), in order of creation; name#n: the n-th of them alone.
+  // The name without its #n is handed back.
+  static GameObject[] Named(string name, out string path) {
     int nth = 0, mark = name.LastIndexOf('#');
-    string path = mark > 0 && int.TryParse(name.Substring(mark + 1), out nth) ? name.Substring(0, mark) : name;
-    GameObject[] named = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ScreenPrinter.Matches(t, path)).Select(t => t.gameObject).ToArray();
-    if (nth > 0) named = named.Skip(nth - 1).Take(1).ToArray();
-    return named.Any(hit => ScreenPrinter.Clickable(hit, out GameObject handler) || handler == null);
+    string found = path = mark > 0 && int.TryParse(name.Substring(mark + 1), out nth) ? name.Substring(0, mark) : name;
+    GameObject[] named = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ScreenPrinter.Matches(t, found)).Select(t => t.gameObject).ToArray();
+    return nth > 0 ? named.Skip(nth - 1).Take(1).ToArray() : named;
   }
 
   // The first finger: down at from, moved on to reach to in its last frame down, then lifted there.
@@ -118,10 +122,7 @@ public class InputScript {
   // As the event system: the pointer hits the named object, and the click goes to the first object
   // from it up its parents that handles clicks. The latest such object (the one shown last) is taken.
   void Tap(string name) {
-    int nth = 0, mark = name.LastIndexOf('#');
-    if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth)) name = name.Substring(0, mark);
-    GameObject[] named = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ScreenPrinter.Matches(t, name)).Select(t => t.gameObject).Reverse().ToArray();
-    if (nth > 0) named = named.Reverse().Skip(nth - 1).Take(1).ToArray();
+    GameObject[] named = Named(name, out name).Reverse().ToArray();
     foreach (GameObject hit in named) {
       if (!ScreenPrinter.Clickable(hit, out GameObject handler)) continue;
       // As the event system, an exception of a click handler is logged and the input goes on.

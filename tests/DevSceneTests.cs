@@ -4,16 +4,11 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestData;
 
 // The developer scenes, started as the host starts a scene and run on the player loop to their end.
 [Collection("PlayerLoop")]
 public class DevSceneTests {
-  static string Data() {
-    string root = AppContext.BaseDirectory;
-    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
-    return Path.Combine(root, "002_BRIBEVEL", "Data");
-  }
-
   static string Label(Component view, string field) =>
     ((Text)view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).text;
 

@@ -8,15 +8,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestData;
 
 [Collection("PlayerLoop")]
 public class GameplayViewTests {
-  static string Data() {
-    string root = AppContext.BaseDirectory;
-    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
-    return Path.Combine(root, "002_BRIBEVEL", "Data");
-  }
-
   // Starts the scene as the host does, runs its frames and gives the exceptions it logged.
   static List<string> Run(string scene, int frames, Action<GameObject> during = null) {
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());

@@ -8,6 +8,7 @@ using Pitaya;
 using SimpleJson;
 using UnityEngine;
 using Xunit;
+using static TestData;
 
 // An online match in one process, as the game plays it: the match server (ServerScene) binds to
 // the backend stand-in; the game's MatchmakingClient asks for a match; the backend has the server
@@ -166,12 +167,6 @@ public class OnlineMatchTests {
       SynchronizationContext.SetSynchronizationContext(context);
       if (Directory.Exists(temp)) Directory.Delete(temp, true);
     }
-  }
-
-  static string Data() {
-    string root = AppContext.BaseDirectory;
-    while (!Directory.Exists(Path.Combine(root, "002_BRIBEVEL"))) root = Path.GetDirectoryName(root);
-    return Path.Combine(root, "002_BRIBEVEL", "Data");
   }
 
   // A player past onboarding (tutorials finished, the second tour unlocked) in GameScene with the

@@ -12,3 +12,12 @@ static class Managers {
         manager.GetField("_quitting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
   }
 }
+
+static class TestData {
+  // The game's data folder, 002_BRIBEVEL/Data, found up from the tests' folder.
+  public static string Data() {
+    string root = System.AppContext.BaseDirectory;
+    while (!System.IO.Directory.Exists(System.IO.Path.Combine(root, "002_BRIBEVEL"))) root = System.IO.Path.GetDirectoryName(root);
+    return System.IO.Path.Combine(root, "002_BRIBEVEL", "Data");
+  }
+}
