@@ -11,6 +11,7 @@
 //   type <label> <text>                           type the text into the IMGUI text field laid out after that label
 //   screen                                        print what the screen shows (ScreenPrinter)
 //   link <url>                                    hand a link to the game as the platform's deep-link receiver does (LaunchReplayFromUrl on the app's object)
+//   background <seconds>                          the app left and come back to: focus lost and pause, that many seconds on the clock and in frames, then pause off and focus back
 // Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections;
@@ -50,6 +51,7 @@ public class InputScript {
           case "type": Type(line.Substring(4).Trim()); break;
           case "screen": ScreenPrinter.Print(_output); break;
           case "link": Link(line.Substring(4).Trim()); break;
+          case "background": Background(Number(words, 1)); break;
           default: _output.WriteLine("[Input] unknown command: " + line); break;
         }
       } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
@@ -138,6 +140,22 @@ public class InputScript {
     }
     if (named.Length > 0) _output.WriteLine("[Input] tap " + name + ": not clickable");
     else if (!GUI.Click(name)) _output.WriteLine("[Input] tap " + name + ": nothing active answers to that name");
+  }
+
+  // As the platform when the player leaves the app and comes back: the scripts lose focus and are
+  // paused; the seconds away pass on the wall clock, which the game reads, and in frames run at
+  // their pace, as the match server beside goes on; then the scripts are resumed and get focus back.
+  static void Background(float seconds) {
+    PlayerLoop.SendApplicationFocus(false);
+    PlayerLoop.SendApplicationPause(true);
+    var clock = System.Diagnostics.Stopwatch.StartNew();
+    for (int frame = 1; frame <= Math.Round(seconds / FrameTime) && !PlayerLoop.QuitRequested; frame++) {
+      PlayerLoop.Tick(FrameTime);
+      double ahead = frame * FrameTime - clock.Elapsed.TotalSeconds;
+      if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+    }
+    PlayerLoop.SendApplicationPause(false);
+    PlayerLoop.SendApplicationFocus(true);
   }
 
   // As the platform's deep-link receiver: the link opened goes to the app's object by message.
