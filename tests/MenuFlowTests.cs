@@ -138,6 +138,32 @@ public class MenuFlowTests {
     }
   }
 
+  // A player with a silver bag starts unlocking it, then leaves the app: the notification centre is
+  // handed the bag's notification, due in the bag's time left.
+  [Fact]
+  public void LeavingTheAppSchedulesTheUnlockingBagsNotification() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    string scheduled = null;
+    Application.LogCallback onLog = (condition, stackTrace, type) => {
+      if (condition.StartsWith("NotificationWrapper: DisplayLater BAG_UNLOCKED")) scheduled = condition;
+    };
+    try {
+      StartPastOnboarding(temp, player => player["chests"]["matchChests"][0] =
+        JObject.Parse("{\"occupied\": true, \"tour\": \"tour_1\", \"subType\": \"silver\", \"lockedUntil\": \"0001-01-01T00:00:00Z\", \"isNew\": false}"));
+      new InputScript(new StringReader("wait 60\ntap BagCell0/BagButton\nwait 30\ntap StartUnlockingButton\nwait 60\n"), TextWriter.Null).Run();
+      Application.logMessageReceived += onLog;
+      PlayerLoop.SendApplicationPause(true);
+      DateTime lockedUntil = (DateTime)JObject.Parse(File.ReadAllText(Path.Combine(temp, "backend", "player.json")))["player"]["chests"]["matchChests"][0]["lockedUntil"];
+      double left = (lockedUntil.ToUniversalTime() - DateTime.UtcNow).TotalSeconds;
+      Assert.NotNull(scheduled);
+      Assert.InRange(int.Parse(scheduled.Split(" in ")[1].Split(" s:")[0]), left - 2, left);
+    } finally {
+      Application.logMessageReceived -= onLog;
+      Quit(temp, context);
+    }
+  }
+
   static string DeckPower(string screen) {
     int at = screen.LastIndexOf("labelDeckPower: ");
     Assert.True(at > 0, screen);
