@@ -138,6 +138,70 @@ public class MenuFlowTests {
     }
   }
 
+  // Back on the menus after 6 to 60 s away: the backend's health check, under the loading view,
+  // which its answer dismisses; the link is kept (no loading view again for a reconnect).
+  [Fact]
+  public void BackAfterSixSecondsAwayTheHealthCheckHoldsTheLoadingViewTillItsAnswer() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartPastOnboarding(temp, player => { });
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\nbackground 6\nscreen\nwait 1\nscreen\nwait 1\nscreen\nwait 1\nscreen\n"), output).Run();
+      string[] screens = output.ToString().Replace("\r", "").Split("[Screen]");
+      Assert.Contains("\n  LoadingView\n", screens[1]);
+      for (int i = 2; i < 5; i++) Assert.DoesNotContain("\n  LoadingView\n", screens[i]);
+      Assert.Contains("\n    MainMenuView\n", screens[4]);
+    } finally {
+      Quit(temp, context);
+    }
+  }
+
+  // Back after more than 60 s away: the backend's link is dropped and made again, under the
+  // loading view, and the game reloads its data, whose end dismisses it.
+  [Fact]
+  public void BackAfterAMinuteAwayTheLinkIsMadeAgainAndTheDataReloaded() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartPastOnboarding(temp, player => { });
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\nbackground 61\nwait 1\nscreen\nwait 30\nscreen\n"), output).Run();
+      string[] screens = output.ToString().Replace("\r", "").Split("[Screen]");
+      Assert.Contains("\n  LoadingView\n", screens[1]);
+      Assert.DoesNotContain("\n  LoadingView\n", screens[2]);
+      Assert.Contains("\n    MainMenuView\n", screens[2]);
+    } finally {
+      Quit(temp, context);
+    }
+  }
+
+  // The app left in the frame the tour's play is tapped, the search's request on its way: the
+  // link's drop loses its answer, the request is sent again on reconnect and fails (no match
+  // server beside); the main menu is back, under no loading view, and no exception is logged.
+  [Fact]
+  public void LeavingTheAppAsMatchmakingStartsLeavesTheMainMenuWhenItsSearchFailsLater() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    var exceptions = new StringWriter();
+    Application.LogCallback onLog = (condition, stackTrace, type) => {
+      if (type == LogType.Exception) exceptions.WriteLine(condition + "\n" + stackTrace);
+    };
+    try {
+      StartPastOnboarding(temp, player => { });
+      Application.logMessageReceived += onLog;
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\ntap PlayButton\nwait 60\ntap TourPlayButton\nbackground 1\nwait 60\nscreen\n"), output).Run();
+      Assert.Equal("", exceptions.ToString());
+      string screen = output.ToString().Replace("\r", "");
+      Assert.Contains("\n    MainMenuView\n", screen);
+      Assert.DoesNotContain("\n  LoadingView\n", screen);
+    } finally {
+      Application.logMessageReceived -= onLog;
+      Quit(temp, context);
+    }
+  }
+
   static string DeckPower(string screen) {
     int at = screen.LastIndexOf("labelDeckPower: ");
     Assert.True(at > 0, screen);

@@ -169,6 +169,30 @@ public class OnlineMatchTests {
     }
   }
 
+  // The app left while matchmaking still searches (the backend has taken the request, the match is
+  // not found yet) abandons it: the main menu is back, and Play then finds a match as before.
+  [Fact]
+  public void LeavingTheAppWhileMatchmakingSearchesGoesBackToTheMainMenuWherePlayFindsAMatch() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartMatchAgainstTheServerBeside(temp);
+      new InputScript(new StringReader("wait 1\nbackground 1\nwait 60\n"), TextWriter.Null).Run();
+      Assert.Null(UnityEngine.Object.FindObjectOfType<MatchmakingView>());
+      Assert.NotNull(GameObject.Find("PlayButton"));
+      new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
+      WaitFor(() => UnityEngine.Object.FindObjectOfType<GameplayView>() != null, 1200);
+      Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameplayView>());
+      Assert.False(PlayerLoop.CrashRequested);
+    } finally {
+      Application.wantsToQuit -= StayOpen;
+      Program.With.Clear();
+      Quit();
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
   // A player past onboarding (tutorials finished, the second tour unlocked) in GameScene with the
   // match server beside it taps to play and is matched against a bot.
   static void StartMatchAgainstTheServerBeside(string temp) {
@@ -186,6 +210,9 @@ public class OnlineMatchTests {
     File.WriteAllText(LocalBackend.StatePath, kept.ToString());
     LocalBackend.StatePath = LocalBackend.StatePath;
 
+    // The game's match count (the strings' popup on the second match) is kept for the process;
+    // a new app starts it at 0.
+    MatchCounter.GetInstance().InvalidateCount();
     // The server beside, started with no server id here, would quit: it stays, as one started
     // with its id (the host's --pitaya-server-id) does.
     Application.wantsToQuit += StayOpen;

@@ -42,6 +42,11 @@ public class MatchmakingViewController : SceneViewControllerImplementation<Match
 	/// the player back to the main menu.
 	/// </summary>
 	bool _foundMatch;
+	/// <summary>
+	/// Set when the app is left while still searching: a failure of the search that comes after
+	/// (its request sent again on reconnect) no longer sends the player to the main menu again.
+	/// </summary>
+	bool _left;
 
 	public MatchmakingViewController(IMatchmakingClient matchmakingClient, IMetagamePlayerCacheReadonly playerCache,
 		MatchFactory matchFactory, ViewControllerFactory viewControllerFactory, SceneWireframe wireframe,
@@ -95,6 +100,7 @@ public class MatchmakingViewController : SceneViewControllerImplementation<Match
 		// pause is ignored here.
 		if (pause && !_foundMatch)
         {
+            _left = true;
             _analytics.MinimizedMatchmaking();
             _matchmakingClient.UnsubscribeFromRoutes();
             PresentMainMenu ();
@@ -188,7 +194,7 @@ public class MatchmakingViewController : SceneViewControllerImplementation<Match
 			_analytics.EnteredMatchmaking(_tourInfo.TourNumber);
 		}, (code, message) => {
             // The server message is dropped in favour of a localized generic text.
-            ConnectionError(code, LocalizationManager.Instance.GetLocalizedString("overlay_find_match"));
+            if (!_left) ConnectionError(code, LocalizationManager.Instance.GetLocalizedString("overlay_find_match"));
 		}, _tourInfo.TourId, _forceGems);
 	}
 
