@@ -138,6 +138,30 @@ public class MenuFlowTests {
     }
   }
 
+  // The practice, from the tour selection's first cell: the first tour's scene loads and the time
+  // trial runs; a swipe scores as in PracticeScene (host/examples/practice.txt); after the minute the
+  // end screen's home goes back to a new main hub, whose tour selection shows the new highscore; a
+  // second practice's exit goes back to the main hub during the trial.
+  [Fact]
+  public void ThePracticeFromTheTourSelectionEndsOrExitsBackToTheMainHub() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartPastOnboarding(temp, player => { });
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\ntap PlayButton\nwait 60\ntap PracticePlayButton\nwaitfor PracticeExitButton 600\n" +
+        "wait 60\ntouch 1300 200\nwait 144\nswipe 960 200 960 400 8\nwait 200\nscreen\nwaitfor PracticeHomeButton 3600\ntap PracticeHomeButton\n" +
+        "waitfor PlayButton 600\ntap PlayButton\nwait 60\nscreen\ntap PracticePlayButton\nwaitfor PracticeExitButton 600\nwait 300\ntap PracticeExitButton\nwaitfor PlayButton 600\n"), output).Run();
+      string[] screens = output.ToString().Replace("\r", "").Split("[Screen]");
+      Assert.Contains("_textScore: \"120\"", screens[1]);
+      Assert.Contains("_textHighscore: \"Highscore: 120\"\n    [PracticePlayButton]", screens[2]);
+      Assert.NotNull(GameObject.Find("PlayButton"));
+      Assert.Null(UnityEngine.Object.FindObjectOfType<PracticeTimeTrialView>());
+    } finally {
+      Quit(temp, context);
+    }
+  }
+
   static string DeckPower(string screen) {
     int at = screen.LastIndexOf("labelDeckPower: ");
     Assert.True(at > 0, screen);

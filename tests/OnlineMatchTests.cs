@@ -249,6 +249,84 @@ public class OnlineMatchTests {
     }
   }
 
+  // Forfeit in the game's match against the server beside: the forfeit button asks; No closes the
+  // popup and the match goes on; Yes ends it as the player's defeat, with its end screen; the
+  // backend lists the player among the match's forfeiters, and the battle log's row (the player
+  // with its match counts set to 0) shows the player's forfeit mark.
+  [Fact]
+  public void ForfeitButtonAsksThenEndsTheMatchAsThePlayersDefeat() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartMatchAgainstTheServerBeside(temp);
+      var output = new StringWriter();
+      new InputScript(new StringReader("waitfor ForfeitButton 3000\nwait 120\ntap ForfeitButton\nwait 5\nscreen\ntap LeftButton\nwait 120\n"), output).Run();
+      Assert.Contains("_textTitle: \"Forfeit Match\"", output.ToString());
+      Assert.Null(UnityEngine.Object.FindObjectOfType<GenericPopupView>());
+      Assert.Null(UnityEngine.Object.FindObjectOfType<EndMatchView>());
+      new InputScript(new StringReader("tap ForfeitButton\nwait 5\ntap RightButton\n"), TextWriter.Null).Run();
+      WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 600);
+      output = new StringWriter();
+      new InputScript(new StringReader("wait 60\nscreen\n"), output).Run();
+      Assert.Contains("    EndMatchView\n      labelTitle: \"DEFEAT\"", output.ToString().Replace("\r", ""));
+      JsonObject after = AfterTheMatchWithCountsAt0(temp);
+      Assert.Equal(after["publicId"], Assert.Single((JsonArray)((JsonObject)Assert.Single((JsonArray)after["matchHistory"]))["forfeiters"]));
+      new InputScript(new StringReader("tap BattleLogButton\nwait 60\n"), TextWriter.Null).Run();
+      Assert.NotNull(GameObject.Find("_forfeitPlayer"));
+      Assert.Null(GameObject.Find("_forfeitOpponent"));
+      Assert.False(PlayerLoop.CrashRequested);
+    } finally {
+      Application.wantsToQuit -= StayOpen;
+      Program.With.Clear();
+      Quit();
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
+  // Skip in a replay: the replay of a match (here one the player forfeited), opened from the battle
+  // log, shows the skip button and no forfeit button; the skip goes back to the main menu.
+  [Fact]
+  public void SkipButtonLeavesAReplayForTheMainMenu() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartMatchAgainstTheServerBeside(temp);
+      new InputScript(new StringReader("waitfor ForfeitButton 3000\nwait 120\ntap ForfeitButton\nwait 5\ntap RightButton\n"), TextWriter.Null).Run();
+      WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 600);
+      AfterTheMatchWithCountsAt0(temp);
+      new InputScript(new StringReader("tap BattleLogButton\nwait 60\ntap ReplayButton#1\nwaitfor SkipButton 600\nwait 60\n"), TextWriter.Null).Run();
+      Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameLoop>());
+      Assert.Null(GameObject.Find("ForfeitButton"));
+      new InputScript(new StringReader("tap SkipButton\nwait 60\n"), TextWriter.Null).Run();
+      Assert.NotNull(GameObject.Find("PlayButton"));
+      Assert.Null(UnityEngine.Object.FindObjectOfType<GameLoop>());
+      Assert.False(PlayerLoop.CrashRequested);
+    } finally {
+      Application.wantsToQuit -= StayOpen;
+      Program.With.Clear();
+      Quit();
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
+  // After a match: the game quits, the player's match counts are set to 0 (the main hub with the
+  // locked shop) and the game starts again, without the server, to its main menu. The kept player.
+  static JsonObject AfterTheMatchWithCountsAt0(string temp) {
+    Quit();
+    Program.With.Clear();
+    var kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
+    JsonObject player = (JsonObject)kept["player"];
+    player["numberOfWins"] = 0L;
+    player["numberOfLosses"] = 0L;
+    File.WriteAllText(LocalBackend.StatePath, kept.ToString());
+    LocalBackend.StatePath = LocalBackend.StatePath;
+    StartGame(() => Program.Play("GameScene", Data(), temp));
+    WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
+    return player;
+  }
+
   static string[] ShownEmoji() => UnityEngine.Object.FindObjectsOfType<EmojiBubble>()
     .Select(b => b.transform.Find("_emoji").GetComponent<UnityEngine.UI.Image>().sprite.texture.name).ToArray();
 

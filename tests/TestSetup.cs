@@ -10,6 +10,9 @@ static class Managers {
     foreach (System.Type type in typeof(App.AppDelegate).Assembly.GetTypes())
       if (type.BaseType is System.Type manager && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(BRIBEVEL.Modules.AutoCreateManager<>))
         manager.GetField("_quitting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+    // The match counter is the process's too: a new player starts it at 0 (a third match at 2 first
+    // offers the equip popup for strings).
+    typeof(MatchCounter).GetField("_matchCounter", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
   }
 }
 
