@@ -191,9 +191,9 @@ public class OnlineMatchTests {
     Application.wantsToQuit += StayOpen;
     Program.With.Add("ServerScene");
     StartGame(() => Program.Play("GameScene", data, temp));
-    // The startup and the match wait on the backend's and the server's answers, on the loop.
-    WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
-    new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
+    // The startup and the match wait on the backend's and the server's answers, on the loop: each
+    // tap waits for its button to be there and clickable, as README's example does.
+    new InputScript(new StringReader("waitfor PlayButton 1200\ntap PlayButton\nwaitfor TourPlayButton\ntap TourPlayButton\n"), TextWriter.Null).Run();
   }
 
   // The in-match emoji panel, as a user plays it: the open button shows the panel; an emoji cell,
@@ -225,8 +225,7 @@ public class OnlineMatchTests {
 
       // The match on the server beside, as its router keeps it, and the bot in it.
       const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-      var router = typeof(App.ServerDelegate).GetField("_router", hidden).GetValue(UnityEngine.Object.FindObjectOfType<App.ServerDelegate>());
-      var server = Assert.Single(((IDictionary<string, GameplayMatchServer>)typeof(GameplayMatchRouter).GetField("_matches", hidden).GetValue(router)).Values);
+      GameplayMatchServer server = MatchServer();
       var gameplay = (Gameplay)typeof(GameplayMatchServer).GetField("_gameplay", hidden).GetValue(server);
       GameEntity opponent = gameplay.Contexts.game.GetEntities().Single(e => e.hasBot);
       foreach (string id in new[] { "laugh", "bubble_good_game" }) {
@@ -249,6 +248,84 @@ public class OnlineMatchTests {
     }
   }
 
+  // The app sent to the background in the match and back (the host's background): the match
+  // handler drops the game client's link to the match server and joins again on return. After a
+  // short absence the match goes on, on the player's new connection, to its end screen; nobody
+  // forfeited.
+  [Fact]
+  public void ShortAbsenceReconnectsAndTheMatchGoesOnToItsEnd() {
+    InMatch(server => {
+      int before = Connection(server);
+      new InputScript(new StringReader("background 5\nwait 30\n"), TextWriter.Null).Run();
+      Assert.NotEqual(before, Connection(server));
+      WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 9000);
+      Assert.NotNull(UnityEngine.Object.FindObjectOfType<EndMatchView>());
+      Assert.Empty((JsonArray)History()["forfeiters"]);
+    });
+  }
+
+  // An absence past the server's matchAbortTimeout (30 s): the server forfeits the player and the
+  // bot wins; on return the join is refused, the match is cancelled on the client, which goes back
+  // to the main menu, and the battle log shows the match with the player's forfeit.
+  [Fact]
+  public void LongAbsenceForfeitsTheMatchAndTheBattleLogShowsIt() {
+    InMatch(server => {
+      new InputScript(new StringReader("background 32\nwaitfor PlayButton 1200\ntap BattleLogButton\nwait 60\n"), TextWriter.Null).Run();
+      var cell = UnityEngine.Object.FindObjectOfType<BattleLogViewCell>();
+      Assert.NotNull(cell);
+      Assert.True(((GameObject)typeof(BattleLogViewCell).GetField("_forfeitPlayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cell)).activeSelf);
+      Assert.Single((JsonArray)History()["forfeiters"]);
+    });
+  }
+
+  // The game restarted while its match runs (as AppDelegate.RestartGame does, a new
+  // GameInitializer): the backend's authenticate answers with the running match, and the game
+  // joins it again (GameInitializer.RejoinMatch) and plays it to its end screen.
+  [Fact]
+  public void GameRestartedInItsMatchRejoinsItAndPlaysItToItsEnd() {
+    InMatch(server => {
+      UnityEngine.Object.FindObjectOfType<App.AppDelegate>().RestartGame();
+      WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 9000);
+      Assert.NotNull(UnityEngine.Object.FindObjectOfType<EndMatchView>());
+      Assert.Empty((JsonArray)History()["forfeiters"]);
+    });
+  }
+
+  // A match against the server beside (StartMatchAgainstTheServerBeside), once the server has
+  // started it: the body gets the match's server.
+  static void InMatch(Action<GameplayMatchServer> body) {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartMatchAgainstTheServerBeside(temp);
+      GameplayMatchServer server = null;
+      WaitFor(() => (server = MatchServer()) != null && (bool)typeof(GameplayMatchServer).GetField("_started", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server), 1200);
+      body(server);
+      Assert.False(PlayerLoop.CrashRequested);
+    } finally {
+      Application.wantsToQuit -= StayOpen;
+      Program.With.Clear();
+      Quit();
+      SynchronizationContext.SetSynchronizationContext(context);
+      if (Directory.Exists(temp)) Directory.Delete(temp, true);
+    }
+  }
+
+  // The match on the server beside, as its router keeps it.
+  static GameplayMatchServer MatchServer() {
+    const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+    var router = typeof(App.ServerDelegate).GetField("_router", hidden).GetValue(UnityEngine.Object.FindObjectOfType<App.ServerDelegate>());
+    return ((IDictionary<string, GameplayMatchServer>)typeof(GameplayMatchRouter).GetField("_matches", hidden).GetValue(router)).Values.SingleOrDefault();
+  }
+
+  // The player's connection to the match (the bot's is -1).
+  static int Connection(GameplayMatchServer server) => Assert.Single(((IDictionary<short, int>)typeof(GameplayMatchServer)
+    .GetField("_idConnections", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server)).Values, c => c >= 0);
+
+  // The player's one match in the battle log, as the backend keeps it.
+  static JsonObject History() => (JsonObject)Assert.Single((JsonArray)((JsonObject)((JsonObject)SimpleJson.SimpleJson
+    .DeserializeObject(File.ReadAllText(LocalBackend.StatePath)))["player"])["matchHistory"]);
+
   static string[] ShownEmoji() => UnityEngine.Object.FindObjectsOfType<EmojiBubble>()
     .Select(b => b.transform.Find("_emoji").GetComponent<UnityEngine.UI.Image>().sprite.texture.name).ToArray();
 
@@ -258,6 +335,9 @@ public class OnlineMatchTests {
   static void StartGame(Action start) {
     PlayerLoop.Reset();
     Managers.Reset();
+    // The game's match count is the process's (the tour's play shows the equip popup at its 2nd
+    // match): a new program counts afresh.
+    typeof(MatchCounter).GetField("_matchCounter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     start();
   }
 

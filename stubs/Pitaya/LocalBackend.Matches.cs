@@ -1,8 +1,9 @@
 // Stand-in for the game's backend behind the Pitaya client (Pitaya), its matchmaking part: a match
 // server binds its session, a player's findMatch (or rematch) has that server create a bot match
 // for the player (push game.gameHandler.createBotMatch), the server's matchCreated sends the player
-// matchFound with the server's address, and the server's matchEnded applies the result to the
-// player and keeps the match for the battle log. Its data (beside newPlayer.json):
+// matchFound with the server's address (which authenticate answers as the match to rejoin until the
+// result arrives), and the server's matchEnded applies the result to the player and keeps the match
+// for the battle log. Its data (beside newPlayer.json):
 //   matchmaking.json   the match server's address and port, the slowdown factor, the bots and the
 //                      cycle of bags a won match gives
 // Trophies, coins and the registration fee come from the tours config.
@@ -21,7 +22,8 @@ namespace Pitaya
             public int Room;
             public JsonObject Bot;
             public JsonObject Created;
-            public bool Found;
+            // What matchFound told the player (and authenticate tells it until the match's result arrives).
+            public JsonObject Found;
         }
 
         // The client whose request is being answered.
@@ -75,7 +77,7 @@ namespace Pitaya
         {
             foreach (KeyValuePair<string, Match> match in new List<KeyValuePair<string, Match>>(s_Matches))
             {
-                if (match.Value.Client == s_Caller && !match.Value.Found)
+                if (match.Value.Client == s_Caller && match.Value.Found == null)
                 {
                     s_Matches.Remove(match.Key);
                 }
@@ -132,9 +134,8 @@ namespace Pitaya
         {
             Match match;
             string matchId = Text(body, "matchId");
-            if (matchId != null && s_Matches.TryGetValue(matchId, out match) && !match.Found)
+            if (matchId != null && s_Matches.TryGetValue(matchId, out match) && match.Found == null)
             {
-                match.Found = true;
                 JsonObject server = (JsonObject)ReadData("matchmaking.json")["matchServer"];
                 JsonObject found = Copy(match.Created);
                 found.Remove("roomIndex");
@@ -147,9 +148,23 @@ namespace Pitaya
                 found["msg"] = "";
                 found["ip"] = server["host"];
                 found["port"] = server["port"];
+                match.Found = found;
                 match.Client.Push("metagame.matchmakingHandler.matchFound", found.ToString());
             }
             return Ok(new JsonObject());
+        }
+
+        /// <summary>The player's match found and not yet ended, as matchFound gave it (a game started again rejoins it); else empty.</summary>
+        static JsonObject RunningMatch(JsonObject player)
+        {
+            foreach (Match match in s_Matches.Values)
+            {
+                if (match.Found != null && Text((JsonObject)((JsonArray)match.Found["teamA"])[0], "publicId") == Text(player, "publicId"))
+                {
+                    return Copy(match.Found);
+                }
+            }
+            return new JsonObject();
         }
 
         static JsonObject MatchCancelled(JsonObject body)

@@ -204,8 +204,8 @@ namespace Pitaya
             {
                 return Fail("TEN-404", "player not found");
             }
-            // No match is running for the player: there is none to rejoin.
-            return Ok(new JsonObject { { "time", NowMs() }, { "player", Copy(player) }, { "match", new JsonObject() } });
+            // The player's match still running on the match server, to rejoin (empty when none).
+            return Ok(new JsonObject { { "time", NowMs() }, { "player", Copy(player) }, { "match", RunningMatch(player) } });
         }
 
         static JsonObject GetPlayerStore(JsonObject body)
