@@ -136,6 +136,7 @@ namespace Pitaya
         internal static void Detach(PitayaClient client)
         {
             s_Clients.Remove(client);
+            DropSearches(client);
         }
 
         /// <summary>Sends a push on route to every connected client.</summary>
@@ -204,8 +205,8 @@ namespace Pitaya
             {
                 return Fail("TEN-404", "player not found");
             }
-            // No match is running for the player: there is none to rejoin.
-            return Ok(new JsonObject { { "time", NowMs() }, { "player", Copy(player) }, { "match", new JsonObject() } });
+            // The player's match still running on the match server, to rejoin (empty when none).
+            return Ok(new JsonObject { { "time", NowMs() }, { "player", Copy(player) }, { "match", RunningMatch(player) } });
         }
 
         static JsonObject GetPlayerStore(JsonObject body)
