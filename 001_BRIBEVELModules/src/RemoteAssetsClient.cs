@@ -49,6 +49,12 @@ namespace BRIBEVEL.Modules
 
         private const string LibName = "libremote_assets_client";
 
+        // The native library calls these back from its threads after the call that handed them on:
+        // kept here, the runtime does not collect them meanwhile.
+        private static readonly NativeOnCompleteCallback OnCompleteNative = OnComplete;
+        private static readonly NativeOnInfoCallback OnInfoNative = OnInfo;
+        private static readonly LogFunction DefaultLogFunctionNative = DefaultLogFunction;
+
         #region Native
 
         [DllImport(LibName, EntryPoint = "bribevel_ra_SetLogFunction")]
@@ -79,7 +85,7 @@ namespace BRIBEVEL.Modules
 
             // The log function is set before initializing so that messages from startup reach the
             // console.
-            NativeSetLogFunction(DefaultLogFunction);
+            NativeSetLogFunction(DefaultLogFunctionNative);
             NativeInitialize(projectName, buildNumber, serverUrl);
         }
 
@@ -139,8 +145,8 @@ namespace BRIBEVEL.Modules
 
             // OnComplete and OnInfo are static and marked MonoPInvokeCallback so IL2CPP can pass
             // them to native code; instance methods would not work there.
-            NativeAddLocalizationRequest(writablePath, languages, languages.Length, OnComplete,
-                infoCb != null ? new NativeOnInfoCallback(OnInfo) : null, GCHandle.ToIntPtr(handle));
+            NativeAddLocalizationRequest(writablePath, languages, languages.Length, OnCompleteNative,
+                infoCb != null ? OnInfoNative : null, GCHandle.ToIntPtr(handle));
         }
 
         [MonoPInvokeCallback(typeof(LogFunction))]

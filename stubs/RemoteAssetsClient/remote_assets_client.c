@@ -38,6 +38,22 @@ static pthread_mutex_t s_lock = PTHREAD_MUTEX_INITIALIZER;
 static char *s_project, *s_server;
 static long long s_build_number;
 static unsigned s_generation; /* Terminate moves it on: requests made before it call nothing back */
+/* Held over each callback: Terminate waits for one under way, and none starts after it. */
+static pthread_mutex_t s_callback_lock;
+static pthread_once_t s_callback_lock_once = PTHREAD_ONCE_INIT;
+
+static void make_callback_lock(void) {
+  pthread_mutexattr_t attr;
+  pthread_mutexattr_init(&attr);
+  pthread_mutexattr_settype(&attr, PTHREAD_MUTEX_RECURSIVE);
+  pthread_mutex_init(&s_callback_lock, &attr);
+  pthread_mutexattr_destroy(&attr);
+}
+
+static void lock_callbacks(void) {
+  pthread_once(&s_callback_lock_once, make_callback_lock);
+  pthread_mutex_lock(&s_callback_lock);
+}
 
 static void say(int level, const char *format, ...) {
   char msg[1024];
@@ -115,7 +131,9 @@ static int still_live(const struct request *r) {
 }
 
 static void complete(struct request *r, const char *file, const char *language, int rc) {
+  lock_callbacks();
   if (r->complete && still_live(r)) r->complete(file, language, rc, r->user_data);
+  pthread_mutex_unlock(&s_callback_lock);
 }
 
 /* Serves one language the server holds; returns 0 when the server lacks it. */
@@ -130,7 +148,9 @@ static int serve_language(struct request *r, const char *root, const char *langu
     return 0;
   }
   say(LOG_INFO, "remote assets: %s metadata %s", language, metadata);
+  lock_callbacks();
   wanted = r->info == NULL || (still_live(r) && r->info(language, metadata, r->user_data));
+  pthread_mutex_unlock(&s_callback_lock);
   free(metadata);
   if (!wanted) {
     complete(r, "", language, RC_NO_DOWNLOAD_NEEDED);
@@ -200,12 +220,14 @@ void bribevel_ra_Initialize(const char *project_name, long long build_number, co
 }
 
 void bribevel_ra_Terminate(void) {
+  lock_callbacks();
   pthread_mutex_lock(&s_lock);
   s_generation++;
   free(s_project);
   free(s_server);
   s_project = s_server = NULL;
   pthread_mutex_unlock(&s_lock);
+  pthread_mutex_unlock(&s_callback_lock);
 }
 
 void bribevel_ra_AddLocalizationRequest(const char *writable_path, const char **languages, int size,
