@@ -111,10 +111,7 @@ public class OnlineMatchTests {
 
   [Fact]
   public void GameSceneMatchIsPlayedToItsEndScreenAgainstTheServerBeside() {
-    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
-    SynchronizationContext context = SynchronizationContext.Current;
-    try {
-      StartMatchAgainstTheServerBeside(temp);
+    AgainstTheServerBeside(temp => {
       string swipes = "wait 540\n" + string.Concat(System.Linq.Enumerable.Repeat("swipe 960 200 960 400 8\nwait 52\n", 15));
       new InputScript(new StringReader(swipes), TextWriter.Null).Run();
       WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 9000);
@@ -159,14 +156,7 @@ public class OnlineMatchTests {
       Assert.Contains(score, output.ToString().Replace("\r", ""));
       WaitFor(() => GameObject.Find("PlayButton") != null, 600);
       Assert.Null(UnityEngine.Object.FindObjectOfType<EndReplayMatchView>());
-      Assert.False(PlayerLoop.CrashRequested);
-    } finally {
-      Application.wantsToQuit -= StayOpen;
-      Program.With.Clear();
-      Quit();
-      SynchronizationContext.SetSynchronizationContext(context);
-      if (Directory.Exists(temp)) Directory.Delete(temp, true);
-    }
+    });
   }
 
   // The app left while matchmaking still searches (in the frame of the tour's play: the backend
@@ -174,24 +164,14 @@ public class OnlineMatchTests {
   // match as before.
   [Fact]
   public void LeavingTheAppWhileMatchmakingSearchesGoesBackToTheMainMenuWherePlayFindsAMatch() {
-    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
-    SynchronizationContext context = SynchronizationContext.Current;
-    try {
-      StartMatchAgainstTheServerBeside(temp);
+    AgainstTheServerBeside(temp => {
       new InputScript(new StringReader("background 1\nwait 60\n"), TextWriter.Null).Run();
       Assert.Null(UnityEngine.Object.FindObjectOfType<MatchmakingView>());
       Assert.NotNull(GameObject.Find("PlayButton"));
       new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
       WaitFor(() => UnityEngine.Object.FindObjectOfType<GameplayView>() != null, 1200);
       Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameplayView>());
-      Assert.False(PlayerLoop.CrashRequested);
-    } finally {
-      Application.wantsToQuit -= StayOpen;
-      Program.With.Clear();
-      Quit();
-      SynchronizationContext.SetSynchronizationContext(context);
-      if (Directory.Exists(temp)) Directory.Delete(temp, true);
-    }
+    });
   }
 
   // A player past onboarding (tutorials finished, the second tour unlocked) in GameScene with the
@@ -279,10 +259,7 @@ public class OnlineMatchTests {
   // with its match counts set to 0) shows the player's forfeit mark.
   [Fact]
   public void ForfeitButtonAsksThenEndsTheMatchAsThePlayersDefeat() {
-    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
-    SynchronizationContext context = SynchronizationContext.Current;
-    try {
-      StartMatchAgainstTheServerBeside(temp);
+    AgainstTheServerBeside(temp => {
       var output = new StringWriter();
       new InputScript(new StringReader("waitfor ForfeitButton 3000\nwait 120\ntap ForfeitButton\nwait 5\nscreen\ntap LeftButton\nwait 120\n"), output).Run();
       Assert.Contains("_textTitle: \"Forfeit Match\"", output.ToString());
@@ -298,14 +275,7 @@ public class OnlineMatchTests {
       new InputScript(new StringReader("tap BattleLogButton\nwait 60\n"), TextWriter.Null).Run();
       Assert.NotNull(GameObject.Find("_forfeitPlayer"));
       Assert.Null(GameObject.Find("_forfeitOpponent"));
-      Assert.False(PlayerLoop.CrashRequested);
-    } finally {
-      Application.wantsToQuit -= StayOpen;
-      Program.With.Clear();
-      Quit();
-      SynchronizationContext.SetSynchronizationContext(context);
-      if (Directory.Exists(temp)) Directory.Delete(temp, true);
-    }
+    });
   }
 
   // The app sent to the background in the match and back (the host's background): the match
@@ -354,13 +324,21 @@ public class OnlineMatchTests {
   // A match against the server beside (StartMatchAgainstTheServerBeside), once the server has
   // started it: the body gets the match's server.
   static void InMatch(Action<GameplayMatchServer> body) {
+    AgainstTheServerBeside(temp => {
+      GameplayMatchServer server = null;
+      WaitFor(() => (server = MatchServer()) != null && (bool)typeof(GameplayMatchServer).GetField("_started", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server), 1200);
+      body(server);
+    });
+  }
+
+  // A match against the server beside (StartMatchAgainstTheServerBeside), from the tour's play: the
+  // body gets the player's persistent folder; the game is quit after it.
+  static void AgainstTheServerBeside(Action<string> body) {
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
     try {
       StartMatchAgainstTheServerBeside(temp);
-      GameplayMatchServer server = null;
-      WaitFor(() => (server = MatchServer()) != null && (bool)typeof(GameplayMatchServer).GetField("_started", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server), 1200);
-      body(server);
+      body(temp);
       Assert.False(PlayerLoop.CrashRequested);
     } finally {
       Application.wantsToQuit -= StayOpen;
@@ -375,10 +353,7 @@ public class OnlineMatchTests {
   // log, shows the skip button and no forfeit button; the skip goes back to the main menu.
   [Fact]
   public void SkipButtonLeavesAReplayForTheMainMenu() {
-    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
-    SynchronizationContext context = SynchronizationContext.Current;
-    try {
-      StartMatchAgainstTheServerBeside(temp);
+    AgainstTheServerBeside(temp => {
       new InputScript(new StringReader("waitfor ForfeitButton 3000\nwait 120\ntap ForfeitButton\nwait 5\ntap RightButton\n"), TextWriter.Null).Run();
       WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 600);
       AfterTheMatchWithCountsAt0(temp);
@@ -388,14 +363,7 @@ public class OnlineMatchTests {
       new InputScript(new StringReader("tap SkipButton\nwait 60\n"), TextWriter.Null).Run();
       Assert.NotNull(GameObject.Find("PlayButton"));
       Assert.Null(UnityEngine.Object.FindObjectOfType<GameLoop>());
-      Assert.False(PlayerLoop.CrashRequested);
-    } finally {
-      Application.wantsToQuit -= StayOpen;
-      Program.With.Clear();
-      Quit();
-      SynchronizationContext.SetSynchronizationContext(context);
-      if (Directory.Exists(temp)) Directory.Delete(temp, true);
-    }
+    });
   }
 
   // After a match: the game quits, the player's match counts are set to 0 (the main hub with the
