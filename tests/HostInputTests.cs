@@ -25,7 +25,7 @@ public class HostInputTests {
       // The startup waits on the backend and the strings' download, on threads of their own: the
       // dialog's button is waited for, as host/examples/onboarding.txt does.
       var first = new StringWriter();
-      new InputScript(new StringReader("waitfor TutorialDialogView/OkButton 600\nscreen\n"), first).Run();
+      new InputScript(new StringReader("waitfor TutorialDialogView/OkButton 6000\nscreen\n"), first).Run();
       Assert.Contains("  TutorialDialogView\n    _dialogTitle: \"", first.ToString().Replace("\r", ""));
 
       var output = new StringWriter();

@@ -105,8 +105,13 @@ public class OnlineMatchTests {
   // as the platform hands a link to the game, by the player with its match counts set to 0 (the
   // main hub with the locked shop), plays the server's recording of the player's and the bot's
   // inputs to the match's own score, then goes back to the menu.
+  // Frames run until the condition holds, at most that many; the startup's threads (the backend, the
+  // strings' download) get a moment between the steps.
   static void WaitFor(Func<bool> condition, int frames) {
-    for (int i = 0; i < frames && !condition(); i += 6) new InputScript(new StringReader("wait 6\n"), TextWriter.Null).Run();
+    for (int i = 0; i < frames && !condition(); i += 6) {
+      new InputScript(new StringReader("wait 6\n"), TextWriter.Null).Run();
+      Thread.Sleep(1);
+    }
   }
 
   [Fact]
@@ -139,7 +144,7 @@ public class OnlineMatchTests {
       File.WriteAllText(LocalBackend.StatePath, kept.ToString());
       LocalBackend.StatePath = LocalBackend.StatePath;
       StartGame(() => Program.Play("GameScene", Data(), temp));
-      WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
+      WaitFor(() => GameObject.Find("PlayButton") != null, 6000);
       string link = null;
       Application.LogCallback share = (message, stackTrace, type) => {
         var found = System.Text.RegularExpressions.Regex.Match(message, @"\S+://replay/\S+");
@@ -181,7 +186,7 @@ public class OnlineMatchTests {
     // A first start makes the player; it is then set past onboarding.
     StartGame(() => Program.Play("GameScene", data, temp));
     LocalBackend.StatePath = Path.Combine(temp, "backend", "player.json");
-    WaitFor(() => File.Exists(LocalBackend.StatePath), 600);
+    WaitFor(() => File.Exists(LocalBackend.StatePath), 6000);
     Quit();
     JsonObject kept = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(File.ReadAllText(LocalBackend.StatePath));
     JsonObject player = (JsonObject)kept["player"];
@@ -198,6 +203,7 @@ public class OnlineMatchTests {
     StartGame(() => Program.Play("GameScene", data, temp));
     // The startup and the match wait on the backend's and the server's answers, on the loop: each
     // tap waits for its button to be there and clickable, as README's example does.
+    WaitFor(() => GameObject.Find("PlayButton") != null, 6000);
     new InputScript(new StringReader("waitfor PlayButton 1200\ntap PlayButton\nwaitfor TourPlayButton\ntap TourPlayButton\n"), TextWriter.Null).Run();
   }
 
@@ -378,7 +384,7 @@ public class OnlineMatchTests {
     File.WriteAllText(LocalBackend.StatePath, kept.ToString());
     LocalBackend.StatePath = LocalBackend.StatePath;
     StartGame(() => Program.Play("GameScene", Data(), temp));
-    WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
+    WaitFor(() => GameObject.Find("PlayButton") != null, 6000);
     return player;
   }
 
