@@ -151,7 +151,7 @@ public class OnlineMatchTests {
         if (found.Success) link = found.Value;
       };
       Application.logMessageReceived += share;
-      new InputScript(new StringReader("tap BattleLogButton\nwait 60\ntap ShareButton#1\nwait 2\n"), TextWriter.Null).Run();
+      new InputScript(new StringReader("waitfor BattleLogButton\ntap BattleLogButton\nwait 60\ntap ShareButton#1\nwait 2\n"), TextWriter.Null).Run();
       Application.logMessageReceived -= share;
       Assert.EndsWith("/replay/" + entry["matchId"] + "/" + after["publicId"], link);
       new InputScript(new StringReader("link " + link + "\n"), TextWriter.Null).Run();
@@ -278,7 +278,7 @@ public class OnlineMatchTests {
       Assert.Contains("    EndMatchView\n      labelTitle: \"DEFEAT\"", output.ToString().Replace("\r", ""));
       JsonObject after = AfterTheMatchWithCountsAt0(temp);
       Assert.Equal(after["publicId"], Assert.Single((JsonArray)((JsonObject)Assert.Single((JsonArray)after["matchHistory"]))["forfeiters"]));
-      new InputScript(new StringReader("tap BattleLogButton\nwait 60\n"), TextWriter.Null).Run();
+      new InputScript(new StringReader("waitfor BattleLogButton\ntap BattleLogButton\nwait 60\n"), TextWriter.Null).Run();
       Assert.NotNull(GameObject.Find("_forfeitPlayer"));
       Assert.Null(GameObject.Find("_forfeitOpponent"));
     });
@@ -363,7 +363,7 @@ public class OnlineMatchTests {
       new InputScript(new StringReader("waitfor ForfeitButton 3000\nwait 120\ntap ForfeitButton\nwait 5\ntap RightButton\n"), TextWriter.Null).Run();
       WaitFor(() => UnityEngine.Object.FindObjectOfType<EndMatchView>() != null, 600);
       AfterTheMatchWithCountsAt0(temp);
-      new InputScript(new StringReader("tap BattleLogButton\nwait 60\ntap ReplayButton#1\nwaitfor SkipButton 600\nwait 60\n"), TextWriter.Null).Run();
+      new InputScript(new StringReader("waitfor BattleLogButton\ntap BattleLogButton\nwaitfor ReplayButton#1\ntap ReplayButton#1\nwaitfor SkipButton 600\nwait 60\n"), TextWriter.Null).Run();
       Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameLoop>());
       Assert.Null(GameObject.Find("ForfeitButton"));
       new InputScript(new StringReader("tap SkipButton\nwait 60\n"), TextWriter.Null).Run();
