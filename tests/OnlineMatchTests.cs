@@ -170,10 +170,13 @@ public class OnlineMatchTests {
   [Fact]
   public void LeavingTheAppWhileMatchmakingSearchesGoesBackToTheMainMenuWherePlayFindsAMatch() {
     AgainstTheServerBeside(temp => {
-      new InputScript(new StringReader("background 1\nwait 60\n"), TextWriter.Null).Run();
+      new InputScript(new StringReader("background 1\n"), TextWriter.Null).Run();
+      WaitFor(() => GameObject.Find("PlayButton") != null, 1200);
+      new InputScript(new StringReader("waitfor PlayButton\nwait 120\n"), TextWriter.Null).Run();
       Assert.Null(UnityEngine.Object.FindObjectOfType<MatchmakingView>());
+      Assert.Null(UnityEngine.Object.FindObjectOfType<GameplayView>());
       Assert.NotNull(GameObject.Find("PlayButton"));
-      new InputScript(new StringReader("tap PlayButton\nwait 60\ntap TourPlayButton\n"), TextWriter.Null).Run();
+      new InputScript(new StringReader("tap PlayButton\nwaitfor TourPlayButton\ntap TourPlayButton\n"), TextWriter.Null).Run();
       WaitFor(() => UnityEngine.Object.FindObjectOfType<GameplayView>() != null, 1200);
       Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameplayView>());
     });
