@@ -19,10 +19,6 @@ public class MenuFlowTests {
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
     string file = Path.Combine(temp, "backend", "player.json");
-    var exceptions = new StringWriter();
-    Application.LogCallback onLog = (condition, stackTrace, type) => {
-      if (type == LogType.Exception) exceptions.WriteLine(condition + "\n" + stackTrace);
-    };
     try {
       StartPastOnboarding(temp, player => {
         player["inventory"]["items"]["character_anna"]["quantity"] = 2;
@@ -31,16 +27,15 @@ public class MenuFlowTests {
         player["matchHistory"] = JArray.Parse("[{\"createdAt\": \"" + DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-ddTHH:mm:ssZ") + "\", \"replayUrl\": \"\", \"gameplayVersion\": \"\", \"validReplay\": false, \"winnerPoints\": 5, \"loserPoints\": 2, \"forfeiters\": [], " +
           "\"winnerTeam\": [{\"publicId\": \"" + player["publicId"] + "\", \"name\": \"Player\", " + team + "}], \"loserTeam\": [{\"publicId\": \"bot\", \"name\": \"Bot\", " + team + "}]}]");
       });
-      Application.logMessageReceived += onLog;
       var output = new StringWriter();
-      new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\ntap ItemViewCell/buttonInfo#1\nwait 30\ntap _buyButton\n" +
+      string exceptions = ExceptionsLoggedBy(() => new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\ntap ItemViewCell/buttonInfo#1\nwait 30\ntap _buyButton\n" +
         "tap _cardView/_upgradeButton\nwait 10\ntap _singleButton\nwait 90\nscreen\ntap _buttonQuit\ntap _buttonQuit\nwait 30\ntap EmptyItemViewCell#1\n" +
         "tap MainMenuTabBarItemView/buttonClick#2\nwait 30\ntap BagCell0/BagButton\nwait 30\ntap OpenNowButton\nwait 30\nscreen\ntap GemsPromotionView/CloseButton\n" +
-        "tap BattleLogButton\nwait 60\nscreen\ntap BattleLogView/CloseButton\nwait 30\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run();
+        "tap BattleLogButton\nwait 60\nscreen\ntap BattleLogView/CloseButton\nwait 30\ntap FreeBagButton\nwait 60\nscreen\n"), output).Run());
       string screen = output.ToString().Replace("\r", "");
       int bag = screen.IndexOf("  BagOpenView\n");
       Assert.True(bag > 0, screen);
-      Assert.Equal("", exceptions.ToString());
+      Assert.Equal("", exceptions);
       int promotion = screen.IndexOf("  GemsPromotionView\n"), battleLog = screen.IndexOf("  BattleLogView\n");
       Assert.True(promotion > 0 && battleLog > promotion, screen);
       Assert.Contains("_labelGemPackName: \"Bag of Gems: Special Offer\"", screen.Substring(promotion, battleLog - promotion));
@@ -54,7 +49,6 @@ public class MenuFlowTests {
       Assert.Contains("labelCoins: \"" + coins + "\"", screen.Substring(screen.LastIndexOf("[Screen]")));
       Assert.Contains("labelQuantity:", screen.Substring(bag));
     } finally {
-      Application.logMessageReceived -= onLog;
       Quit(temp, context);
     }
   }
@@ -112,19 +106,14 @@ public class MenuFlowTests {
   public void TheLeagueHubsTabsAndDivisionsShowWithNoException() {
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
-    var exceptions = new StringWriter();
-    Application.LogCallback onLog = (condition, stackTrace, type) => {
-      if (type == LogType.Exception) exceptions.WriteLine(condition + "\n" + stackTrace);
-    };
     try {
       StartPastOnboarding(temp, player => { });
-      Application.logMessageReceived += onLog;
       var output = new StringWriter();
-      new InputScript(new StringReader("wait 60\ntap RankingButton\nwait 60\nscreen\ntap LeagueRankingViewCell/BagButton#1\nwait 30\nscreen\n" +
+      string exceptions = ExceptionsLoggedBy(() => new InputScript(new StringReader("wait 60\ntap RankingButton\nwait 60\nscreen\ntap LeagueRankingViewCell/BagButton#1\nwait 30\nscreen\n" +
         "tap BagContentView/CloseButton\nwait 30\ntap DivisionsButton\nwait 60\nscreen\ntap LeagueDivisionsView/BackButton\nwait 30\n" +
         "tap LeagueMenuTabBarItemView/buttonClick#3\nwait 60\ntap RankingView/CloseButton\nwait 30\nscreen\n" +
-        "tap RankingButton\nwait 60\ntap LeagueMenuTabBarItemView/buttonClick#2\nwait 60\nscreen\n"), output).Run();
-      Assert.True(exceptions.ToString() == "", exceptions.ToString());
+        "tap RankingButton\nwait 60\ntap LeagueMenuTabBarItemView/buttonClick#2\nwait 60\nscreen\n"), output).Run());
+      Assert.True(exceptions == "", exceptions);
       string[] screens = output.ToString().Replace("\r", "").Split("[Screen]");
       string ranking = screens[1].Substring(screens[1].IndexOf("  LeagueRankingView\n"));
       Assert.Equal(3, ranking.Split("[BagButton]").Length - 1);
@@ -133,7 +122,6 @@ public class MenuFlowTests {
       Assert.DoesNotContain("LeagueHubView", screens[4]);
       Assert.Contains("_providerName: \"Facebook\"", screens[5]);
     } finally {
-      Application.logMessageReceived -= onLog;
       Quit(temp, context);
     }
   }
@@ -209,21 +197,15 @@ public class MenuFlowTests {
   public void LeavingTheAppAsMatchmakingStartsLeavesTheMainMenuWhenItsSearchFailsLater() {
     string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
     SynchronizationContext context = SynchronizationContext.Current;
-    var exceptions = new StringWriter();
-    Application.LogCallback onLog = (condition, stackTrace, type) => {
-      if (type == LogType.Exception) exceptions.WriteLine(condition + "\n" + stackTrace);
-    };
     try {
       StartPastOnboarding(temp, player => { });
-      Application.logMessageReceived += onLog;
       var output = new StringWriter();
-      new InputScript(new StringReader("wait 60\ntap PlayButton\nwait 60\ntap TourPlayButton\nbackground 1\nwait 60\nscreen\n"), output).Run();
-      Assert.Equal("", exceptions.ToString());
+      string exceptions = ExceptionsLoggedBy(() => new InputScript(new StringReader("wait 60\ntap PlayButton\nwait 60\ntap TourPlayButton\nbackground 1\nwait 60\nscreen\n"), output).Run());
+      Assert.Equal("", exceptions);
       string screen = output.ToString().Replace("\r", "");
       Assert.Contains("\n    MainMenuView\n", screen);
       Assert.DoesNotContain("\n  LoadingView\n", screen);
     } finally {
-      Application.logMessageReceived -= onLog;
       Quit(temp, context);
     }
   }
@@ -250,6 +232,21 @@ public class MenuFlowTests {
     } finally {
       Quit(temp, context);
     }
+  }
+
+  // The exceptions logged while the body runs, each with its stack trace.
+  static string ExceptionsLoggedBy(Action body) {
+    var exceptions = new StringWriter();
+    Application.LogCallback onLog = (condition, stackTrace, type) => {
+      if (type == LogType.Exception) exceptions.WriteLine(condition + "\n" + stackTrace);
+    };
+    Application.logMessageReceived += onLog;
+    try {
+      body();
+    } finally {
+      Application.logMessageReceived -= onLog;
+    }
+    return exceptions.ToString();
   }
 
   static string DeckPower(string screen) {

@@ -138,13 +138,7 @@ public class OnlineMatchTests {
 
       // The replay, by the link that the battle log's share makes, handed to the game as the
       // platform hands a link opened on the device.
-      Quit();
-      Program.With.Clear();
-      after["numberOfLosses"] = 0L;
-      File.WriteAllText(LocalBackend.StatePath, kept.ToString());
-      LocalBackend.StatePath = LocalBackend.StatePath;
-      StartGame(() => Program.Play("GameScene", Data(), temp));
-      WaitFor(() => GameObject.Find("PlayButton") != null, 6000);
+      AfterTheMatchWithCountsAt0(temp);
       string link = null;
       Application.LogCallback share = (message, stackTrace, type) => {
         var found = System.Text.RegularExpressions.Regex.Match(message, @"\S+://replay/\S+");
