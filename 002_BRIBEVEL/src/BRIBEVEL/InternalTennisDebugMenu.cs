@@ -75,6 +75,7 @@ namespace BRIBEVEL {
         public static void ToogleFSP() {
             foreach (InternalTennisDebugMenu menu in _debugMenus) {
                 menu.ToggleFPSImpl();
+                break;
             }
         }
 
@@ -94,10 +95,9 @@ namespace BRIBEVEL {
                 _buttons[group] = new ButtonGroup(buttons, columns);
             } else {
                 ButtonGroup buttonGroup = _buttons[group];
-                // Union compares whole key/value pairs. A button re-registered with the same name
-                // and action stays as one entry, but the same name with a different action reaches
-                // ToDictionary twice and throws. The merged group keeps the larger column count.
-                _buttons[group] = new ButtonGroup(buttonGroup.buttons.Union(buttons).ToDictionary(kvp => kvp.Key, kvp => kvp.Value), Mathf.Max(buttonGroup.columns, columns));
+                // A button re-registered with an existing name keeps its place and takes the newest
+                // action. The merged group keeps the larger column count.
+                _buttons[group] = new ButtonGroup(buttonGroup.buttons.Concat(buttons).GroupBy(kvp => kvp.Key).ToDictionary(g => g.Key, g => g.Last().Value), Mathf.Max(buttonGroup.columns, columns));
             }
         }
 
