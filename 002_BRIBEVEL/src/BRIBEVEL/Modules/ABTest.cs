@@ -196,7 +196,7 @@ namespace BRIBEVEL.Modules
 
 		public static void Initialize(IConfig configCustom = null, ITestSerializer testSerializerCustom = null, IAnalyticsLogger loggerCustom = null)
 		{
-            if (config != null || localTestSerializer != null)
+            if (configCustom != null || testSerializerCustom != null || loggerCustom != null)
             {
                 config = configCustom;
                 localTestSerializer = testSerializerCustom;
@@ -308,9 +308,11 @@ namespace BRIBEVEL.Modules
 					}
 					else
 					{
-						// Remote values overwrite known ones, so a version from config replaces a
-						// burned negative one.
+						// Remote values overwrite known ones, but a burned test stays burned.
+						var wasBurned = knowTest.version < 0;
 						knowTest.version = test.version;
+						if (wasBurned)
+							knowTest.Burn();
 						knowTest.group   = test.group;
                         knowTest.state   = test.state;
 					}
