@@ -20,11 +20,12 @@ namespace BRIBEVEL.Modules
         string _customText; // Custom text (let's not serialize it!)
 
         /// <summary>
-        /// Appends rather than replaces. Calling it twice with "5" leaves ["5","5"], so two
-        /// arguments are passed to the format.
+        /// Replaces rather than appends. Calling it twice with "5" leaves ["5"], so one
+        /// argument is passed to the format.
         /// </summary>
         public void SetParameters(params string[] parameters)
         {
+            this.parameters.Clear();
             foreach (var param in parameters) this.parameters.Add(param);
             UpdateTextContent();
         }
