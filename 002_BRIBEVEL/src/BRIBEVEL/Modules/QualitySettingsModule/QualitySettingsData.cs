@@ -21,10 +21,14 @@ namespace BRIBEVEL.Modules.QualitySettingsModule
         {
             get
             {
-                // Loaded on first access. Only the Android config is handed out.
+                // Loaded on first access. The iOS config is handed out on iOS, the Android config otherwise.
                 if (m_data == null)
                 {
                     m_data = Load<QualitySettingsData>();
+                }
+                if (Application.platform == RuntimePlatform.IPhonePlayer)
+                {
+                    return m_data.m_iOSConfig;
                 }
                 return m_data.m_AndroidConfig;
             }
