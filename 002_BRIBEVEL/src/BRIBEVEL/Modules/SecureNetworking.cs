@@ -90,10 +90,36 @@ namespace BRIBEVEL.Modules
                     {
                         paramString += ",";
                     }
-                    paramString += "\"" + param.Key + "\":\"" + param.Value + "\"";
+                    paramString += "\"" + EscapeJsonString(param.Key) + "\":\"" + EscapeJsonString(param.Value) + "\"";
                 }
             }
             return Encoding.UTF8.GetBytes("{" + paramString + "}");
+        }
+
+        private static string EscapeJsonString(string value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
+            var builder = new StringBuilder();
+            foreach (char c in value)
+            {
+                if (c == '"' || c == '\\')
+                {
+                    builder.Append('\\').Append(c);
+                }
+                else if (c < 0x20)
+                {
+                    builder.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    builder.Append(c);
+                }
+            }
+            return builder.ToString();
         }
 
         /// <summary>
