@@ -95,9 +95,9 @@ public class BallOnServeAnimator
     private IEnumerator AnimateBallCoroutine()
     {
         _ballTransform.gameObject.SetActive(true);
-        // After leaving the hand, it keeps running until the ball is exactly back on the slot,
-        // compared with Mathf.Epsilon.
-        while (_ballOnPlayersHand || Mathf.Abs((BallOnPlayerHandPosition - _ballTransform.position).magnitude) > Mathf.Epsilon)
+        // After leaving the hand, it keeps running until the ball is placed back on the slot,
+        // or is approximately there (Vector3 equality).
+        while (_ballOnPlayersHand || (_bounceAnimationState != null && BallOnPlayerHandPosition != _ballTransform.position))
         {
             var targetPosition = BallOnPlayerHandPosition;
             if (_bounceAnimationState != null)
