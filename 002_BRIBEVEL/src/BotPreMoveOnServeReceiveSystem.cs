@@ -85,7 +85,7 @@ public class BotPreMoveOnServeReceiveSystem : IExecuteSystem
     {
         // Moves 3.5 units in z away from the net, which is taken to be at z = 0; a bot at z = 4
         // goes toward z = 7.5.
-        var awayFromNetOffset = 3.5f * Vector3.forward * (botEntity.position.Position.z > 0 ? -1 : 1);
+        var awayFromNetOffset = 3.5f * Vector3.forward * (botEntity.position.Position.z > 0 ? 1 : -1);
         // Random spread up to 1.5 units, so receive positions differ from serve to serve.
         var drift = 1.5f * UnityEngine.Random.insideUnitCircle.To3d();
         var returnPoint = botEntity.position.Position + awayFromNetOffset + drift;
