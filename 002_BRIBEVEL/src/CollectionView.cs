@@ -51,6 +51,7 @@ public class CollectionView : MonoBehaviour,
         else
         {
             cellView = _recycledCellViews[0];
+            cellView.gameObject.SetActive(true);
             _activeCellViews.Add(cellView);
             _recycledCellViews.Remove(cellView);
         }
@@ -94,22 +95,22 @@ public class CollectionView : MonoBehaviour,
     void ReloadSubset(int newMinDataIndex, int newMaxDataIndex)
     {
         // recycle
-        for (int i = _minDataIndex; i < newMinDataIndex; i++)
+        for (int i = _minDataIndex; i < Mathf.Min(newMinDataIndex, _maxDataIndex); i++)
         {
             RecycleCell(FindCellWithDataIndex(i));
         }
 
-        for (int i = newMaxDataIndex; i < _maxDataIndex; i++)
+        for (int i = Mathf.Max(newMaxDataIndex, _minDataIndex); i < _maxDataIndex; i++)
         {
             RecycleCell(FindCellWithDataIndex(i));
         }
 
         // instantiate or recycle
-        for (int i = _maxDataIndex; i < newMaxDataIndex; i++)
+        for (int i = Mathf.Max(_maxDataIndex, newMinDataIndex); i < newMaxDataIndex; i++)
         {
             InstantiateOrRecycle(i);
         }
-        for (int i = newMinDataIndex; i < _minDataIndex; i++)
+        for (int i = newMinDataIndex; i < Mathf.Min(_minDataIndex, newMaxDataIndex); i++)
         {
             InstantiateOrRecycle(i);
         }
@@ -212,6 +213,7 @@ public class CollectionView : MonoBehaviour,
         int numberOfRows = (int)(_scrollRectTransform.rect.size.y / visibleCellSize.y);
         numberOfRows++; // one extra row for the bottom of the scroll
         int maxIndex = Mathf.Min(totalItems, numberOfRows * _itemsPerRow);
+        _minDataIndex = 0;
         _maxDataIndex = maxIndex;
 
         for (int i = 0; i < _maxDataIndex; i++)
@@ -227,6 +229,7 @@ public class CollectionView : MonoBehaviour,
         _activeCellViews.Remove(cellView);
         _recycledCellViews.Add(cellView);
         cellView.name = "Recycled";
+        cellView.gameObject.SetActive(false);
         // Recycled cells are reset to index 0. An active cell with data index 0 can therefore be
         // matched only through the active list.
         cellView.dataIndex = 0;
