@@ -29,7 +29,7 @@ public class EmojiSystem : IExecuteSystem
 
             foreach (InputEntity emojiEntity in _inputContext.GetEntitiesWithEmojiInput(player.player.Id))
             {
-                player.AddEmoji(true, emojiEntity.emojiInput.EmojiId);
+                player.ReplaceEmoji(true, emojiEntity.emojiInput.EmojiId);
             }
         }
     }
