@@ -326,12 +326,14 @@ public class EndMatchViewController : ViewControllerImplementation<EndMatchView>
 				exitAction();
 			}, (errorCode)=>
 			{
-				// A 400 reply leaves the exit pending. A 404 exits only if no rematch has been
-				// found; other errors do nothing.
+				// A 400 reply leaves the exit pending, as in the matchmaking cancel. Any other error
+				// lets Exit be pressed again; a 404 exits only if no rematch has been found.
 				if (errorCode.Contains("400"))
 				{
 					return;
 				}
+
+				_cancellingRematch = false;
 
 				if (errorCode.Contains("404") && !_rematchFound)
 				{
