@@ -36,9 +36,9 @@ public class FlightTimeoutUpdateSystem : IExecuteSystem {
                     timeoutEntity.ReplaceFixedTimer(timeDeltaToStroke);
                     timeoutEntity.ReplaceFlightTimeout(timeoutEntity.flightTimeout.BallId, timeDeltaToStroke);
                     timeoutEntity.isStrokable = true;
-                    // AddStrokeContact throws if the timeout already has one, such as from an
-                    // earlier approved receive.
-                    timeoutEntity.AddStrokeContact(flightingBallEntity.strokeContact.TicksFromInitialPosition, flightingBallEntity.strokeContact.StrokeTick, flightingBallEntity.strokeContact.StrokePoint, flightingBallEntity.strokeContact.ScoreVariables);
+                    // The timeout may already have a stroke contact, such as from an
+                    // earlier approved receive, so it is replaced rather than added.
+                    timeoutEntity.ReplaceStrokeContact(flightingBallEntity.strokeContact.TicksFromInitialPosition, flightingBallEntity.strokeContact.StrokeTick, flightingBallEntity.strokeContact.StrokePoint, flightingBallEntity.strokeContact.ScoreVariables);
                 }
             }
         }
