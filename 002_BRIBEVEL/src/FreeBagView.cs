@@ -110,7 +110,7 @@ public class FreeBagView : MonoBehaviour {
 		_mySequenceOne = DOTween.Sequence();
         // Each bounce rises 10 units in 0.1s and falls back with a bounce in 0.5s, so the bag ends
         // each loop where it started.
-        _mySequenceOne.Append(_imageRightBag.transform.DOLocalMoveY(10f, 0.1f)).SetRelative();
+        _mySequenceOne.Append(_imageRightBag.transform.DOLocalMoveY(10f, 0.1f).SetRelative());
         _mySequenceOne.Append(_imageRightBag.transform.DOLocalMoveY(-10, 0.5f).SetEase(Ease.OutBounce).SetRelative());
         // Right bag cycle is 0.8 + 0.6 + 1.2 = 2.6s.
         _mySequenceOne.PrependInterval(0.8f);
@@ -119,7 +119,7 @@ public class FreeBagView : MonoBehaviour {
 		_mySequenceOne.Pause();
 
 		_mySequenceTwo = DOTween.Sequence();
-        _mySequenceTwo.Append(_imageLeftBag.transform.DOLocalMoveY(10f, 0.1f)).SetRelative();
+        _mySequenceTwo.Append(_imageLeftBag.transform.DOLocalMoveY(10f, 0.1f).SetRelative());
         _mySequenceTwo.Append(_imageLeftBag.transform.DOLocalMoveY(-10, 0.5f).SetEase(Ease.OutBounce).SetRelative());
         // Left bag cycle is 1.3 + 0.6 + 0.7 = 2.6s, the same length as the right, so the two
         // bounces stay offset by 0.5s while both loop.
