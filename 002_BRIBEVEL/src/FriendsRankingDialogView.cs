@@ -27,6 +27,11 @@ public class FriendsRankingDialogView : RegularView
 
     private Vector3 _initialCellPosition;
 
+	private void Awake()
+	{
+        _balloonOffset = new Vector3(150 + Screen.width * 0.05f, -50, 0);
+	}
+
 	private void Start()
 	{
         Hide();
@@ -108,6 +113,5 @@ public class FriendsRankingDialogView : RegularView
     /// Evaluated when the view is created, so the offset uses the screen width at that moment; at
     /// 1000 px wide it is (200, -50, 0).
     /// </summary>
-    private readonly Vector3 _balloonOffset = 
-        new Vector3(150 + Screen.width * 0.05f, -50, 0);
+    private Vector3 _balloonOffset;
 }
