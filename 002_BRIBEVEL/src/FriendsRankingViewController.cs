@@ -232,10 +232,7 @@ public class FriendsRankingViewController : TabBarItemViewController<FriendsRank
                         var vcMainHub = _viewControllerFactory.CreateTutorialMainHubViewController();
                         _wireframe.PresentViewController(vcMainHub);
                         _wireframe.PresentLoadingView("unload_scene");
-                        sceneLoader.Unload(() =>
-                        {
-                            _wireframe.DismissLoading("unload_scene");
-                        });
+                        _wireframe.DismissLoading("unload_scene");
                     });
                     EnableButtons();
                 });
