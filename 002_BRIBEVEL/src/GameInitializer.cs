@@ -578,10 +578,8 @@ public class GameInitializer {
             _gameplayAssetsFactory, _gameplayParametersFactory, _analytics, _cacheCollection.PlayerCache, _cacheCollection.TutorialCache, _cacheCollection.OneTimeOfferCache, _cacheCollection.BagCache, 
             _configCollection, _tourAssetsCollection, runtimeConfigurator, _cacheCollection.PlayerShopCache, _coroutineWrapper, rating, _mainHubPresentPool,
             _clientFactory.CreateMetagameShopClient(), _clientFactory.CreateMetagameLeaguesClient(), emojiAssetsFactory, _emojiAssetsCollection);
-        // Like onboarding, a resumed match always loads the first tour's scene whatever TourId the
-        // rejoin info holds.
-        TourInfoHolder firstTour = _configCollection.TourConfig.GetTours()[0];
-        string tourSceneName = _tourAssetsCollection.GetSceneNameById(firstTour.TourId);
+        // A resumed match loads the scene of the tour that the rejoin info holds.
+        string tourSceneName = _tourAssetsCollection.GetSceneNameById(_rejoinMatchInfo.TourId);
 
         _wireframe.PresentLoadingView("loading");
         _externalRequestHandler.ReplayRequestHandler = new NullReplayRequestHandler();
