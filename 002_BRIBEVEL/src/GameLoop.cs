@@ -53,10 +53,11 @@ public class GameLoop : MonoBehaviour
 
     /// <summary>
     /// Public Start is also a Unity message name, so Unity calls it on the first frame the object
-    /// is active, raising OnStart again.
+    /// is active; that call finds the object already active and does nothing.
     /// </summary>
     public void Start()
     {
+        if (gameObject.activeSelf) return;
         gameObject.SetActive(true);
         OnStart?.Invoke();
     }
