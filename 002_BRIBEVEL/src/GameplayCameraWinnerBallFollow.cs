@@ -63,6 +63,7 @@ public partial class GameplayCameraWinnerBallFollow : CinemachineExtension
         // Clearing the stored correction means a new track starts from no offset instead of easing
         // out of a previous relax.
         _lastFrameCorrection = Vector3.zero;
+        _lastFrameCorrectionPopulateStartTime = Time.time;
     }
 
     public void StartRelaxing()
@@ -154,7 +155,7 @@ public partial class GameplayCameraWinnerBallFollow : CinemachineExtension
         Vector3 forward = orientation * Vector3.forward;
         // Right is built from world up, so the section has no roll even when the camera
         // orientation does.
-        Vector3 right = Vector3.Cross(Vector3.up, forward);
+        Vector3 right = Vector3.Cross(Vector3.up, forward).normalized;
         Vector3 up = Vector3.Cross(forward, right);
 
         // Half the vertical field of view; for 60 degrees at distance 10, h = 10 * tan(30) ≈ 5.77
