@@ -107,7 +107,7 @@ public class GameplayEmojiPanelView : CanvasView
             if (!_openButton.activeInHierarchy)
             {
                 // Check if finger is over the background
-                if (UIClick(touch.position))
+                if (touch.phase == TouchPhase.Began && UIClick(touch.position))
                 {
                     DisablePanel();
                 }
@@ -123,7 +123,7 @@ public class GameplayEmojiPanelView : CanvasView
         eventData.position = position;
         List<RaycastResult> raysastResults = new List<RaycastResult>();
         EventSystem.current.RaycastAll(eventData, raysastResults);
-        // True if the background is anywhere in the hit list, even under other UI.
-        return raysastResults.FindAll(r => r.gameObject == _background).Count > 0;
+        // True only if the background is the topmost hit, so taps on UI above it do not count.
+        return raysastResults.Count > 0 && raysastResults[0].gameObject == _background;
     }
 }
