@@ -79,6 +79,11 @@ public class GameplayMaestroClient : IGameplayMaestroClient {
       if (_router.GetMatchesCount() == 0) {
         Logger.Log("Application.Quit() called on UpdateMaestroStatus");
         MaestroClient.UpdateStatus(MaestroClient.Status.Terminated);
+        if (_terminatedCallback != null) {
+          var callback = _terminatedCallback;
+          _terminatedCallback = null;
+          callback();
+        }
         Application.Quit();
       } else {
         Logger.Log("UpdateMaestroStatus - Waiting matches to finish");
@@ -103,7 +108,7 @@ public class GameplayMaestroClient : IGameplayMaestroClient {
 
   public void SendTerminatingStatus(Action terminatedCallback) {
     _terminating = true;
-    // Stored but never invoked here.
+    // Stored and invoked once no matches remain.
     _terminatedCallback = terminatedCallback;
     Logger.Log(string.Format("GameplayMaestroClient: {0}", MaestroClient.Status.Terminating));
     MaestroClient.UpdateStatus(MaestroClient.Status.Terminating);
