@@ -125,8 +125,8 @@ public class GameplayTutorialClient : IGameplayTutorialClient
         return;
       }
       
-      // The bag is opened only from the server reply; failures are swallowed, and forceOpen goes
-      // in as the server's useGem flag.
+      // The bag is opened only from the server reply; failures go to the caller's failure callback,
+      // and forceOpen goes in as the server's useGem flag.
       FinishTutorialStepWithReward(TutorialUtils.GetTutorialId(
         Tutorials.METAGAME_UPGRADE_TUTORIAL),
         0,
@@ -151,7 +151,7 @@ public class GameplayTutorialClient : IGameplayTutorialClient
           if (success != null)
             success(prize);
         },
-        (s, o) => {}, 
+        failure, 
         forceOpen);
         
     }
