@@ -81,9 +81,7 @@ public class GemsPromotionViewController : ViewControllerImplementation<GemsProm
         _tourConfig = tourConfig;
         _location = location;
         
-        // Registers for transaction state changes. It is removed only in the finalizer, which runs
-        // whenever the garbage collector collects this object.
-        _shopClient.AddIAPObserver(this);
+        // Registration for transaction state changes happens in Present and is removed in Dismiss.
         
         cwb.SetParent();
     }
@@ -172,6 +170,7 @@ public class GemsPromotionViewController : ViewControllerImplementation<GemsProm
     
     public override void Present()
     {
+        _shopClient.AddIAPObserver(this);
         _analytics.CurrencyOfferPopUpShow(_playerCache.HighestUnlockedTour(_tourConfig).TourId, _playerCache.Trophies,
             _playerCache.Gems,
             _playerCache.Coins, "HardCurrency", _promotionalCellInfo.GemsReward,
@@ -180,6 +179,7 @@ public class GemsPromotionViewController : ViewControllerImplementation<GemsProm
     
     public override void Dismiss()
     {
+        _shopClient.RemoveIAPObserver(this);
     }
     
     public List<ShopGemsInfo> GetCellsInfo(int gemsNecessity)
