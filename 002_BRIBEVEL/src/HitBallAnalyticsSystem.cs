@@ -43,9 +43,9 @@ public class HitBallAnalyticsSystem : IExecuteSystem
                             var rules = gameStateEntity.rules.Rules;
                             var score = gameStateEntity.score; // helper
                             
-                            // Gravity is fixed at -9.8 and the step is the fixed delta, so
-                            // prediction matches the fixed-step simulation.
-                            var notDumpedStrokeConstants = new TrajectoryMath.WorldConstants(Time.fixedDeltaTime, -9.8f, gameStateEntity.courtTerrain.TerminalVelocity);
+                            // Power comes from serve or rally power as in BallStrokeSystem, so
+                            // prediction matches the real stroke.
+                            var notDumpedStrokeConstants = GetNotDumpedStrokeConstants(ballEntity, strokerEntity, gameStateEntity);
                             // We're using a battery of functions that can be put together differently depending on the situation
                             // The first thing to do is calculate the height of the net that the ball needs to pass on its way to the receiving court.
                             var netHeight = rules.GetNetHeight(strokerEntity.stroking.InitialVelocity.normalized, ballEntity.strokeContact.StrokePoint);
