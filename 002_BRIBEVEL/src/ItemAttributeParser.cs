@@ -172,7 +172,7 @@ public class ItemAttributeParser
                 ParsePercentageAttribute(ParseResponseAttribute(physics.ResponseTime) / maxResponseTime, maxResponseTime) - ParsePercentageAttribute(ParseResponseAttribute(physicsCurrent.ResponseTime) / maxResponseTime, maxResponseTime),
                 maxResponseTime),
             new ItemAttributeData(new IntegerDisplayFormatter(), RECOVER_TIME_LABEL,
-                ParsePercentageAttribute(ParseRecoverAttribute(physics.MinRecoverTime, physics.MaxRecoverTime), maxRecoverTime) - ParsePercentageAttribute(ParseRecoverAttribute(physicsCurrent.MinRecoverTime, physicsCurrent.MaxRecoverTime), maxRecoverTime),
+                ParsePercentageAttribute(ParseRecoverAttribute(physics.MinRecoverTime, physics.MaxRecoverTime) / maxRecoverTime, maxRecoverTime) - ParsePercentageAttribute(ParseRecoverAttribute(physicsCurrent.MinRecoverTime, physicsCurrent.MaxRecoverTime) / maxRecoverTime, maxRecoverTime),
             maxRecoverTime)
         };
     }
