@@ -121,9 +121,8 @@ public class ItemConfig
 	{
 		// The copy shares the physics list and the constant physics with the source.
 		ItemConfig newItemConfig = (ItemConfig)this.MemberwiseClone();
-		// The field assigned here is the source's, not the new copy's, so the copy keeps the
-		// original metagame info object.
-		_metagameInfo = _metagameInfo.ShallowCopy();
+		// The copy gets its own metagame info object, so changes to it leave the source's alone.
+		newItemConfig._metagameInfo = _metagameInfo.ShallowCopy();
 		return newItemConfig;
 	}
 
