@@ -544,6 +544,8 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
             innerBody.Setup(itemInfo.CopiesOwned,
                 _itemAssetsFactory.GetItemSprite(itemInfo.ItemId), itemInfo, _consumableCategories[itemInfo.ItemId].Is(ItemCategory.CONSUMABLEITEM));
             innerBody.SetCallback(ConsumableCallback);
+            Destroy(_deckItems[type].gameObject);
+            _deckItems[type] = innerBody;
         } 
         else
         {
@@ -564,6 +566,8 @@ public class ItemsMenuView : RegularView, IMainMenuTabBarItem, IItemViewCellObse
             rect.anchoredPosition = new Vector2(currentSize.x/2, -currentSize.y + 82.5f + 20);
             innerBody.Setup(LocalizationManager.Instance.GetLocalizedString(type.GetString()));
             innerBody.SetCallback(ConsumableCallback);
+            Destroy(_deckItems[type].gameObject);
+            _deckItems[type] = innerBody;
         }
         else
         {
