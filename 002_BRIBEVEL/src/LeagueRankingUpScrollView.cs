@@ -97,11 +97,11 @@ public class LeagueRankingUpScrollView : MonoBehaviour
     {
         LeagueRankingViewCell cell = Instantiate(_cellPrefab);
 
-        if (dataIndex == _promotionZoneSize)
+        if (dataIndex == _promotionZoneSize && _promotionZoneSize > 0)
         {
             cell.SetPromotionZone();
         }
-        else if (dataIndex == _entries.Count - _demotionZoneSize + 1 && _demotionZoneSize > 0)
+        else if (dataIndex == _entries.Count - _demotionZoneSize + (_promotionZoneSize > 0 ? 1 : 0) && _demotionZoneSize > 0)
         {
             cell.SetDemotionZone();
         }
@@ -130,13 +130,13 @@ public class LeagueRankingUpScrollView : MonoBehaviour
         {
             entry = _entries[dataIndex];
         }
-        else if (dataIndex > _entries.Count - _demotionZoneSize + 1 && _demotionZoneSize > 0)
+        else if (dataIndex > _entries.Count - _demotionZoneSize + (_promotionZoneSize > 0 ? 1 : 0) && _demotionZoneSize > 0)
         {
-            entry = _entries[dataIndex - 2];
+            entry = _entries[dataIndex - 1 - (_promotionZoneSize > 0 ? 1 : 0)];
         }
         else
         {
-            entry = _entries[dataIndex - 1];
+            entry = _entries[dataIndex - (_promotionZoneSize > 0 ? 1 : 0)];
         }
 
         return entry;
