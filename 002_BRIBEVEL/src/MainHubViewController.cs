@@ -76,6 +76,8 @@ public class MainHubViewController : TabBarViewController<MainHubView>
         // Present.
         ScheduleEvaluateAccountConflicts();
         _playerCache.AddCacheObserverCallback(PlayerCacheChanged);
+        _mainHubPresentRequestPool.SetCallbacks(PresentRating, PresentChangeLeague, PresentDoubleLossOffer,
+            PresentLeagueRankUp, PresentOpenPendingChest);
         // Needs the main menu tab to be added first; with no tabs, the initial index indexes an
         // empty list and throws.
         ShowInitial(_mainMenuIndex);
