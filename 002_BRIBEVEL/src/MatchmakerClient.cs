@@ -34,8 +34,8 @@ public class MatchmakerClient
         string path = string.Format("games/{0}/rooms/{1}/room/registerRoom", data["gameId"], data["roomType"]);
         var request = CreateRequest(_matchmakerUrl, path, HTTPMethods.Put, System.Text.Encoding.UTF8.GetBytes(requestBody));
         request.Callback = (HTTPRequest originalRequest, HTTPResponse response) => {
-            // A null response keeps the 200 default, so it reaches the success callback.
-            int statusCode = 200;
+            // A null response keeps the 0 default, so it reaches the failure callback.
+            int statusCode = 0;
             JsonObject responseObject = new JsonObject();
 
             if (response != null)
@@ -43,7 +43,13 @@ public class MatchmakerClient
                 statusCode = response.StatusCode;
                 string responseBody = Encoding.UTF8.GetString(response.Data, 0, response.Data.Length);
                 // The parsed body is not used for the outcome; only the status code decides it.
-                responseObject = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(responseBody);
+                try
+                {
+                    responseObject = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(responseBody);
+                }
+                catch (Exception)
+                {
+                }
             }
 
             if (statusCode == 200)
