@@ -44,7 +44,7 @@ public static class MathUtil
 		{
 			A = 1.0f;
 			B = 0.0f;
-			C = pos.x;
+			C = -pos.x;
 			return;
 		}
 		float x1 = pos.x;
@@ -215,7 +215,7 @@ public static class MathUtil
 		// The 2D values widen to Vector3 with z = 0, so the projection runs in the plane of the
 		// two 2D components.
 		Ray ballVelocityRay = new Ray(ballPositionXZ, ballVelocityXZ);
-		Vector2 closestPosAtPlayerFeet = ClosestPointBetweenPointAndRay(opponentEntity.position.Position.To2d(), ballVelocityRay).To2d();
+		Vector2 closestPosAtPlayerFeet = (Vector2)ClosestPointBetweenPointAndRay(opponentEntity.position.Position.To2d(), ballVelocityRay);
 		// The strike point is taken at a fixed height of 1.0 above the projected foot position.
 		// The answer is whatever time the trajectory reports for that point.
 		float estimatedTimeOfOpponentStrike = ballEntity.flightState.Trajectory()
