@@ -42,6 +42,12 @@ public class MetagameBagPrize
         _softCurrency = rewardJson.Get<int>("softCurrency");
         _hardCurrency = rewardJson.Get<int>("hardCurrency");
 
+        // A reward of currency alone has no items field.
+        if (!rewardJson.ContainsKey("items"))
+        {
+            return;
+        }
+
         // The array form uses the key itemID, the object form itemId; both spellings must stay as
         // they are.
         if ((rewardJson["items"] as JsonArray) != null)
@@ -58,7 +64,6 @@ public class MetagameBagPrize
         }
         else
         {
-            // A missing items field reaches this branch as null.
             JsonObject itemsJson = (rewardJson["items"] as JsonObject);
 
             foreach (JsonObject itemJson in itemsJson.Values)
