@@ -45,8 +45,8 @@ public class FacebookLocalUser : FacebookUserProfile, ILocalUser
 			return;
 		}
 
-		// If the result is neither authenticated, an error nor a cancel, the callback is never
-		// called.
+		// If the result is neither authenticated, an error nor a cancel, the callback reports
+		// a failure.
 		FB.LogInWithReadPermissions(_permissions, (ILoginResult result)=> {
 			if (this.authenticated)
 			{
@@ -63,6 +63,11 @@ public class FacebookLocalUser : FacebookUserProfile, ILocalUser
 			{
 				Logger.Log("Cancelled log in to Facebook");
 				callback(false, "cancelled");
+			}
+			else
+			{
+				Logger.Log("Failure when logging to Facebook - not authenticated");
+				callback(false, "not authenticated");
 			}
 		});
 	}
