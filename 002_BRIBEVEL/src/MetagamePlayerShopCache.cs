@@ -344,8 +344,8 @@ public class MetagamePlayerShopCache : MetagameCache<IMetagamePlayerShopCacheRea
 	}
 
 	/// <summary>
-	/// Re-adding an offer with the same id overwrites it. A different id resets the seen flag but
-	/// leaves the stored id unchanged.
+	/// Re-adding an offer with the same id overwrites it. A different id is stored and resets the
+	/// seen flag.
 	/// </summary>
 	public void AddArenaOffer(ShopArenaOfferPackData offer)
 	{
@@ -355,6 +355,7 @@ public class MetagamePlayerShopCache : MetagameCache<IMetagamePlayerShopCacheRea
 		{
 			if (!PlayerPrefs.GetString(HasSeenArenaOfferId).Equals(offer.Id))
 			{
+				PlayerPrefs.SetString(HasSeenArenaOfferId, offer.Id);
 				PlayerPrefs.SetInt(HasSeenArenaOfferBool, 0);	
 			}
 		}
