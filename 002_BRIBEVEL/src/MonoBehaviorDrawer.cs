@@ -26,7 +26,7 @@ public partial class MonoBehaviorDrawer : MonoBehaviour {
             if (null != _instance) return _instance;
 
             Create();
-            return Instance;
+            return _instance;
         }
         set {
             _instance = value;
@@ -56,7 +56,8 @@ public partial class MonoBehaviorDrawer : MonoBehaviour {
     /// The first call creates the drawer.
     /// </summary>
     public static void AddPosition(Vector3 position) {
-        Instance._positions.Add(position);
+        var drawer = Instance;
+        if (drawer != null) drawer._positions.Add(position);
     }
 
     void Awake() {
