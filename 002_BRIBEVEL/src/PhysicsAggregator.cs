@@ -166,7 +166,7 @@ public class PhysicsAggregator
     data.Reach                                += constantPhysics.Reach;
     // A negative curve type or a non-positive constant means "keep the default already in data".
     if (constantPhysics.ScoreByBallSpeedCurveType >= 0)
-        data.BallScoreAttributes.ScoreByBallDistanceCurveType = constantPhysics.ScoreByBallSpeedCurveType;
+        data.BallScoreAttributes.ScoreByBallSpeedCurveType = constantPhysics.ScoreByBallSpeedCurveType;
     if (constantPhysics.ScoreByBallHeightCurveType >= 0)
         data.BallScoreAttributes.ScoreByBallHeightCurveType = constantPhysics.ScoreByBallHeightCurveType;
     if (constantPhysics.ScoreByBallDistanceCurveType >= 0)
