@@ -50,8 +50,9 @@ public class PlayerResponseSystem : IExecuteSystem {
                 var timeToStrokeContact = ballEntity.strokeContact.TicksFromInitialPosition * _gameContext.timeScale.scaledFixedDeltaTime;
                 // Speed needed to arrive exactly at contact, e.g. 3 m over 1.0 s minus a 0.25 s
                 // response gives 4 m/s. If only the response time or less remains, the divisor is
-                // zero or negative.
-                speed = distance/(timeToStrokeContact - playerEntity.responseTime.InitialDuration);
+                // zero or negative, so full speed is used instead.
+                var timeToArrive = timeToStrokeContact - playerEntity.responseTime.InitialDuration;
+                speed = timeToArrive > 0f ? distance/timeToArrive : playerEntity.speed.Value;
             }
 
             // Never above the player's real speed; stamina speed only lowers it.
