@@ -43,10 +43,11 @@ public class PracticeBeginSystem : IExecuteSystem{
         foreach (var e in _frozenPractise.GetEntities()) {
             foreach (var timeoutEntity in _requestTimeoutGroup) {
                 e.isPracticeBeginning = false;
-                // AddClock throws if a clock already exists, so several expired requests in one
-                // frame would throw here.
+                // AddClock throws if a clock already exists, so only the first expired request in
+                // a frame starts the clock.
                 e.AddClock(0);
                 e.isClockable = true;
+                break;
             }
         }
     }
