@@ -17,6 +17,7 @@ public class RandomAlternatedServer : IServeRule {
   public RandomAlternatedServer(int seed, int currentCount, int lastScoreA, int lastScoreB,
     params PlayerGameplayProfile[] profiles) {
     // Seeding Unity's global generator makes the shuffle repeat for the same seed.
+    _seed = (short) seed;
     Random.InitState(seed);
     // The shuffled order sets who serves first; the unshuffled array still fills the team map
     // below.
@@ -63,6 +64,8 @@ public class RandomAlternatedServer : IServeRule {
   }
 
   public IServeRule Copy() {
-    return new RandomAlternatedServer(_seed, _count, _lastScoreA, _lastScoreB, _profiles);
+    var copy = new RandomAlternatedServer(_seed, _count, _lastScoreA, _lastScoreB, _profiles);
+    copy._profiles = _profiles;
+    return copy;
   }
 }
