@@ -24,6 +24,7 @@ public class ReplayClient {
 		// Any earlier download is cancelled before starting another, so only one replay download
 		// runs at a time.
 		_httpClient.CancelRequest(_httpRequest);
+		_lastURLRequested = null;
 		if (_replayCache.HasReplay (url)) {
 			//Replay wih linrary cache.
 			if (success != null) {
