@@ -44,7 +44,8 @@ public class ReplayPlayer
 	private void ReplayCallback(Replay replay, string replayOwnerID)
 	{
 		// Null inputs mean the replay could not be used by this app version; an error popup is
-		// shown on the main hub, creating the hub first if no screen is up.
+		// shown on the main hub, creating the hub first if no screen is up, or else over the
+		// current screen.
 		if (replay.Inputs == null)
 		{
 			MainHubViewController desiredScreen;
@@ -55,14 +56,17 @@ public class ReplayPlayer
 			}
 			else
 			{
-				// If the current screen is not a MainHubViewController this is null and attaching
-				// the popup below throws.
+				// If the current screen is not a MainHubViewController this is null and the popup
+				// is presented over the current screen instead.
 				desiredScreen = _sceneWireframe.CurrentViewController as MainHubViewController;
 			}
 			IGenericPopupViewController popupVc = _viewControllerFactory.CreateGenericPopupViewController();
 			popupVc.Setup("Error", "The replay version you are trying to see is not compatible with your app version.");
             popupVc.SetupSingleButton("OK", () => { popupVc.DismissImplementation(); popupVc.Destroy(); }, () => { popupVc.DismissImplementation(); popupVc.Destroy(); });
-			(desiredScreen as MainHubViewController).ViewController().AttachViewController(popupVc);
+			if (desiredScreen != null)
+				(desiredScreen as MainHubViewController).ViewController().AttachViewController(popupVc);
+			else
+				_sceneWireframe.CurrentViewController.PresentViewController(popupVc);
 			return;
 		}
 
