@@ -200,6 +200,10 @@ public class SceneWireframe : IOverlayMessageDisplayer
                             ExecuteTaskCompletion();
                     });
             }
+            else if (completion != null)
+            {
+                completion();
+            }
         }
         else if (_taskBarrier != null && _taskBarrier.HasTask(requesterId))
         {
