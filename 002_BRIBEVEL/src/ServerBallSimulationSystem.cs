@@ -41,9 +41,11 @@ public class ServerBallSimulationSystem : IExecuteSystem
         {
             foreach (var playerEntity in _gameContext.GetEntitiesWithPlayer(inputEntity.preReceiveBallInput.OwnerId))
             {
-                // Target is the ball's own tick, so after the rewind in RunSimulation the ball
+                // Target is the ball's own tick, so after the rewind below the ball
                 // replays that single tick.
-                RunSimulation(_ballGroup.GetSingleEntity().clock.Tick, _ballGroup.GetSingleEntity());
+                var ballTick = _ballGroup.GetSingleEntity().clock.Tick;
+                _ballGroup.GetSingleEntity().ReplaceClock(ballTick - 1);
+                RunSimulation(ballTick, _ballGroup.GetSingleEntity());
             }
         }
 
@@ -59,9 +61,7 @@ public class ServerBallSimulationSystem : IExecuteSystem
 
     private void RunSimulation(int inputSimulationTick, GameEntity entity)
     {
-        // The ball clock is set one tick before the target, so ticksToSimulate is always exactly 1
-        // whatever the target is.
-        entity.ReplaceClock(inputSimulationTick - 1);
+        // The ball is stepped from its own clock up to the target tick.
         int ticksToSimulate = inputSimulationTick - entity.clock.Tick;
         Logger.Log($"Simulate ball {ticksToSimulate} ticks");
 
