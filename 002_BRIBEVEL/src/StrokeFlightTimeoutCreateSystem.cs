@@ -55,8 +55,8 @@ public class StrokeFlightTimeoutCreateSystem : IExecuteSystem
                     flightStateComponent.CrossNet);
                 newTimeoutEntity.AddOwner(ballEntity.owner.Id);
                 newTimeoutEntity.isLandInbounds = ballEntity.isLandInbounds;
-                // This is set from isLandInbounds and not from the ball's isValidTrajectory flag.
-                newTimeoutEntity.isValidTrajectory = ballEntity.isLandInbounds;
+                // This is set from the ball's isValidTrajectory flag.
+                newTimeoutEntity.isValidTrajectory = ballEntity.isValidTrajectory;
             }
         }
     }
