@@ -82,7 +82,7 @@ public class PolarGaussianStrokeScheduleSystem : IExecuteSystem
 
 		// The timeout loop is a fallback for players who never released their touch before the
 		// stroke window.
-		foreach (var timeout in _strokeTimeoutGroup)
+		if (_strokeTimeoutGroup.count > 0)
 		{
 			foreach (var ballEntity in _ballGroup)
 			{
