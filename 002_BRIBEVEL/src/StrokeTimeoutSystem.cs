@@ -52,7 +52,7 @@ public class StrokeTimeoutSystem : IExecuteSystem
                 strokeFlightTimeoutEntity.strokeContact.StrokePoint,
                 strokeFlightTimeoutEntity.strokeContact.ScoreVariables);
             newStrokeFlightTimeoutEntity.isLandInbounds = strokeFlightTimeoutEntity.isLandInbounds;
-            newStrokeFlightTimeoutEntity.isValidTrajectory = strokeFlightTimeoutEntity.isLandInbounds;
+            newStrokeFlightTimeoutEntity.isValidTrajectory = strokeFlightTimeoutEntity.isValidTrajectory;
         }
     }
 
