@@ -153,11 +153,11 @@ public class SwipeLineTrail : MonoBehaviour, ISwipeTrail
         DOTween.To(() => startWidth,
                x => _renderer.startWidth = x,
                0f,
-               totalTime).SetEase(widthEaseType).SetDelay(_returnTrailDelay);
+               totalTime).SetEase(widthEaseType).SetDelay(_returnTrailDelay).SetId(gameObject);
         DOTween.To(() => endWidth,
                x => _renderer.endWidth = x,
                0f,
-               totalTime).SetEase(widthEaseType).SetDelay(_returnTrailDelay);
+               totalTime).SetEase(widthEaseType).SetDelay(_returnTrailDelay).SetId(gameObject);
 
         // Every point tweens toward the last point, collapsing the trail into its head; these
         // tweens get the object as id so Reset can kill them.
