@@ -44,10 +44,10 @@ public partial class TrajectoryStudy : MonoBehaviour {
 	float _v0_yaw_angle_cache;
 
 	public FlightStateComponent CreateFlighStateComponent() {
-		// These collision values differ from the 0.010 and 0.300 used elsewhere, so this
-		// trajectory can report a different let or net crossing.
-		var params_LET = new RealisticLetMath.LetCollisionParameters (0.2f, 0.14f);
-		var ballPar = new RealisticLetMath.BallParameters (0.034f);
+		// These collision values match the 0.010 and 0.300 used elsewhere, so this
+		// trajectory reports the same let and net crossing.
+		var params_LET = new RealisticLetMath.LetCollisionParameters (0.010f, 0.300f);
+		var ballPar = new RealisticLetMath.BallParameters (_radius);
 		var trajectory = new NewTennisBallTrajectory (_netHeight, _trajectory.PositionAtTime(0), _trajectory.VelocityAtTime(0), _restitution, ballPar, params_LET, _constants);
 		var component = new FlightStateComponent() {
 			InitialPosition = _trajectory.PositionAtTime(0),
