@@ -134,7 +134,7 @@ public partial class TrajectoryVisual : MonoBehaviour, ITrajectoryVisual
 
         var excess = stepsMax - drawMarksMax;
         if(excess < 5)
-            drawMarksMax = stepsMax - 4;
+            drawMarksMax = Mathf.Max(1, stepsMax - 4);
 
         float markWidthStart = markWidth * 0.25f;
         // The width narrows linearly from a quarter of markWidth to 60% of that across the body.
