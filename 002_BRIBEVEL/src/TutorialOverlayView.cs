@@ -99,9 +99,9 @@ public partial class TutorialOverlayView : UI.CanvasView
 			}
 		}
 
-		// Rotation eases the same way, but on the raw euler difference, so 350 toward 10 turns the
-		// long way round.
-		float angle = (_handRotation - _hand.eulerAngles.z) * _interpolationSpeed * Time.deltaTime;
+		// Rotation eases the same way, on the shortest signed angle difference, so 350 toward 10
+		// turns the short way round.
+		float angle = Mathf.DeltaAngle(_hand.eulerAngles.z, _handRotation) * _interpolationSpeed * Time.deltaTime;
 		_hand.eulerAngles += new Vector3(0, 0, angle);
 
 		// The fade step is taken from the first image's alpha and added to every image. The list
