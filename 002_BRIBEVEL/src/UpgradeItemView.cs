@@ -169,6 +169,7 @@ public class UpgradeItemView : CanvasView
         _textContinue.enabled = true;
         _imageCardAmount.fillAmount = 0f;
         _textCardAmount.text = string.Format("{0}/{1}", 0, _quantityNextLevel);
+        _textLevel.text = string.Format("Level {0}", (_currentLevel + 1).ToString());
         for (int i=0; i<_attributeDatas.Count; i++)
         {
             UpgradableAttributeView view = _attributeViews[i];
