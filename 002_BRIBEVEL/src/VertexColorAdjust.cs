@@ -235,9 +235,8 @@ public class VertexColorAdjust : MonoBehaviour
         for (int i = 0; i < colors.Length; i++)
         {
             var color = RGBtoHSV(originalColors[i]);
-            // Hue is in degrees here; a shift past 360 falls into the default case of HSVtoRGB
-            // rather than wrapping.
-            color.x += _hue;
+            // Hue is in degrees here; the shifted hue is wrapped into 0..360.
+            color.x = Mathf.Repeat(color.x + _hue, 360f);
             color.y *= _saturation;
             color.z *= _brightness;
             colors[i] = HSVtoRGB(color);
