@@ -103,6 +103,50 @@ public class LibraryTests {
   }
 
   [Fact]
+  public void UpgradePopupQuitBeforeTheCounterEndsShowsTheNewLevel() {
+    var go = new GameObject("upgrade");
+    go.SetActive(false);
+    var view = go.AddComponent<UpgradeItemView>();
+    foreach (string field in new[] { "_imageCard", "_imageFrame", "_imageCardAmount" })
+      Wire(view, field, new GameObject(field).AddComponent<Image>());
+    foreach (string field in new[] { "_textCardName", "_textCardType", "_textCardRarity", "_textCardAmount", "_textContinue" })
+      Wire(view, field, new GameObject(field).AddComponent<Text>());
+    Text level = Wire(view, "_textLevel", new GameObject("level").AddComponent<Text>());
+    go.SetActive(true);
+
+    view.Setup("Anna", null, ItemRarity.UNKNOWN, 3, 20, "character", new List<UpgradeAttributeData>());
+    view.StartAnimation();
+    for (int frame = 0; frame < 10; frame++) PlayerLoop.Tick(0.02f);
+    view.Quit();
+
+    Assert.Equal("Level 4", level.text);
+    for (int frame = 0; frame < 60; frame++) PlayerLoop.Tick(0.02f);
+    Assert.Equal("Level 4", level.text);
+  }
+
+  [Fact]
+  public void SwipeLineKeepsItsWidthWhenTouchedAgainBeforeTheTrailReturns() {
+    var go = new GameObject("swipe line");
+    go.SetActive(false);
+    var trail = go.AddComponent<SwipeLineTrail>();
+    LineRenderer line = Wire(trail, "_renderer", go.AddComponent<LineRenderer>());
+    line.startWidth = 0.3f;
+    line.endWidth = 0.5f;
+    go.SetActive(true);
+
+    trail.Touch();
+    trail.SetSwipePosition(new Vector3(0, 0, 4), Vector3.zero);
+    trail.Untouch();
+    // A new swipe begins before the 0.2 s delay of the return ends.
+    PlayerLoop.Tick(0.02f);
+    trail.Touch();
+
+    for (int frame = 0; frame < 75; frame++) PlayerLoop.Tick(0.02f);
+    Assert.Equal(0.3f, line.startWidth);
+    Assert.Equal(0.5f, line.endWidth);
+  }
+
+  [Fact]
   public void ServerConfigIsCachedOnDiskAndReadBackWithItsValues() {
     string cache = Path.Combine(Path.GetTempPath(), "bribevel-configs-" + Guid.NewGuid().ToString("N"));
     Application.temporaryCachePath = cache;
