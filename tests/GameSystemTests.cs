@@ -35,4 +35,20 @@ public class GameSystemTests {
     Assert.True(entity.isExpired);
     Assert.False(entity.hasFixedTimer);
   }
+
+  // Two emoji taps before the next tick leave two emoji inputs for the player: the frame's emoji
+  // system shows one of them instead of throwing.
+  [Fact]
+  public void TwoEmojiInputsInOneTickShowOneEmoji() {
+    var contexts = new Contexts();
+    var player = contexts.game.CreateEntity();
+    player.AddPlayer(1, Vector3.zero);
+    contexts.input.CreateEntity().AddEmojiInput(5, 1, "emoji_laugh");
+    contexts.input.CreateEntity().AddEmojiInput(5, 1, "emoji_thumbs_up");
+
+    new EmojiSystem(contexts.game, contexts.input).Execute();
+
+    Assert.True(player.emoji.ShowEmoji);
+    Assert.Contains(player.emoji.EmojiId, new[] { "emoji_laugh", "emoji_thumbs_up" });
+  }
 }
