@@ -43,4 +43,24 @@ public class MetagameTests {
     Assert.InRange(cache.LeagueSecondsLeft(), 3590, 3600);
     Assert.False(cache.LeagueExpired());
   }
+
+  // A second tour offer replaces the first; once the shop tab has shown it, reloading the same
+  // offer keeps the tab's "Special offer available!" label off.
+  [Fact]
+  public void ShopOfferLabelStaysOffAfterANewOfferIsSeenAndReloaded() {
+    UnityEngine.PlayerPrefs.DeleteKey("hasSeenArenaOfferKey");
+    var cache = new MetagamePlayerShopCache(new SafeClock(0));
+    cache.UpdateCache(null);
+    cache.AddArenaOffer(new ShopArenaOfferPackData { Id = "tour_2_offer" });
+    cache.ArenaOfferSeen();
+    cache.AddArenaOffer(new ShopArenaOfferPackData { Id = "tour_3_offer" });
+    Assert.True(cache.ShouldShowOfferLabel());
+    cache.ArenaOfferSeen();
+
+    cache.UpdateCache(null);
+    cache.AddArenaOffer(new ShopArenaOfferPackData { Id = "tour_3_offer" });
+    Assert.False(cache.ShouldShowOfferLabel());
+    UnityEngine.PlayerPrefs.DeleteKey("hasSeenArenaOfferKey");
+    UnityEngine.PlayerPrefs.Save();
+  }
 }
