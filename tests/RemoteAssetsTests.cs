@@ -44,4 +44,33 @@ public class RemoteAssetsTests {
       if (Directory.Exists(temp)) Directory.Delete(temp, true);
     }
   }
+
+  // A replay link is tapped while its download runs, then a cached replay is watched, then the
+  // first link is tapped again: its replay is downloaded and handed over.
+  [Fact]
+  public void AReplayAskedAgainAfterACachedOneIsDownloaded() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    Directory.CreateDirectory(temp);
+    PlayerLoop.Reset();
+    try {
+      var writer = new UnityEngine.Networking.NetworkWriter();
+      writer.Write(Application.version);
+      writer.Write("other_hash");
+      string a = Path.Combine(temp, "a.tcr"), b = Path.Combine(temp, "b.tcr");
+      File.WriteAllBytes(a, writer.ToArray());
+      var cache = new ReplayCache();
+      cache.UpdateCache(b, writer.ToArray(), "hash");
+      var client = new ReplayClient(new HttpClientWrapper(new CoroutineWrapper("Replays")), cache);
+      var got = new List<string>();
+
+      client.GetReplay(a, "hash", r => got.Add(a), e => got.Add(e));
+      client.GetReplay(b, "hash", r => got.Add(b), e => got.Add(e));
+      client.GetReplay(a, "hash", r => got.Add(a), e => got.Add(e));
+      for (int i = 0; i < 300 && got.Count < 2; i++) { PlayerLoop.Tick(1f / 60f); System.Threading.Thread.Sleep(10); }
+      Assert.Equal(new[] { b, a }, got);
+    } finally {
+      PlayerLoop.Reset();
+      Directory.Delete(temp, true);
+    }
+  }
 }
