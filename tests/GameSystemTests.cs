@@ -51,4 +51,29 @@ public class GameSystemTests {
     Assert.True(player.emoji.ShowEmoji);
     Assert.Contains(player.emoji.EmojiId, new[] { "emoji_laugh", "emoji_thumbs_up" });
   }
+
+  // Two approved receives for a ball in flight (a resent one, or two in a frame): each shortens
+  // the flight timeout, the second replacing the stroke contact the first gave it.
+  [Fact]
+  public void FlightTimeoutUpdateTakesASecondApprovedReceive() {
+    var contexts = new Contexts();
+    contexts.game.SetTimeScale(1f);
+    var ball = contexts.game.CreateEntity();
+    ball.AddBall(1, 0f, 0.1f);
+    ball.AddStrokeContact(30, 130, Vector3.one, new BallScoreCalculator.ScoreVariables());
+    var timeout = contexts.timeout.CreateEntity();
+    timeout.AddFlightTimeout(1, 100);
+    timeout.AddFixedTimer(90);
+    for (int owner = 1; owner <= 2; owner++) {
+      var input = contexts.input.CreateEntity();
+      input.AddPreReceiveBallInput(100, owner);
+      input.isApproved = true;
+    }
+
+    new FlightTimeoutUpdateSystem(new GameplayConfig(null, ScriptableObject.CreateInstance<GameplayParameters>(), null, ScriptableObject.CreateInstance<SwipeParametersCollection>(), null, null),
+      contexts.game, contexts.input, contexts.timeout).Execute();
+
+    Assert.True(timeout.isStrokable);
+    Assert.Equal(Vector3.one, timeout.strokeContact.StrokePoint);
+  }
 }
