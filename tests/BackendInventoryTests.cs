@@ -87,6 +87,24 @@ public class BackendInventoryTests : IDisposable {
     Assert.Equal("TEN-400", failure);
   }
 
+  // The upgrade tutorial's bag opened without gems while still locked: the backend refuses it and
+  // the caller's failure gets the error (the menu then closes its bag view).
+  [Fact]
+  public void TutorialOpenOfTheLockedBagWithoutGemsGivesTheFailure() {
+    var tutorial = new GameplayTutorialClient(_caches.TutorialCache, _caches.PlayerCache, _caches.PlayerInventoryCache, _caches.BagCache, _configs.BagsConfig, _queue);
+    bool won = false;
+    tutorial.FinishTutorialStep("gameplay_startup_tutorial", 0, null);
+    tutorial.FinishTutorialStep("gameplay_startup_tutorial", 1, null);
+    tutorial.FinishTutorialStepWithReward("gameplay_startup_tutorial", 2, (JsonObject data) => won = true);
+    Run(() => won);
+    SignIn();
+    string failure = null;
+    new GameplayTutorialClient(_caches.TutorialCache, _caches.PlayerCache, _caches.PlayerInventoryCache, _caches.BagCache, _configs.BagsConfig, _queue)
+        .FinishTutorialOpenBagStep(false, 0, p => Assert.Fail("opened"), (code, data) => failure = code, _clock);
+    Run(() => failure != null);
+    Assert.Equal("TEN-400", failure);
+  }
+
   // Bags: the free bag opens once and then waits its interval; a match bag starts unlocking and
   // opens with gems before its time; its coins and cards are in the player's state. A bag not yet
   // available fails, as does a victory bag with too few victories.
