@@ -126,6 +126,25 @@ public class MenuFlowTests {
     }
   }
 
+  // League (RankingButton) in the top league, "master", which has no promotion zone: each player
+  // of the ranking is listed once, the player's own place too.
+  [Fact]
+  public void TheTopLeaguesRankingListsEachPlayerOnce() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartPastOnboarding(temp, player => player["league"]["type"] = "master");
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\ntap RankingButton\nwait 60\nscreen\n"), output).Run();
+      string screen = output.ToString().Replace("\r", "");
+      string ranking = screen.Substring(screen.IndexOf("  LeagueRankingView\n"));
+      Assert.Contains("_usernameLabel: \"Player\"", ranking);
+      Assert.Single(ranking.Split("\n"), line => line.Contains("_usernameLabel: \"Walt\""));
+    } finally {
+      Quit(temp, context);
+    }
+  }
+
   // A player with a silver bag starts unlocking it, then leaves the app: the notification centre is
   // handed the bag's notification, due in the bag's time left.
   [Fact]
