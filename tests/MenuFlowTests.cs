@@ -145,6 +145,24 @@ public class MenuFlowTests {
     }
   }
 
+  // An upgrade on the Team tab refreshes the deck: its string slot still holds one string card.
+  [Fact]
+  public void AnUpgradeOnTheTeamTabLeavesOneStringCardInTheDeck() {
+    string temp = Path.Combine(Path.GetTempPath(), "bribevel-" + Path.GetRandomFileName());
+    SynchronizationContext context = SynchronizationContext.Current;
+    try {
+      StartPastOnboarding(temp, player => player["inventory"]["items"]["character_anna"]["quantity"] = 2);
+      var output = new StringWriter();
+      new InputScript(new StringReader("wait 60\ntap MainMenuTabBarItemView/buttonClick#1\nwait 30\ntap ItemViewCell/buttonInfo#1\nwait 30\ntap _buyButton\n" +
+        "tap _cardView/_upgradeButton\nwait 10\ntap _singleButton\nwait 90\ntap _buttonQuit\ntap _buttonQuit\nwait 30\nscreen\n"), output).Run();
+      string screen = output.ToString().Replace("\r", "");
+      Assert.Contains("labelItemLevel: \"Level 2\"", screen);
+      Assert.Single(screen.Split("\n"), line => line.Trim() == "[CardButton]");
+    } finally {
+      Quit(temp, context);
+    }
+  }
+
   // A player with a silver bag starts unlocking it, then leaves the app: the notification centre is
   // handed the bag's notification, due in the bag's time left.
   [Fact]
