@@ -31,7 +31,7 @@ public class EmojiBubble : MonoBehaviour
 
     public void SetForfeit()
     {
-        ((RectTransform)_emoji.GetComponent<RectTransform>()).localScale = new Vector3(0.75f, 0.75f, 1f);
+        _emoji.GetComponent<RectTransform>().localScale = new Vector3(0.75f, 0.75f, 1f);
     }
 
     /// <summary>

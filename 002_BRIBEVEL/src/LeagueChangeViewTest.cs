@@ -25,7 +25,7 @@ public class LeagueChangeViewTest : MonoBehaviour
         // destroyed and the field repointed to the new instance.
         leagueModalVc = new LeagueModalViewController(leagueModalView);
         Object.Destroy(leagueModalView.gameObject);
-        leagueModalView = leagueModalVc.View() as CanvasView;
+        leagueModalView = leagueModalVc.View();
 
         LeagueLastWeekPopupViewController lastWeekVc = new LeagueLastWeekPopupViewController(leagueRankingPopupView);
         LeagueDivisionsPopupViewController divisionsVc = new LeagueDivisionsPopupViewController(leagueDivisionsPopupView);

@@ -60,14 +60,14 @@ public class OnboardServerMatchEndHandler : IMatchServerEndMatchHandler
 
         if (rewardJson != null && rewardJson.ContainsKey("reward")) {
             
-            rewardJson = (SimpleJson.JsonObject)rewardJson.Get<SimpleJson.JsonObject>("reward");
+            rewardJson = rewardJson.Get<SimpleJson.JsonObject>("reward");
             
-            trophiesDelta = (int)rewardJson.Get<int>("trophies");
-            softCurrencyDelta = (int)rewardJson.Get<int>("softCurrency");
+            trophiesDelta = rewardJson.Get<int>("trophies");
+            softCurrencyDelta = rewardJson.Get<int>("softCurrency");
 
             // Once a reward is present, its chest object is read without a null check, so it must
             // be there.
-            SimpleJson.JsonObject chest = (SimpleJson.JsonObject) rewardJson.Get<SimpleJson.JsonObject>("chest");
+            SimpleJson.JsonObject chest = rewardJson.Get<SimpleJson.JsonObject>("chest");
             prize.BagSlot = chest.Get<short>("Position");
             prize.BagType = chest.Get<string>("subType");
             prize.TourId = "Tour1";

@@ -52,8 +52,7 @@ public class ShopGemsViewController : ViewControllerImplementation<ShopGemsView>
         {
             MetagameShopGems gemPack = _gemsFactory.GetCell(data.Id);
             string title = LocalizationManager.Instance.GetLocalizedString(data.NameKey);
-            // The reward is cast to int, so the cached value must fit in an int.
-            int reward = (int)data.GemsReward;
+            int reward = data.GemsReward;
             Sprite image = gemPack.cellImage;
             string price = _playerShopCache.GetIAPPrice(data.SKU);
             cellsInfos.Add(new ShopGemsInfo(data.Id, title, reward, image, price, true, false, false));

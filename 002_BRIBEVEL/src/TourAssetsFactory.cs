@@ -23,7 +23,7 @@ public class TourAssetsFactory
         TourCourtAssets tourAssets = _tourAssetsCollection.GetTourAssetsById(tourId);
         
         // An unknown tourId makes tourAssets null and throws here.
-        var arena = (GameObject) Object.Instantiate((GameObject)_tourAssetBundle.LoadAsset(tourAssets.mainMenuArenaName));
+        var arena = Object.Instantiate((GameObject)_tourAssetBundle.LoadAsset(tourAssets.mainMenuArenaName));
 
         // Passing true keeps the camera's world position instead of placing it relative to the
         // arena.

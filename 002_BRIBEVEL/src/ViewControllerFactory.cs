@@ -272,12 +272,12 @@ public class ViewControllerFactory
             walletVc.SetupCallbacks(() => {
                 mainHubVc.Show(2);
                 if (isShopEnabled){
-                    ((shopVc as ShopViewController).View() as ShopView).ScrollToCoins();
+                    (shopVc as ShopViewController).View().ScrollToCoins();
                 }
             }, () => {
                 mainHubVc.Show(2);
                 if (isShopEnabled){
-                    ((shopVc as ShopViewController).View() as ShopView).ScrollToGems();
+                    (shopVc as ShopViewController).View().ScrollToGems();
                 }
             },
                 () =>
@@ -475,7 +475,7 @@ public class ViewControllerFactory
                 // The same TotalMatches test the hub used to pick its shop. At 0 the tab holds a
                 // LockedShopViewController, the cast gives null, and scrolling is skipped.
                 if (_cacheCollection.PlayerCache.TotalMatches > 0){
-                    ((shopVc.View() as ShopView)).ScrollToCoins();
+                    shopVc.View().ScrollToCoins();
                 }
             },
             () => 
@@ -487,7 +487,7 @@ public class ViewControllerFactory
                 var shopVc = menu.ViewControllerAtIndex(2) as ShopViewController;
 
                 if (_cacheCollection.PlayerCache.TotalMatches > 0){
-                    ((shopVc.View() as ShopView)).ScrollToGems();
+                    shopVc.View().ScrollToGems();
                 }
             }, () =>
                 {
@@ -549,7 +549,7 @@ public class ViewControllerFactory
 
                 var shopVc = menu.ViewControllerAtIndex(2) as ShopViewController;
                 if (_cacheCollection.PlayerCache.TotalMatches > 0){
-                    ((shopVc.View() as ShopView)).ScrollToCoins();
+                    shopVc.View().ScrollToCoins();
                 }
             },
             () => 
@@ -561,7 +561,7 @@ public class ViewControllerFactory
                 var shopVc = menu.ViewControllerAtIndex(2) as ShopViewController;
 
                 if (_cacheCollection.PlayerCache.TotalMatches > 0){
-                    ((shopVc.View() as ShopView)).ScrollToGems();
+                    shopVc.View().ScrollToGems();
                 }
             }, () =>
                 {
@@ -621,16 +621,16 @@ public class ViewControllerFactory
             // The scores view is a separate asset, copied into the scene and attached to the
             // gameplay view.
             var gameplayScoresView = GameObject.Instantiate(scoreGO).GetComponent<GameplayScoresView>();
-            (vc.View() as GameplayView).SetScoresView(gameplayScoresView);
+            vc.View().SetScoresView(gameplayScoresView);
 
             var scorechange = CreateGameplayScoreChangeView();
-            (vc.View() as GameplayView).SetScoreChangeAnimationView(scorechange);
+            vc.View().SetScoreChangeAnimationView(scorechange);
 
             var speed = CreateServeSpeedView();
-            (vc.View() as GameplayView).SetServeSpeedView(speed);
+            vc.View().SetServeSpeedView(speed);
 
             var message = CreateGameplayMessageView();
-            (vc.View() as GameplayView).SetMessageView(message);
+            vc.View().SetMessageView(message);
 
             return vc;
         }
@@ -645,10 +645,10 @@ public class ViewControllerFactory
             var vc = new GameplayViewController(this, gameplayView);
 
             var scorechange = CreateGameplayScoreChangeView();
-            (vc.View() as GameplayView).SetScoreChangeAnimationView(scorechange);
+            vc.View().SetScoreChangeAnimationView(scorechange);
 
             var speed = CreateServeSpeedView();
-            (vc.View() as GameplayView).SetServeSpeedView(speed);
+            vc.View().SetServeSpeedView(speed);
 
             return vc;
         }

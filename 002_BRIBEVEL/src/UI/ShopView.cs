@@ -31,7 +31,7 @@ namespace UI
 
         public ShopSectionTitle AddSection(Transform viewTransform, string title, string subtitle, Color color)
         {
-            var sectionTitle = Instantiate(_titleView) as GameObject;
+            var sectionTitle = Instantiate(_titleView);
 
             var viewComponent = sectionTitle.GetComponent<ShopSectionTitle>();
             viewComponent.Setup(title, subtitle, color);
@@ -48,11 +48,11 @@ namespace UI
 		/// </summary>
 		public void Setup(Transform cardsTransform, Transform bagsTransform, Transform consumablesTransform, Transform coinsTransform, Transform gemsTranform)
 		{
-            var cardTitle = Instantiate(_titleView) as GameObject;
-            var bagsTitle = Instantiate(_titleView) as GameObject;
-            var consumablesTitle = Instantiate(_titleView) as GameObject;
-            var gemsTitle = Instantiate(_titleView) as GameObject;
-            var coinsTitle = Instantiate(_titleView) as GameObject;
+            var cardTitle = Instantiate(_titleView);
+            var bagsTitle = Instantiate(_titleView);
+            var consumablesTitle = Instantiate(_titleView);
+            var gemsTitle = Instantiate(_titleView);
+            var coinsTitle = Instantiate(_titleView);
 
             cardTitle.GetComponent<ShopSectionTitle>().Setup(LocalizationManager.Instance.GetLocalizedString("shop_section_cards_title"), LocalizationManager.Instance.GetLocalizedString("shop_section_cards_description"), new Color(14f / 255f, 100f / 255f, 218f / 255f));
             bagsTitle.GetComponent<ShopSectionTitle>().Setup(LocalizationManager.Instance.GetLocalizedString("shop_section_bags_title"), LocalizationManager.Instance.GetLocalizedString("shop_section_bags_description"), new Color(0, 195f / 255f, 229f / 255f));
