@@ -51,7 +51,6 @@ public class AssetBundleWrapper : IAssetBundleWrapper
 
 	public object LoadAsset(string assetName)
 	{
-		object obj = _assetBundle.LoadAsset (assetName);
-		return obj;
+		return _assetBundle.LoadAsset (assetName);
 	}
 }

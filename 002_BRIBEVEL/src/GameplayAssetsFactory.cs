@@ -207,8 +207,7 @@ public class GameplayAssetsFactory
 	public SwipeLineTrail CreateSwipeTrailHelp()
 	{
 		GameObject original = _bundleGameplayPrefabs.LoadAsset("SwipeTrailHelp") as GameObject;
-		SwipeLineTrail tr = Object.Instantiate(original).GetComponent<SwipeLineTrail>();
-		return tr;
+		return Object.Instantiate(original).GetComponent<SwipeLineTrail>();
 	}
 
 	public StrokeStrengthRegionView CreateStrokeStrengthRegionView()

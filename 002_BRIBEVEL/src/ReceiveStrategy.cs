@@ -692,8 +692,7 @@ public partial class ReceiveStrategy
         Vector2 netToReceivePosProjectionOnGround = netToReceivePosVector.To2d(); 
         // This is the elevation angle of the stroke point seen from the top of the net at the
         // origin. Higher balls or ones closer to the net give larger angles.
-        float angleWithNet = Mathf.Rad2Deg * Mathf.Atan2(netToReceivePosVector.y, netToReceivePosProjectionOnGround.magnitude);
-        return angleWithNet;
+        return Mathf.Rad2Deg * Mathf.Atan2(netToReceivePosVector.y, netToReceivePosProjectionOnGround.magnitude);
     }
 
     private float GetRawScore(GameplayAttributes.BallScoringCurves ballScoringCurves,
@@ -712,8 +711,7 @@ public partial class ReceiveStrategy
         float distanceToCenter)
     {
         // The distanceToCenter parameter does not affect the result.
-        float inputPositionAdjustedScore = - inputReceiveDistance * ballScoring.ReceivingInputScoreConstant;
-        return inputPositionAdjustedScore;
+        return - inputReceiveDistance * ballScoring.ReceivingInputScoreConstant;
     }
 
     /// <summary>

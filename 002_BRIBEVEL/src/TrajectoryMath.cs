@@ -153,8 +153,7 @@ public static partial class TrajectoryMath
     public static Vector2 WorldToPrincipalPosition(Vector3 position_w, Vector3 initialPos_w, PlaneBasis plane)
     {
         Vector3 translated_pos = position_w - initialPos_w;
-        Vector2 principal_pos = new Vector2(Vector3.Dot(translated_pos, plane.xAxis), Vector3.Dot(translated_pos, plane.yAxis));
-        return principal_pos;
+        return new Vector2(Vector3.Dot(translated_pos, plane.xAxis), Vector3.Dot(translated_pos, plane.yAxis));
     }
 
     public static Vector3 PrincipalToWorldPosition(Vector3 initialPosition_w, float x_p, float y_p, PlaneBasis plane)

@@ -676,15 +676,13 @@ public class ViewControllerFactory
         public PracticeTimeTrialView CreatePracticeTimeTrialView()
         {
             var timeTrialGO = _bundleViewPrefabs.LoadAsset("PracticeTimeTrialView") as GameObject;
-            var view = GameObject.Instantiate(timeTrialGO).GetComponent<PracticeTimeTrialView>();
-            return view;
+            return GameObject.Instantiate(timeTrialGO).GetComponent<PracticeTimeTrialView>();
         }
 
         public PracticeEndView CreatePracticeEndView()
         {
             var endGO = _bundleViewPrefabs.LoadAsset("PracticeEndView") as GameObject;
-            var view = GameObject.Instantiate(endGO).GetComponent<PracticeEndView>();
-            return view;
+            return GameObject.Instantiate(endGO).GetComponent<PracticeEndView>();
         }
 
         public SwipeInputView CreateSwipeInputHUDView()
@@ -694,8 +692,7 @@ public class ViewControllerFactory
 
             // The component on the loaded asset is cloned, so the caller gets a scene instance and
             // the asset itself is left untouched.
-            var swipeInputView2 = GameObject.Instantiate(swipeInputView);
-            return swipeInputView2;
+            return GameObject.Instantiate(swipeInputView);
         }
 
         /// <summary>
@@ -745,8 +742,7 @@ public class ViewControllerFactory
             var go = _bundleViewPrefabs.LoadAsset("DebugHUDView") as GameObject;
             var debugView = go.GetComponent<DebugHUDView>();
 
-            var debugView2 = GameObject.Instantiate(debugView);
-            return debugView2;
+            return GameObject.Instantiate(debugView);
         }
 
         private GameplayScoreChangeView CreateGameplayScoreChangeView()
