@@ -82,21 +82,18 @@ public class TrajectoryTargetNetPositionSystem : IExecuteSystem
       Vector2 projectedNetPointPosition = Vector2.zero;
       float net_height = netPosition.y - ballInitialPosition.y;
       float net_dist = (ballInitialPosition - netPosition).To2d().magnitude;
-      float my_y = v0y;
-      float my_vinf = vInf;
-      float my_k = k;
 
       // Discriminant of a quadratic in tan(theta) built from the height and horizontal distance to
       // the net point; negative means no real solution and the method returns the origin.
-      float disc = net_dist * net_dist * (my_k * net_height + my_y) * (my_k * net_height + my_y) - 4 * net_height * net_dist * net_dist * my_k * (my_y + my_vinf);
+      float disc = net_dist * net_dist * (k * net_height + v0y) * (k * net_height + v0y) - 4 * net_height * net_dist * net_dist * k * (v0y + vInf);
 
       if (disc >= 0)
       {
           float sqrt_disc = Mathf.Sqrt(disc);
           // Divides by net_height, so a net point at exactly the stroke height gives an infinite
           // or NaN result.
-          float tan_theta1 = (net_dist * (my_k * net_height + my_y) + sqrt_disc) / (2 * net_height);
-          float tan_theta2 = (net_dist * (my_k * net_height + my_y) - sqrt_disc) / (2 * net_height);
+          float tan_theta1 = (net_dist * (k * net_height + v0y) + sqrt_disc) / (2 * net_height);
+          float tan_theta2 = (net_dist * (k * net_height + v0y) - sqrt_disc) / (2 * net_height);
 
           // The first positive root wins; if neither root is positive the result stays at the
           // origin.
@@ -104,12 +101,12 @@ public class TrajectoryTargetNetPositionSystem : IExecuteSystem
           {
               // The root is scaled by T / (1 + kT) and used as a distance along the horizontal
               // direction from the stroke point towards the net point.
-              float projectedTime1 = tan_theta1 * timeToLand / (1 + my_k * timeToLand);
+              float projectedTime1 = tan_theta1 * timeToLand / (1 + k * timeToLand);
               projectedNetPointPosition = ballInitialPosition.To2d() + (netPosition - ballInitialPosition).To2d().normalized * projectedTime1;
           }
           else if (tan_theta2 > 0)
           {
-              float projectedTime2 = tan_theta2 * timeToLand / (1 + my_k * timeToLand);
+              float projectedTime2 = tan_theta2 * timeToLand / (1 + k * timeToLand);
               projectedNetPointPosition = ballInitialPosition.To2d() + (netPosition - ballInitialPosition).To2d().normalized * projectedTime2;
           }
       }
