@@ -120,8 +120,8 @@ public class AssetBundleLibrary : IAssetBundleLibrary {
                  BundlesRemoteScenes.Add(name, new AssetBundleWrapper(assetBundle));
                  // Assumes the bundle holds at least one scene; an empty list throws here before
                  // completion runs.
-                 var name2 = Path.GetFileNameWithoutExtension(assetBundle.GetAllScenePaths()[0]);
-                 Debug.LogWarning("Scene path: " + name2);
+                 var sceneName = Path.GetFileNameWithoutExtension(assetBundle.GetAllScenePaths()[0]);
+                 Debug.LogWarning("Scene path: " + sceneName);
                  completion();
              }
          );

@@ -103,12 +103,12 @@ public class BagOpenView : CanvasView
     listRevealed = new List<bool>(items.Count);
     prizesCache = new List<BagItemPrizeData>(items.Count);
 
-    for (var count = 0; count < items.Count; count++)
+    for (var index = 0; index < items.Count; index++)
     {
       // Copied so each click lambda keeps its own index instead of the shared loop variable.
-      var count1 = count;
+      var cellIndex = index;
 
-      var item = items[count];
+      var item = items[index];
       prizesCache.Add(item);
 
       BagItemPrizeViewCell itemCell = null;
@@ -128,7 +128,7 @@ public class BagOpenView : CanvasView
         BagOpenViewController.GetRarityByColor(item.ColorRarity), item.Level);
       // Clicking an already revealed cell does nothing, because RevealSingleCard checks the flag
       // first.
-      itemCell.SetRevealOnClickCallback(() => { RevealSingleCard(count1, itemCell, showNewCardViewController); });
+      itemCell.SetRevealOnClickCallback(() => { RevealSingleCard(cellIndex, itemCell, showNewCardViewController); });
 
       if (item.Category.Is(ItemCategory.CONSUMABLEITEM))
       {

@@ -58,13 +58,13 @@ public class BallScoreOverrideSystem : IExecuteSystem
                     // to 8.
                     float fourth = overrideValue / 4f;
 
-                    int speeddistance = (int) fourth;
+                    int speed = (int) fourth;
                     int height = (int) fourth;
                     int distance = (int) fourth;
                     int handicaptime = (int) fourth;
 
                     ballScore.Score = overrideValue;
-                    ballScore.ScoreSpeed = speeddistance;
+                    ballScore.ScoreSpeed = speed;
                     ballScore.ScoreDistance = distance;
                     ballScore.ScoreHeight = height;
                     ballScore.ScoreHandicapTime = handicaptime;

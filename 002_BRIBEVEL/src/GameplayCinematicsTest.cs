@@ -18,9 +18,9 @@ public class GameplayCinematicsTest : MonoBehaviour
     /// after Awake.
     /// </summary>
     void Awake() {
-        var dummy = new GameplayMatchmakingCinematicController(image);
-        dummy.SetupCharacterA(characterA, screenPositionA, controllerA);
-        dummy.SetupCharacterB(characterB, screenPositionB, controllerB);
+        var cinematicController = new GameplayMatchmakingCinematicController(image);
+        cinematicController.SetupCharacterA(characterA, screenPositionA, controllerA);
+        cinematicController.SetupCharacterB(characterB, screenPositionB, controllerB);
     }
 
     /// <summary>

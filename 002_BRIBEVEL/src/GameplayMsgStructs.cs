@@ -383,15 +383,15 @@ public class MatchEndedMessage : MessageBase
 
 	public override string ToString()
 	{
-		string teste = "Message size: " + ((System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, EndMatchPlayerResult>>)result).Count;
+		string text = "Message size: " + ((System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, EndMatchPlayerResult>>)result).Count;
 
 		foreach (var pair in ((System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, EndMatchPlayerResult>>)result))
 		{
-			teste += "Dict Key: " + pair.Key;
-			teste += string.Format("\n {0}", pair.Value.ToString());
+			text += "Dict Key: " + pair.Key;
+			text += string.Format("\n {0}", pair.Value.ToString());
 		}
 
-		return teste;
+		return text;
 	} 
 }
 

@@ -347,17 +347,17 @@ public class OnboardGameplayView : CanvasView, IGameplayView, IGameplayBasicView
 
     private void CreateAction(UIMessageWrapper wrapper)
     {
-        var secuencia = DOTween.Sequence();
+        var sequence = DOTween.Sequence();
 
         // The interval length is how long the message stays on screen; OnStart runs when the
         // interval begins.
-        secuencia.AppendInterval(wrapper.ExposureTime);
+        sequence.AppendInterval(wrapper.ExposureTime);
 
-        secuencia.OnStart(() => {
+        sequence.OnStart(() => {
             wrapper.OnStartAction.Invoke();
         });
 
-        secuencia.OnComplete(() => {
+        sequence.OnComplete(() => {
             // The head of the queue is always the wrapper that is currently showing, so dequeuing
             // here finishes that one before the next is peeked and started.
             _messageQueue.Dequeue().OnCompleteAction.Invoke(); // clean up the current action

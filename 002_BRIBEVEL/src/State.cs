@@ -6,16 +6,16 @@ using System.Collections.Generic;
 /// transitions must be added before the state is stored elsewhere.
 /// </summary>
 public struct State<TStateName, TInputName> {
-  private readonly int _n;
+  private readonly int _stateNumber;
   public TStateName StateName;
   public Dictionary<TInputName, State<TStateName, TInputName>> Transitions;
 
-  public int StateNumber => _n;
+  public int StateNumber => _stateNumber;
 
   public State(TStateName name, int stateNumber) {
     StateName = name;
     Transitions = new Dictionary<TInputName, State<TStateName, TInputName>>(3);
-    _n = stateNumber;
+    _stateNumber = stateNumber;
   }
 
   public void AddTransition(TInputName input, State<TStateName, TInputName> nextState) {
@@ -29,7 +29,7 @@ public struct State<TStateName, TInputName> {
   public State<TStateName, TInputName> InsertInput(TInputName input) {
     if (Transitions.TryGetValue(input, out var targetState))
       return targetState;
-    throw new ArgumentException(string.Format("{0}, state number {1}, cant receive an input of {2}", StateName, _n,
+    throw new ArgumentException(string.Format("{0}, state number {1}, cant receive an input of {2}", StateName, _stateNumber,
       input));
   }
 

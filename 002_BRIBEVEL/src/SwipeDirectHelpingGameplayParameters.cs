@@ -53,9 +53,9 @@ public class SwipeDirectHelpingGameplayParameters : ScriptableObject
     /// </summary>
     private double GetScreenSize()
     {
-        var pixelsToInches = Screen.width / _screenDpi;
-        var pixelsToInches2 = Screen.height / _screenDpi;
-        return Math.Sqrt(pixelsToInches * pixelsToInches + pixelsToInches2 * pixelsToInches2);
+        var widthInInches = Screen.width / _screenDpi;
+        var heightInInches = Screen.height / _screenDpi;
+        return Math.Sqrt(widthInInches * widthInInches + heightInInches * heightInInches);
     }
 
 

@@ -173,13 +173,13 @@ public class TennisNotifications {
     private void ScheduleLeagueNotifications(List<Notifications.GameNotification> list)
     {
         var leagueEndedIcon = new List<string> { "👑", "🥇", "🏆", "🎾" };
-        string leagueEndedMessage =  String.Format("{0} {1} The league has ended! Check your results! {2} {3}", leagueEndedIcon[0], leagueEndedIcon[1], leagueEndedIcon[2], leagueEndedIcon[3] );
+        string title =  String.Format("{0} {1} The league has ended! Check your results! {2} {3}", leagueEndedIcon[0], leagueEndedIcon[1], leagueEndedIcon[2], leagueEndedIcon[3] );
 
         string playerName = _playerCache.Name;
-        string leagueEndedMessage2 = LocalizationManager.Instance.GetLocalizedString("notification_play_now", playerName);
+        string message = LocalizationManager.Instance.GetLocalizedString("notification_play_now", playerName);
 
         // Fires when the current league's remaining seconds run out.
-        ScheduleNotification(list, leagueEndedMessage, leagueEndedMessage2, DateTime.UtcNow.AddSeconds(_leagueCache.LeagueSecondsLeft()), "LEAGUE_ENDED");
+        ScheduleNotification(list, title, message, DateTime.UtcNow.AddSeconds(_leagueCache.LeagueSecondsLeft()), "LEAGUE_ENDED");
     }
 
     private void ScheduleShopNotifications(List<Notifications.GameNotification> list)
