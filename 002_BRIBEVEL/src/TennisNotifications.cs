@@ -160,12 +160,11 @@ public class TennisNotifications {
 		{
 			int index = ran.Next(messageList.Count);
 
-			string message = messageList[index];
-			string title = LocalizationManager.Instance.GetLocalizedString("notification_play_now", playerName);
+			string title = messageList[index];
+			string message = LocalizationManager.Instance.GetLocalizedString("notification_play_now", playerName);
 
-			// Arguments are passed as title then message, so the tutorial text goes into the title
-			// and the play-now text into the message.
-			ScheduleNotification(list, message, title, DateTime.UtcNow.AddMinutes(timesInMinutes[i]), string.Format("TUTORIAL_UNFINISHED_{0}", timesInMinutes[i]));
+			// The tutorial text goes into the title and the play-now text into the message.
+			ScheduleNotification(list, title, message, DateTime.UtcNow.AddMinutes(timesInMinutes[i]), string.Format("TUTORIAL_UNFINISHED_{0}", timesInMinutes[i]));
 			messageList.RemoveAt(index);
 		}
     }
