@@ -36,7 +36,7 @@ public class CollectionView : MonoBehaviour,
         CollectionViewCell cellView = null;
         if (_recycledCellViews.Count == 0)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(cellPrefab.gameObject, _container, false);
+            GameObject go = GameObject.Instantiate(cellPrefab.gameObject, _container, false);
             RectTransform rt = go.GetComponent<RectTransform>();
 
             rt.pivot = new Vector2(0.0f, 1.0f);

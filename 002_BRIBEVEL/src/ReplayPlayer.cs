@@ -64,7 +64,7 @@ public class ReplayPlayer
 			popupVc.Setup("Error", "The replay version you are trying to see is not compatible with your app version.");
             popupVc.SetupSingleButton("OK", () => { popupVc.DismissImplementation(); popupVc.Destroy(); }, () => { popupVc.DismissImplementation(); popupVc.Destroy(); });
 			if (desiredScreen != null)
-				(desiredScreen as MainHubViewController).ViewController().AttachViewController(popupVc);
+				desiredScreen.ViewController().AttachViewController(popupVc);
 			else
 				_sceneWireframe.CurrentViewController.PresentViewController(popupVc);
 			return;
