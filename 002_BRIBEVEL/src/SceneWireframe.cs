@@ -118,20 +118,20 @@ public class SceneWireframe : IOverlayMessageDisplayer
     /// </summary>
     public void PresentConnectionError(string requesterId, Action errorCallback)
     {
-        Action errorCallbladbacks = () =>
+        Action runQueuedErrorCallbacks = () =>
         {
             // Copied and cleared first, so callbacks that report a new error queue into a fresh
             // set instead of the one being looped over.
-            var oldErrorAwaitins = new Dictionary<string, List<Action>>(_errorCallbacks);
+            var queuedErrorCallbacks = new Dictionary<string, List<Action>>(_errorCallbacks);
             _errorCallbacks.Clear();
 
-            foreach (var error in oldErrorAwaitins)
+            foreach (var error in queuedErrorCallbacks)
                 foreach (var action in error.Value)
                     action();
         };
 
         if (!_presentingConnectionError)
-            PresentConnectionErrorPopup(errorCallbladbacks);
+            PresentConnectionErrorPopup(runQueuedErrorCallbacks);
 
         // Registered after the popup is shown; this is fine because the callbacks only run when
         // the retry button is pressed.
