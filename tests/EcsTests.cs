@@ -21,6 +21,7 @@ public class EcsTests
         withdrawn.AddForfeitInput(11, 2);
         var owner = input.CreateEntity();
         owner.AddOwner(1);
+        input.CreateEntity().AddTimeToOpponentStrikeInput(12, 1, 0.5f);
         Assert.Equal(new[] { thrown }, throwGroup.GetEntities());
 
         withdrawn.RemoveForfeitInput();
@@ -28,6 +29,18 @@ public class EcsTests
 
         Assert.Equal(new[] { withdrawn, owner }, input.GetEntities().OrderBy(e => e.creationIndex));
         Assert.Equal(0, throwGroup.count);
+    }
+
+    [Fact]
+    public void ClientHistoryWritersRecordTheReceiveBallInput()
+    {
+        var contexts = new Contexts();
+        var writers = new ClientInputHistoryWriterSystems(contexts);
+        contexts.input.CreateEntity().AddReceiveBallInput(12, 1);
+
+        writers.Execute();
+
+        Assert.Equal(12, contexts.history.GetEntitiesWithReceiveBallInput(1).Single().receiveBallInput.SimulationTick);
     }
 
     [Fact]

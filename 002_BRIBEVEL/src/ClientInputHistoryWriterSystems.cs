@@ -1,8 +1,7 @@
 using Entitas;
 
 /// <summary>
-/// Registers the history writers. The receive-ball writer is not among them, so receive-ball inputs
-/// are not recorded by this feature.
+/// Registers the history writers, one for each kind of input the client creates.
 /// </summary>
 public class ClientInputHistoryWriterSystems : Feature
 {
@@ -12,6 +11,7 @@ public class ClientInputHistoryWriterSystems : Feature
 		Add(new ClientMoveInputHistoryWriterSystem(contexts.history, contexts.input));
 		Add(new ClientStrokeInputHistoryWriterSystem(contexts.history, contexts.input));
 		Add(new ClientThrowInputHistoryWriterSystem(contexts.history, contexts.input));
+		Add(new ClientReceiveBallInputHistoryWriterSystem(contexts.history, contexts.input));
 		Add(new ClientEmojiInputHistoryWriterSystem(contexts.history, contexts.input));
 		Add(new ClientForfeitInputHistoryWriterSystem(contexts.history, contexts.input));
 	}

@@ -15,6 +15,7 @@ public class ServerInputCleanupSystem : IExecuteSystem
             InputMatcher.StrokeInput,
             InputMatcher.ThrowInput,
             InputMatcher.ReceiveBallInput,
+            InputMatcher.TimeToOpponentStrikeInput,
             InputMatcher.EmojiInput,
             InputMatcher.ForfeitInput));
     }
