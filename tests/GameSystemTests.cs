@@ -76,4 +76,26 @@ public class GameSystemTests {
     Assert.True(timeout.isStrokable);
     Assert.Equal(Vector3.one, timeout.strokeContact.StrokePoint);
   }
+
+  // A server snapshot without stamina, compared with the client's history at its tick, which has
+  // none either: the player is in sync.
+  [Fact]
+  public void ASnapshotWithoutStaminaMatchesTheHistoryWithoutIt() {
+    var contexts = new Contexts();
+    var player = contexts.game.CreateEntity();
+    player.AddPlayer(1, Vector3.zero);
+    player.AddClock(40);
+    var history = contexts.history.CreateEntity();
+    history.AddHistory(1, 40);
+    history.AddSpeed(3f);
+    var system = new PlayerStateClientSystem(new GameplayClient("match-1", "localhost", 0, new GameClient()), contexts.game, contexts.remoteState, contexts.history);
+    var remote = contexts.remoteState.CreateEntity();
+    remote.AddComponent(RemoteStateComponentsLookup.PlayerRemoteState, new PlayerRemoteStateComponent { Id = 1, SimulationTick = 40, Speed = 3f });
+
+    system.Execute();
+
+    Assert.True(remote.isProcessed);
+    Assert.True(history.isExpired);
+    Assert.False(player.hasFastForward);
+  }
 }
