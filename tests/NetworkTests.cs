@@ -19,8 +19,10 @@ public class NetworkTests {
     var server = new GameplayServer(new BRIBEVEL.Server(new CoroutineWrapper("NetworkTests")));
     server.Initialize(Port);
     JoinMatchMessage received = null;
+    int joined = -1;
     server.RegisterHandler(GameplayMsg.JoinMatch, msg => {
       received = msg.ReadMessage<JoinMatchMessage>();
+      joined = msg.conn.connectionId;
       var prepare = new PrepareMatchMessage { Seed = 77 };
       prepare.GameIds[received.AccessToken] = 2;
       server.Send(GameplayMsg.PrepareMatch, prepare, new[] { msg.conn.connectionId });
@@ -41,6 +43,12 @@ public class NetworkTests {
     Assert.Equal("token-é", received.AccessToken);
     Assert.Equal(2, prepared.GameIds["token-é"]);
     Assert.Equal(77, prepared.Seed);
+
+    // One writer, serialized once, for the listed connections: framed as the message it is.
+    prepared = null;
+    server.SendMessage(GameplayMsg.PrepareMatch, new PrepareMatchMessage { Seed = 78 }, new[] { joined });
+    for (int i = 0; i < 10 && prepared == null; i++) Frame(server);
+    Assert.Equal(78, prepared.Seed);
     client.Disconnect();
     server.Stop();
   }

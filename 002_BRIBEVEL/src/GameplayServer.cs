@@ -65,12 +65,15 @@ public class GameplayServer : IGameplayServer
     }
 
     /// <summary>
-    /// Serializes once and sends the same writer to every connection on channel 0.
+    /// Serializes once, framed with the message type and length, and sends the same writer to every
+    /// connection on channel 0.
     /// </summary>
-    public void SendMessage(MessageBase message, int[] connectionIds)
+    public void SendMessage(short msgType, MessageBase message, int[] connectionIds)
     {
         NetworkWriter tempWriter = new NetworkWriter();
+        tempWriter.StartMessage(msgType);
         message.Serialize(tempWriter);
+        tempWriter.FinishMessage();
 
         for (int i = 0; i < connectionIds.Length; i++)
         {
