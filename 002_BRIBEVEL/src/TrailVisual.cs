@@ -18,9 +18,9 @@ public class TrailVisual : MonoBehaviour
 
     public void ShowTrail()
     {
-        // Particles start before the object is activated.
-        PlayParticles();
+        // Particles start after the object is activated: an inactive object's particles do not play.
         gameObject.SetActive(true);
+        PlayParticles();
     }
 
     public void HideTrail()
