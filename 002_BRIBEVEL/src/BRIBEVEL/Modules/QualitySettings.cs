@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 using UnityEngine;
 
@@ -107,13 +108,13 @@ namespace BRIBEVEL.Modules
                 deviceModel = SystemInfo.deviceModel;
 
                 bool found = false;
-                // Exact, case-sensitive match on the device model comes first; the first matching
-                // entry wins.
+                // The device model is matched first against each entry's Id, a regular expression;
+                // the first matching entry wins.
                 if (!string.IsNullOrEmpty(deviceModel) && config.deviceMapping != null)
                 {
                     foreach (var m in config.deviceMapping)
                     {
-                        if (deviceModel.Equals(m.Id))
+                        if (Regex.IsMatch(deviceModel, m.Id))
                         {
                             level = m.Quality;
                             found = true;
@@ -129,7 +130,7 @@ namespace BRIBEVEL.Modules
                     var graphicDevice = SystemInfo.graphicsDeviceName;
                     foreach (var g in config.graphicDeviceMapping)
                     {
-                        if (graphicDevice.Equals(g.Id))
+                        if (Regex.IsMatch(graphicDevice, g.Id))
                         {
                             level = g.Quality;
                             found = true;
