@@ -1,7 +1,7 @@
 using Entitas;
 
 /// <summary>
-/// Registers the history writers, one for each kind of input the client creates.
+/// Registers the client's input history writers.
 /// </summary>
 public class ClientInputHistoryWriterSystems : Feature
 {

@@ -355,9 +355,10 @@ public class PlayerStateClientSystem : IExecuteSystem
 					   entity.hasMovementHandicap != remotePlayer.MovementHandicap ||
 					   (entity.hasMovementHandicap && Mathf.Abs(entity.movementHandicap.Value - remotePlayer.MovementHandicapValue) > epsilon) ||
 					   entity.hasStamina != remotePlayer.Stamina ||
-					   (entity.hasStamina && Mathf.Abs(entity.stamina.CurrentValue - remotePlayer.StaminaCurrentValue) > epsilon) ||
-					   (entity.hasStamina && Mathf.Abs(entity.stamina.RallyValue - remotePlayer.StaminaRallyValue) > epsilon) ||
-					   (entity.hasStamina && Mathf.Abs(entity.stamina.MaxValue - remotePlayer.StaminaMaxValue) > epsilon) ||
+					   (entity.hasStamina &&
+						(Mathf.Abs(entity.stamina.CurrentValue - remotePlayer.StaminaCurrentValue) > epsilon ||
+						 Mathf.Abs(entity.stamina.RallyValue - remotePlayer.StaminaRallyValue) > epsilon ||
+						 Mathf.Abs(entity.stamina.MaxValue - remotePlayer.StaminaMaxValue) > epsilon)) ||
 					   entity.isReceiver != remotePlayer.Receiver ||
 					   entity.isStroker != remotePlayer.Stroker ||
 					   entity.isServing != remotePlayer.Serving ||
